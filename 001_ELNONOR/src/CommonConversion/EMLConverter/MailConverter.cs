@@ -1,0 +1,403 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+using Aspose.Email;
+using Aspose.Email.Storage.Mbox;
+
+
+namespace EMLConverter
+{
+    public partial class MailConverter
+    {
+        public int Seven(string strNewItem, string strDestFilePath, ref string strCsvFileName, ref string strCsvAttDir, ref FileStream writeStream, ref MboxrdStorageWriter mboxrdStorageWriter, List<int> TotFilesPerFolderCountList, int iForIndex)
+        {
+            string strPath = string.Empty;
+            try
+            {
+                if (strNewItem.Substring(strNewItem.Length - 4, 4) == ConstantsDll.ThreeNine)
+                    strNewItem = strNewItem.Remove(strNewItem.Length - 4, 4);
+
+                int ind = strNewItem.LastIndexOf(ConstantsDll.ThreeNine, StringComparison.Ordinal);
+
+                if (ind != -1)
+                {
+                    string subString = strNewItem.Substring(ind + 1, strNewItem.Length - ind - 1);
+                    strPath = strDestFilePath + ConstantsDll.ThreeNine + subString + ConstantsDll.SixTwo;
+                }
+                else
+                    strPath = strDestFilePath + ConstantsDll.ThreeNine + strNewItem + ConstantsDll.SixTwo;
+            }
+            catch (Exception ex)
+            {
+                string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                bool Flag = LogDll.WriteErrorLog("EMLConverter Class1.cs Seven" + stringToWrite +
+                                                   " Writing with name created with folder items, can duplicate some name so in the end the number may abruptly finish");
+
+                strPath = strDestFilePath + ConstantsDll.ThreeNine + strNewItem + ConstantsDll.ThreeNine +
+                                    ConstantsDll.FourZero + ConstantsDll.SixTwo;
+            }
+
+            //Generate the file name which does not exist in destination
+            //including if the file path is long for Windows
+            if (TotFilesPerFolderCountList[iForIndex] > 1)
+            {
+                try
+                {
+                    int iLoopCnt = 1;
+                    if (strPath.Length > 219)
+                    {
+                        string strNewPath = "";
+                        strNewPath = strPath.Remove(150, strPath.Length - 150);
+                        strPath = strNewPath;
+                        strPath += ConstantsDll.SixTwo;
+
+                        iLoopCnt = 0;
+
+                        while (File.Exists(strPath))
+                        {
+                            strPath = strNewPath + "_" + iLoopCnt.ToString() + ConstantsDll.SixTwo;
+                            iLoopCnt += 1;
+                        }
+                    }
+                    File.Create(strPath).Close();
+                    if (File.Exists(strPath))
+                        File.Delete(strPath);
+                }
+                catch (Exception ex)
+                {
+                    string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                    bool Flag = LogDll.WriteErrorLog("EMLConverter Class1.cs Seven" + stringToWrite +
+                                                       " Writing with name created with folder items and given flag");
+                }
+                
+                try
+                {
+                    #region destination Root
+
+                    writeStream = new FileStream(strPath, FileMode.OpenOrCreate, FileAccess.Write);
+                    mboxrdStorageWriter =
+                        new MboxrdStorageWriter(writeStream, Constants.StrMboxrdStorageWriter == Constants.strTrue);
+
+                    #endregion destination Root
+                }
+                catch (Exception ex)
+                {
+                    string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                    bool Flag = LogDll.WriteErrorLog("EMLConverter Class1.cs Seven" + stringToWrite +
+                                                       " Writing with name created with folder items and given flag in New MBOX Storage Writer");
+                    if (mboxrdStorageWriter != null)
+                        mboxrdStorageWriter.Dispose();
+                    return -1;
+                }
+            }
+
+            return 1;
+        }
+
+        //TB folders
+        public int Eight(int flag12, string strDestFilePath, string TBProfilePath, List<string> inputListFinRoot, int iForIndex, string strNewItem, 
+            ref FileStream writeStreamTB, ref MboxrdStorageWriter mboxrdStorageWriterTB)
+        {
+            string strParentPath = "";
+            string strInnerFolderName = "";
+            try
+            {
+                if (flag12 == 0)
+                    strParentPath = strDestFilePath;
+                else
+                    strParentPath = TBProfilePath;
+
+                strInnerFolderName = inputListFinRoot[iForIndex];
+                int iStr = strNewItem.IndexOf(strInnerFolderName, StringComparison.Ordinal);
+                if (iStr != -1)
+                    strInnerFolderName = strNewItem.Remove(iStr, strInnerFolderName.Length + 7);
+                
+                string tmp = strParentPath;
+                string tmp1 = "";
+                string[] dirs123 = getSubDirInfo(strNewItem);
+                if (dirs123 != null)
+                {
+                    for (int i = 0; i < dirs123.Length; i = i + 1)
+                    {
+                        string dir234 = dirs123[i];
+
+                        tmp1 = tmp;
+                        tmp = tmp + ConstantsDll.ThreeNine + dir234 + ConstantsDll.FiveNine;
+
+                        if (!Directory.Exists(tmp))
+                        {
+                            DirectoryInfo di12 = Directory.CreateDirectory(tmp);
+                        }
+                        if (Directory.Exists(tmp))
+                        {
+                            try
+                            {
+                                string ftmp = tmp1 + ConstantsDll.ThreeNine + dir234;
+                                if (!File.Exists(ftmp))
+                                {
+                                    if (i == (dirs123.Length) - 1)
+                                    {
+                                        #region destination Root
+                                        
+                                        try
+                                        {
+                                            writeStreamTB = new FileStream(ftmp, FileMode.OpenOrCreate, FileAccess.Write);
+                                            mboxrdStorageWriterTB = new MboxrdStorageWriter(writeStreamTB, Constants.StrMboxrdStorageWriter == Constants.strTrue);
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                                            bool Flag =
+                                                LogDll.WriteErrorLog("EMLConverter Class1.cs Eight" + stringToWrite +
+                                                                     " Writing with name created with folder items and given flag in New MBOX Storage Writer");
+                                            if (mboxrdStorageWriterTB != null)
+                                                mboxrdStorageWriterTB.Dispose();
+                                            return -2;
+                                        }
+                                        
+                                        #endregion destination Root
+                                    }
+                                    else
+                                        File.Create(ftmp).Close();
+                                }
+
+                            }
+                            catch (Exception ex)
+                            {
+                                string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                                bool Flag =
+                                    LogDll.WriteErrorLog("EMLConverter Class1.cs Eight" + stringToWrite +
+                                                         " Writing with name created with folder items and given flag");
+                                return -3;
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                bool Flag =
+                    LogDll.WriteErrorLog("EMLConverter Class1.cs Eight" + stringToWrite +
+                                         " Main Try Catch");
+                return -4;
+            }
+
+            return 1;
+        }
+
+        //MBOX
+        public string[] getSubDirInfo(string dir)
+        {
+            try
+            {
+                string tmp123 = dir;
+                return tmp123.Split('\\');
+            }
+            catch (Exception ex)
+            {
+                string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                bool Flag = LogDll.WriteErrorLog("EMLConverter Class1.cs getSubDirInfo" + stringToWrite +
+                                                   " only last part of the destination root is saved and not the entire path folder, make changes in code for it to work.");
+                return null;
+            }
+        }
+        
+
+        //PST
+        public int Nine(string strNewItem, ref FolderInfo folderInfo_Write)
+        {
+            int LastInd = 0;
+            string innerString = strNewItem;
+
+            try
+            {
+                while (LastInd != -1)
+                {
+                    LastInd = innerString.IndexOf('\\');
+                    if (LastInd != -1)
+                    {
+                        string subString12 = innerString.Substring(0, LastInd);
+                        FolderInfo fl_In_NextFolder = folderInfo_Write.GetSubFolder(subString12, true);
+                        if (fl_In_NextFolder == null)
+                        {
+                            folderInfo_Write = folderInfo_Write.AddSubFolder(subString12);
+                        }
+                        else
+                        {
+                            folderInfo_Write = fl_In_NextFolder;
+                        }
+                        innerString = innerString.Remove(0, (LastInd + 1));
+                    }
+                    else
+                    {
+                        FolderInfo fl1_In_NextFolder = folderInfo_Write.GetSubFolder(innerString, true);
+                        if (fl1_In_NextFolder == null)
+                        {
+                            folderInfo_Write = folderInfo_Write.AddSubFolder(innerString);
+                            break;
+                        }
+                        else
+                        {
+                            folderInfo_Write = fl1_In_NextFolder;
+                            break;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                bool Flag =
+                    LogDll.WriteErrorLog("EMLConverter Class1.cs Nine" + stringToWrite +
+                                         " encounterd while searching the folder creation; " +
+                                         "Folder path presence not determined");
+                return 0;
+            }
+            return 1;
+        }
+
+        //PST, MSG, EML
+        public int SaveMessageFile(MapiMessage mapiMessageObj, MailMessage mailMessageObj, int iCurMsgFilesinFolderCount,
+            string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag, int iExportType)
+        {
+            string strContent = string.Empty;
+            string savingpath = string.Empty;
+            int iRetVal;
+
+            try
+            {
+                strContent = GetSavingName(mapiMessageObj, mailMessageObj, iCurMsgFilesinFolderCount, NameWithoutExt,
+                   SelectedNamingCon);
+            }
+            catch (Exception ex)
+            {
+                string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                bool Flag = LogDll.WriteErrorLog("EMLConverter Class1.cs Ten" + stringToWrite +
+                                                   "Problem in Get Saving Name");
+                strContent = iCurMsgFilesinFolderCount.ToString();
+            }
+
+            if (iFileFlag == 0)
+            {
+                savingpath = strDestFilePath + Constants.Strsls + strContent +
+                    Constants.Stremlext;
+            }
+            else if (radioFlag == 0)
+            {
+                savingpath = strDestFilePath + Constants.Strsls + strContent +
+                    Constants.Stremlext;
+            }
+            else
+            {
+                savingpath = strDestFilePath + Constants.Strsls + strContent +
+                    Constants.Stremlext;
+            }
+
+            iRetVal = 1;
+            while (File.Exists(savingpath))
+            {
+                savingpath = string.Empty;
+                if (iFileFlag == 1)
+                {
+                    savingpath = strDestFilePath + Constants.Strsls + strContent + "_" + iRetVal.ToString() +
+                        Constants.Stremlext;
+                }
+                else if (radioFlag == 1)
+                {
+                    savingpath = strDestFilePath + Constants.Strsls + strContent + "_" + iRetVal.ToString() +
+                   Constants.Stremlext;
+                }
+                else
+                {
+                    savingpath = strDestFilePath + Constants.Strsls + strContent + "_" + iRetVal.ToString() +
+                        Constants.Stremlext;
+                }
+                iRetVal += 1;
+            }
+
+            //Create the file if does not exist
+            try
+            {
+                if (savingpath.Length > 219)
+                {
+                    string strNewPath = "";
+                    strNewPath = savingpath.Remove(150, savingpath.Length - 150);
+                    savingpath = strNewPath;
+                    savingpath += Constants.Stremlext;
+
+                    iRetVal = 0;
+
+                    while (File.Exists(savingpath))
+                    {
+                        savingpath = strNewPath + "_" + iRetVal.ToString() + Constants.Stremlext;
+                        iRetVal += 1;
+                    }
+                }
+                File.Create(savingpath).Close();
+            }
+            catch (Exception ex)
+            {
+                string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                LogDll.WriteErrorLog("EMLConverter Class1.cs Ten" + stringToWrite +
+                                                   "Problem in creating file at the given path");
+            }
+            if (File.Exists(savingpath))
+            {
+                try
+                {
+                    File.Delete(savingpath);
+                }
+                catch (Exception ex)
+                {
+                    string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                    LogDll.WriteErrorLog("EMLConverter Class1.cs Ten" + stringToWrite +
+                                                       "File exist exception");
+                    savingpath = strDestFilePath + Constants.Strsls + iCurMsgFilesinFolderCount.ToString() +
+                                Constants.Stremlext;
+                }
+            }
+            else
+                savingpath = strDestFilePath + Constants.Strsls + iCurMsgFilesinFolderCount.ToString() +
+                            Constants.Stremlext;
+
+            string strmsgpath = string.Empty;
+            string strTmpPath;
+            if (iExportType == Constants.iInt64One)
+            {
+                savingpath = savingpath + Constants.Strmsgext;
+                iRetVal = 1;
+                strTmpPath = savingpath.Remove(savingpath.Length - 4);
+                while (File.Exists(savingpath))
+                {
+                    savingpath = strTmpPath + "_" + iRetVal.ToString() + Constants.Strmsgext;
+                    iRetVal += 1;
+                }
+                strmsgpath = savingpath.Replace(Constants.Strmsgext, Constants.Stremlext);
+            }
+
+            try
+            {
+                if (iExportType == Constants.iInt64One)
+                {
+                    mailMessageObj.Save(strmsgpath, SaveOptions.DefaultMsg);
+                    MailMessage.Load(strmsgpath).Save(savingpath, SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
+                    if (File.Exists(strmsgpath))
+                        File.Delete(strmsgpath);
+                }
+                else
+                    mailMessageObj.Save(savingpath, SaveOptions.DefaultEml);
+                return 1;
+            }
+            catch (Exception ex)
+            {
+                string stringToWrite = string.Format("Exception Occurred : {0}", ex);
+                bool Flag = LogDll.WriteErrorLog("EMLConverter Class1.cs Ten" + stringToWrite +
+                                                   "Problem in saving the file at the given path");
+            }
+            return 0;
+        }
+    }
+}

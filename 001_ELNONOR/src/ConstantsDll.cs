@@ -1,0 +1,244 @@
+using System;
+using System.Text;
+
+namespace EMLConverter
+{
+    public class ConstantsDll
+    {
+        public static string PRODUCTROOTDIR = "Fendatix";
+        public static string PRODUCTNAME = "EML Converter Standard";
+        public static string PRODUCTNAMEDEMO = "EML Converter Demo";
+        public static string PRODUCTNAMEDIR = "EMLConverter";
+        public static string PRODUCTNAMEFORIMAGE1 = "EML";
+        public static string PRODUCTNAMEFORIMAGE2 = "CONVERTER";
+        public static string FILEEXT = ".eml";
+        public static string CONFIGFILE = ".EMLConverter";
+        public static string WEBSITE = "http://www.converter-vendor.example/";
+        public static string HELPURL = "http://help.converter-vendor.example/free_eml_converter/index.html#page/Free-EML-Converter.06.01-How-to-convert-email-crosstype.html#";
+        public static string SUPPORTURL = "https://www.converter-vendor.example/support-for-outlook-tool.html#eml";
+        public static string BUYURL = "http://shop.converter-vendor.example/eml-converter.htm";
+        public static string ABOUTUS_VERSION = "6.1";
+        public static string ABOUTUS_COPYRIGHT = " All rights reserved.";
+        public static string SECURITY_KEY = "";
+        public static int HASHCODE1 = 1473261;
+        public static int HASHCODE2 = 2193169;
+        public static string STANDARD_PRODUCTNAME = "EML Converter Standard";
+        public static string PRO_PRODUCTNAME = "EML Converter Professional";
+        public static string ENC_DEC_KEY = "";
+        public static string TAB3_TB_HELP_TEXT = "File Path?>?filepath\n\n Example:??....\\Documents (or any DocSaveLocPath)\\Outlook Files";
+        public static string strProdTypeG = "";
+        public static int iBKModeG = 1;
+        public static int iECCheck = 2;
+        public static int newKeyChar = 40;
+        public static string strEmailG = "";
+        public static string strLicG = "";
+        public static string ConfigEfl = "";
+        public static string TenTwo = "fendatix";
+        public static string TwoThree = "Copyright \u00D5 2020 Fendatix Technologies.\nAll rights reserved.";
+        public static string TwoFour = "2.7. - 18 September 2020";
+        public static string TwoFive = "\u00A0\n" +
+                "EML Converter tool converts EML email files into MS Outlook (PST), " +
+                "EML, HTML, MBOX, MSG, PDF, PST, RTF, TXT and vCard.\u00A0\r\n\r" +
+                "\nAll these files are then used for viewing on other email client " +
+                "applications, local storage or to upload data into the cloud " +
+                "environment.\n EML Converter is useful in recovering a large number of " +
+                "files with just a few clicks.\u00A0";
+        public static string TwoSix = "System Requirements:\nHardware:\n" +
+            "Memory: 8 GB RAM (16 GB RAM Recommended)\nHard Disk: 180 MB for " +
+            "installation of application\nSupport Architecture: All Intel based " +
+            "processor systems\nOperating System Supported:\n" +
+            "32 & 64-Bit Windows 10, 8, 8.1 & Earlier";
+        public static string TENTHREEEIGHTFOUR = @"Save Type: Convert Selected EML Files / Convert All EML Files
+Mode Type: MS Outlook(PST)
+Other options:
+    1. Select MS Outlook version from drop-down list",
+                    TwoSeven = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
+
+Mode Type: EML, HTML and MBOX
+
+Other options:
+    1. Save Original Date
+    2. Save Format Type - (for EML only) Outlook Convert/Clone Sync Compatible",
+                    TwoNine = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
+
+Mode Type: MSG Format
+
+No Other Options",
+                    TwoEight = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
+
+Mode Type: Adobe PDF
+
+Other options:
+    1. Layout (Portrait, Landscape)
+    2. Page Setting (Size - A3, A4, A5, Buttons)",
+                    ThreeOne = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
+
+Mode Type: PST
+
+Other options:
+    1. Split PST after - Specify PST size by entering size in GB.",
+                    ThreeTwo = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
+
+Mode Type: RTF
+
+Other options:
+    1. Layout (Portrait, Landscape)
+    2. Page Setting (Size - A3, A4, A5, Buttons)",
+                    ConfigThreeThree = "Email?",
+                    ThreeFour = "|",
+                    ThreeFive = "?>?",
+                    ThreeSix = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
+
+Mode Type: TXT
+
+No Other Options",
+                    ThreeSeven = ": We support conversion of data from both single as well as from multiple EML files or folders.",
+                    ThreeEight = ": We support encoding options of conversion of EML to HTML.",
+                    ThreeNine = "#page/";
+        public static string FourZero = "`";
+        public static string FourOne = @": This software has the ability to provide a log file after EML to Outlook conversion. 
+         This log file will help you to troubleshoot the issue if it arises during conversion. Using this log file, our team can give better support. As a user you could also open this log file in any text editor and check the issue by yourself.";
+        public static string FourTwo = "~!";
+        public static string FourThree = "\"";
+        public static string FourFour = "\u00A01.";
+        public static string FourFive = "\u00A012.";
+        public static string FourSix = @":- When you are converting your EML file to PST, you can select the number of files to be converted using PST option from the drop-down button. This allows you to restrict the number of files in the resultant PST file. However, this option only applies to MS Outlook PST file.";
+        public static string FourSeven = @":Click on Select  ""Convert Selected Files"" checkbox and choose files for conversion.";
+        public static string FourEight = @": For the MS Outlook PST option, you will be given additional option i.e. Split PST Files. You can enable the same and specify the size of PST (default is 5GB) to prevent it from becoming an email.\u00A0";
+        public static string FourNine = @":
+Select the file type selected for converting multiple EML files.
+The software converts the selected files to the required output. You can view the progress in a progress bar.";
+        public static string FiveZero = " (";
+        public static string FiveOne = ")";
+        public static string FiveTwo = @": Close Scanning/Conversion Process, This action closes the converter tool. Also, displays a message box asking for permission.";
+        public static string FiveThree = @": Yes, please follow below steps:
+Turn on the ""Auto Save"" option from the top left corner and save the file.
+For Office 365 users, you can upload the resultant published file on ""One Drive"" and view it anywhere in the world.
+For Outlook desktop users, open the ""Saved PST"" file in Outlook, (Launch Outlook-> File -> Open & Export -> Import/Export -> Import from another program or file -> Outlook Data File (.pst) -> Send PST in reply to a local database auto/native stored in the SQL Server for All Users.";
+        public static string FiveFour = "$";
+        public static string FiveFive = "\u00A02.";
+        public static string FiveSix = "\u00A010.";
+        public static string FiveSeven = @": The Edit button on the main toolbar enables you to customize columns, change layout settings, and use find and replace functions.
+For Example: You can click on the Remove button provided to delete all unwanted columns, while scanning EML filesS/W will load only the basic and essential column properties.";
+        public static string FiveEight = "\u00A07.";
+        public static string FiveNine = @": The software only extracts the EML files from the Windows OS matching the emailNotifications file extension. If you have these files in any other format then you have to change them to emailNotifications format. Only then will this software detect and convert those file formats.\r\nFor this, you can use our EML or PST to EML converter software.";
+        public static string SixOne = "#page/";
+        public static string SixTwo = "\u00A04.";
+        public static string SixThree = ":- You can see the preview of resultant message here, user can also edit the message if required.\n\r" +
+        "\nKeyboard Shortcuts:\n\r" +
+       "\nPreview panel- Ctrl  X  Cut, Ctrl C  Copy, Select all Ctrl A, Ctrl V Paste, Ctrl Z Undo, Ctrl Y Redo";
+        public static string SixFour = @": Click on the left and right arrow key to go to previous and proceeding emails.\u00A0
+Click on File in Top Left Corner -> New or Ctrl+N. Type email in email notificationTo field and press send.";
+        public static string SixFive = @": There is no universal 'EML file' that runs on all operating systems, most operating systems open EML files within their respective native email client.
+However with the help of best EML file viewer software you can view EML files on your computer without any further processing.";
+        public const string LicModalSegue = "LicModalSegue";
+        public const string SixSeven = "AbtModalSegue";
+        public static string SixEight = "msconv://localhost/?client=eml&action=UploadLicense";
+        public static string SixNine = "";
+        public static string SevenZero = @": The software only extracts the EML files from the Windows OS matching the listed below file extension. If you have these files in any other format then you have to change them to EML format. Only then will this software detect and convert those file formats.
+For this, you can use our EML to PST or PST to EML converter software.";
+        public static string SevenOne = @": EML is an extension for a Unified Email Message that is stored in Microsoft Outlook. Most commonly used when a file is downloaded from MS Exchange Server or Office 365 Exchange Online as email messages are exported into an EML file.
+In order to open an EML file, you need an on-premise or hosted Microsoft Exchange server, Office 365 Exchange Online account or other email client software that supports the EML format with the most popular program being MS Outlook.";
+        public const string SevenTwo = "ProdCell";
+        public const string SevenThree = "Files/ Folders";
+        public const string SevenFour = "Total Counts";
+        public const string SevenFive = "Converted Counts";
+        public const string SevenSix = "Failed Counts";
+        public const string StatusColumn = "Status";
+        public static string SevenEight = "About";
+        public static string SevenNine = "Help::";
+        public static string EightZero = "::Buy Now::";
+        public static string EightOne = "Support::";
+        public static string EightTwo = "Main Toolbar : This toolbar has the basic and most used features that will help you in configuring overall tool accordingly.\r\n\r\n\r\nToobar Button\r\n";
+        public static string EightThree = "Buttons Only\r\nText Only\r\nText Alongside the Buttons\r\nText under the Buttons";
+        public static string EightFour = @": You can select files/folders for conversion of EML file into various file formats.
+For Example: Click on Add File to select single EML file and for folders click on Add Folder button and software will display complete directory of the system. After Selecting required folder click on OK button.";
+        public static string EightFive = "\u00A0with";
+        public static string EightSix = "\u00A0Converter";
+        public static string EightSeven = "\u00A0tool";
+        public static string EightEight = "\u00A0converts";
+        public static string EightNine = "\u00A0EML";
+        public static string NineZero = "\u00A0email";
+        public static string NineOne = "\u00A0files";
+        public static string NineTwo = "\u00A0into";
+        public static string NineThree = "\r\n\r\nStep 1: Download EML Converter From The Official Site.";
+        public static string NineFour = "Step 2:\r\nSelect An Option To Scan Required EML File(Add File Or Add Folder).";
+        public static string NineFive = "Step 4:\r\nNow, Select The Destination Path To Save The Resultant File Using ";
+        public static string NineSix = "Step 3:\r\nHere, Preview Your EML Files Further Checkbox The EML File.";
+        public static string NineSeven = "Step 5:\r\nSelect Save Type And Mode Type By Clicking Option Button.";
+        public static string NineEight = "Step 6:\r\nAt Last Click On Start Conversion Button To Convert EML Data Into Other File Format";
+        public static string NineNine = "=separate.toolbar";
+        public static string TenZero = "#toolbar|";
+        public const string TenOne = "EML Files";
+        public const string TenThree = "Files1";
+        public static string TenFour = "%200-";
+        public static string TenFive = "no.of.cloud";
+        public static string ConfigTenSix = "_tools";
+        public static string TenSeven = "";
+        public static string TenEight = "";
+        public static string TenNine = @"mailto:support@converter-vendor.example?subject=Support Required for ";
+        public static int TBInstallFlag = ConstantsDll.newKeyChar - 10;
+        public static int SixZero = 40;
+        public static bool _quitConfirmed = false;
+        public static string ElevenZero = "Select Folder TP Convert EML to PDF";
+        public static string ElevenOne = "PDF Files (*.pdf)|*.pdf";
+        public static bool MIDFlag = false;
+        public static string strDContents = @" Dear Customer,
+
+Thank you for Purchasing !prodName!. Your Licensed Product Key is !reg_key! and the registered user name is !reg_user!. Please keep a safe copy of this for future reference.
+
+Thank you for choosing the !prodName!. We hope you will enjoy using our software.
+
+An email with the license key has been sent to your registered email address, you can activate the !prodName! by selecting ""1.Upload License"" under ""Help"" main menu.  
+For support and queries, Please visit 'support' page and submit a ticket now.
+
+With Regards,
+CS Team";
+        public static char szQuotes = (char)34;
+        public static char szSep = unchecked((char)-10);
+        public static string ConfigTenTen = @"converter-vendor.example";
+        public static string ElevenTwo = @"mailto:support@converter-vendor.example?subject=Support Required for ";
+        public static string ElevenThree = @"?>? Support Department
+?>? +1 (555) 010-0100
+?>? (System configuration and some other details)";
+        public static string ElevenFour = @"?>? support@converter-vendor.example
+?>? Skype: converter.helpdesk";
+        public static string ElevenFive = @":
+
+1. Application unable to perform some operation? 
+2. Application keeps crashing?
+3. Item you want is not working?
+4. Unsure how to use the software?";
+        public static string ElevenSix = @"feature-0810
+feature-0820";
+        public static string ElevenSeven = @"onlineSupport?appName";
+        public static string ElevenEight = @"file:///";
+        public static string ElevenNine = @"? Effortlessly move unlimited number of emails, contacts, calendars, tasks, notes etc. with attachments from EML Files to Microsoft Exchange Server offline PST files.
+? Software allows to selectively migrate the data from Source PST to Destination PST. Users can customize the migration by the following basis:
+? Search without Connecting to Server (Without Internet Connection) automatically/manually.
+? Offline cataloging files and folders to predefine and store a smart catalog for EML Files filenames, extensions.
+? File status report to know Conversion status for complete files and folders.";
+        public static string ElevenTen;
+        public static string TwelveOne = new StringBuilder().AppendFormat(@"
+?> EML Converter Software :{0}{1}{0}", ConstantsDll.ConfigEfl, ConstantsDll.PRODUCTNAMEDIR).ToString();
+        public static string TwelveTwo;
+        public static string TwelveThree;
+        public static string TwelveFour;
+        public static string TwelveFive;
+        public static string TwelveSix;
+        public static string TwelveSeven;
+        public static string TwelveEight;
+        public static string TwelveNine;
+        public static string TwelveTen;
+        public static string ThirteenOne;
+        public static string ThirteenTwo;
+        public static string ThirteenThree;
+        public static string ThirteenFour = "";
+        public static string ThirteenFive;
+        public static string ThirteenSix;
+        public static string ThirteenSeven;
+        public static int ThirteenEight = ConstantsDll.FILEEXT.Length + ConstantsDll.CONFIGFILE.Length + 16;
+        public static string ThirteenNine = "";
+        public static string ThirteenTen = "";
+    }
+}

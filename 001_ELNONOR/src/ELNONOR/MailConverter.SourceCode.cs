@@ -1,0 +1,301 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+using Aspose.Email;
+using Aspose.Email.Mapi;
+using NReco.PdfGenerator;
+
+namespace EMLConverter
+{
+    public partial class MailConverter
+    {
+        public int Eighteen(MapiMessage mapiMessageObj, MailMessage mailMessageObj, int iCurMsgFilesinFolderCount, string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag)
+        {
+            int result;
+            try
+            {
+                string text = string.Empty;
+                string text2 = string.Empty;
+                try
+                {
+                    text = this.GetSavingName(mapiMessageObj, mailMessageObj, iCurMsgFilesinFolderCount, NameWithoutExt, SelectedNamingCon);
+                }
+                catch (Exception ex)
+                {
+                    string value = string.Format("{0}", ex);
+                    LogDll.WriteErrorLog("\n" + value + "\n Exception Thrown while getting Saving-Name of PST message");
+                    text = iCurMsgFilesinFolderCount.ToString();
+                }
+                if (iFileFlag == 3)
+                {
+                    text2 = strDestFilePath + "\\" + text + ".msg";
+                }
+                else if (radioFlag == 5)
+                {
+                    text2 = strDestFilePath + "\\" + text + ".msg";
+                }
+                else
+                {
+                    text2 = strDestFilePath + "\\" + text + ".msg";
+                }
+                int num = 1;
+                while (File.Exists(text2))
+                {
+                    text2 = string.Empty;
+                    if (iFileFlag == 3)
+                    {
+                        text2 = string.Concat(new string[]
+                        {
+                            strDestFilePath,
+                            "\\",
+                            text,
+                            "_",
+                            num.ToString(),
+                            ".msg"
+                        });
+                    }
+                    else if (radioFlag == 5)
+                    {
+                        text2 = string.Concat(new string[]
+                        {
+                            strDestFilePath,
+                            "\\",
+                            text,
+                            "_",
+                            num.ToString(),
+                            ".msg"
+                        });
+                    }
+                    else
+                    {
+                        text2 = string.Concat(new string[]
+                        {
+                            strDestFilePath,
+                            "\\",
+                            text,
+                            "_",
+                            num.ToString(),
+                            ".msg"
+                        });
+                    }
+                    ++num;
+                }
+                try
+                {
+                    if (text2.Length > 245)
+                    {
+                        string value2 = "";
+                        value2 = text2.Remove(241, text2.Length - 245);
+                        text2 = value2;
+                        text2 += ".msg";
+                        int num2 = 1;
+                        while (File.Exists(text2))
+                        {
+                            text2 = value2 + "_" + num2.ToString() + ".msg";
+                            num2++;
+                        }
+                    }
+                    File.Create(text2).Close();
+                }
+                catch (Exception ex2)
+                {
+                    string value2 = string.Format("{0}", ex2);
+                    bool flag = LogDll.WriteErrorLog("\n" + value2 + "\n Exception Thrown while Creating MSG File");
+                }
+                if (File.Exists(text2))
+                {
+                    try
+                    {
+                        File.Delete(text2);
+                    }
+                    catch (Exception ex3)
+                    {
+                        string value2 = string.Format("{0}", ex3);
+                        LogDll.WriteErrorLog("\n" + value2 + "\n Exception Thrown while Deleting the File");
+                        text2 = strDestFilePath + "\\" + iCurMsgFilesinFolderCount.ToString() + ".msg";
+                    }
+                }
+                else
+                {
+                    text2 = strDestFilePath + "\\" + iCurMsgFilesinFolderCount.ToString() + ".msg";
+                }
+                try
+                {
+                    MsgSaveOptions msgSaveOptions = new MsgSaveOptions(MailMessageSaveType.OutlookMessageFormatUnicode)
+                    {
+                        PreserveOriginalDates = (radioFlag > 1)
+                    };
+                    mailMessageObj.Save(text2, msgSaveOptions);
+                    result = 1;
+                }
+                catch (Exception ex4)
+                {
+                    string value2 = string.Format("{0}", ex4);
+                    bool flag = LogDll.WriteErrorLog("\n" + value2 + "\n Exception Thrown in SaveMessage while saving message .msg file ");
+                    result = 0;
+                }
+            }
+            catch (Exception ex5)
+            {
+                string value2 = string.Format("{0}", ex5);
+                bool flag = LogDll.WriteErrorLog("\n" + value2 + "\n Exception thrown in SaveMessage");
+                if (mapiMessageObj != null)
+                {
+                    mapiMessageObj.Dispose();
+                }
+                if (mailMessageObj != null)
+                {
+                    mailMessageObj.Dispose();
+                }
+                result = 0;
+            }
+            return result;
+        }
+
+        public int Nineteen(MapiMessage mapiMessageObj, MailMessage mailMessageObj, string strCsvFileName, string strCsvAttDir)
+        {
+            try
+            {
+                if (!File.Exists(strCsvFileName))
+                {
+                    string contents = "From\t To\t CC\t Bcc\t Subject\t Sent\t Received\t Attachment(s)\t Attachments\t Attach Size\t Message size\t Message Important\n";
+                    File.WriteAllText(strCsvFileName, contents, Encoding.UTF8);
+                }
+            }
+            catch (Exception ex)
+            {
+                string value = string.Format("{0}", ex);
+                LogDll.WriteErrorLog("\n" + value + "\n Exception Thrown in CreateCSVFile while creating CSV file for an PST message");
+            }
+            string text = string.Empty;
+            try
+            {
+                text = this.GetCSVStringFromEmail(mapiMessageObj, mailMessageObj, strCsvAttDir);
+            }
+            catch (Exception ex2)
+            {
+                string value2 = string.Format("{0}", ex2);
+                bool flag = LogDll.WriteErrorLog("\n" + value2 + "\n Exception thrown in CreateCSVFile while conversion of PST message to CSV string");
+                if (mapiMessageObj != null)
+                {
+                    mapiMessageObj.Dispose();
+                }
+                if (mailMessageObj != null)
+                {
+                    mailMessageObj.Dispose();
+                }
+                return 0;
+            }
+            int result;
+            try
+            {
+                File.AppendAllText(strCsvFileName, "\n");
+                File.AppendAllText(strCsvFileName, text);
+                result = 1;
+            }
+            catch (Exception ex3)
+            {
+                string value2 = string.Format("{0}", ex3);
+                bool flag = LogDll.WriteErrorLog("\n" + value2 + "\n Exception thrown in CreateCSVFile while writing PST message to CSV file");
+                result = 0;
+            }
+            return result;
+        }
+
+        public int GetMcInfoSw(ref string OS, ref string BV, ref string CN, ref string UN)
+        {
+            OS = "";
+            BV = "";
+            CN = "";
+            UN = "";
+            int result;
+            try
+            {
+                ProcessStartInfo startInfo = new ProcessStartInfo
+                {
+                    FileName = "cmd",
+                    UseShellExecute = false,
+                    Arguments = "/c systeminfo",
+                    RedirectStandardOutput = true
+                };
+                Process process = Process.Start(startInfo);
+                string text = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                string[] array = text.Split(new char[]
+                {
+                    '\n'
+                });
+                for (int i = 0; i < array.Length; i++)
+                {
+                    string text2 = array[i];
+                    if (text2.Contains("OS Name:"))
+                    {
+                        string[] array2 = text2.Split(new char[]
+                        {
+                            ':'
+                        }, 2);
+                        if (array2.Length == 2)
+                        {
+                            dictionary[array2[0].Trim()] = array2[1].Trim();
+                        }
+                    }
+                }
+                OS = this.GetValue(dictionary, "OS Name");
+                BV = this.GetValue(dictionary, "System Description");
+                CN = this.GetValue(dictionary, "System Name");
+                UN = this.GetValue(dictionary, "System Owner");
+                result = 1;
+            }
+            catch (Exception ex)
+            {
+                string value = string.Format("{0}", ex);
+                result = 0;
+            }
+            return result;
+        }
+
+        public bool IsAppleSiliconHardware()
+        {
+            bool result;
+            try
+            {
+                ProcessStartInfo startInfo = new ProcessStartInfo
+                {
+                    FileName = "/bin/bash",
+                    Arguments = "-c \"sysctl -n machdep.cpu.brand_string\"",
+                    RedirectStandardOutput = true,
+                    UseShellExecute = false,
+                    CreateNoWindow = true
+                };
+                Process process = new Process
+                {
+                    StartInfo = startInfo
+                };
+                process.Start();
+                string text = process.StandardOutput.ReadToEnd().Trim();
+                process.WaitForExit();
+                result = (text == "Apple M1");
+            }
+            catch
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        public string GetValue(Dictionary<string, string> info, string key)
+        {
+            if (!info.ContainsKey(key))
+            {
+                return "Not Found";
+            }
+            return info[key];
+        }
+    }
+}

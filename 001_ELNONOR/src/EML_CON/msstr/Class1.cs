@@ -1,0 +1,249 @@
+using Aspose.Email;
+using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+using System;
+using System.IO;
+using Aspose.Email.Storage.Mbox;
+
+namespace EMLConverter
+{
+    public partial class MailConverter
+    {
+        public int Four(string strNewItem, ref string strCsvFileName, string strDestFilePath, ref string strCsvAttDir)
+        {
+            try
+            {
+                int intIndex = strNewItem.LastIndexOf("\\", StringComparison.Ordinal);
+                if (intIndex != -1)
+                {
+                    string strDirName = strNewItem.Remove(intIndex, strNewItem.Length - intIndex);
+                    intIndex = strDirName.LastIndexOf("\\", StringComparison.Ordinal);
+                    if (intIndex != -1)
+                    {
+
+                        strDirName = strDirName.Substring(intIndex + 1, strDirName.Length - intIndex - 1);
+                    }
+                    strCsvFileName = strDestFilePath + @"\" + strDirName + @"\" + ConstantsDll.FourZero +
+                                     ConstantsDll.SixThree;
+                    strCsvAttDir = strDestFilePath + @"\" + strDirName + @"\" + ConstantsDll.SixFour;
+                    try
+                    {
+                        Directory.CreateDirectory(strCsvAttDir);
+                    }
+                    catch (Exception ex)
+                    {
+                        string strError = String.Format("Exception: {0}", ex);
+                        bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError +
+                                                           "\r\n...system use 'Inbox' " +
+                                                           "instead\r\n");
+                        strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                        if (!File.Exists(strCsvFileName))
+                        {
+                            int intVar = 1;
+                            while (File.Exists(strCsvFileName))
+                            {
+                                strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + @"_" +
+                                                 intVar.ToString() +
+                                                 ConstantsDll.SixThree;
+                                intVar += 1;
+                            }
+                        }
+                        strCsvAttDir = strDestFilePath;
+                    }
+                }
+                else
+                {
+                    strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                    strCsvAttDir = strDestFilePath;
+                    if (!File.Exists(strCsvFileName))
+                    {
+                        int intVar = 1;
+                        while (File.Exists(strCsvFileName))
+                        {
+                            strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + @"_" +
+                                             intVar.ToString() +
+                                             ConstantsDll.SixThree;
+                            intVar += 1;
+                        }
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                string strError = String.Format("Exception: {0}", ex);
+                bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError +
+                                                  "\r\n...system use 'Inbox' " +
+                                                  "instead\r\n");
+                strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                strCsvAttDir = strDestFilePath;
+                if (!File.Exists(strCsvFileName))
+                {
+                    int intVar = 1;
+                    while (File.Exists(strCsvFileName))
+                    {
+                        strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + @"_" + intVar.ToString() +
+                                         ConstantsDll.SixThree;
+                        intVar += 1;
+                    }
+                }
+            }
+            return 0;
+        }
+
+        public int Five(string strNewItem, string strDestFilePath, ref string strCsvFileName, 
+                        ref string strCsvAttDir, ref FileStream writeStream, ref MboxrdStorageWriter mboxrdStorageWriter)
+        {
+            string strCsvFileName_temp = string.Empty;
+
+            try
+            {
+                int intIndex = strNewItem.LastIndexOf(@"\", StringComparison.Ordinal);
+                if (intIndex != -1)
+                {
+                    string strDirName = strNewItem.Remove(intIndex, strNewItem.Length - intIndex);
+                    intIndex = strDirName.LastIndexOf(@"\", StringComparison.Ordinal);
+                    if (intIndex != -1)
+                    {
+
+                        strDirName = strDirName.Substring(intIndex + 1, strDirName.Length - intIndex - 1);
+                    }
+                    strCsvFileName_temp = strDestFilePath + @"\" + strDirName + @"\"
+                                        + ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                    try
+                    {
+                        DirectoryInfo fileInfo = Directory.CreateDirectory(strDestFilePath + @"\" + strDirName);
+                    }
+                    catch (Exception ex)
+                    {
+                        string strError = String.Format("Exception: {0}", ex);
+                        bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + 
+                                                           strError + 
+                                                            "\r\n...system use 'Inbox' " + 
+                                                            "instead\r\n");
+                        strCsvFileName_temp = strDestFilePath + @"\" + 
+                                              ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                        if (!File.Exists(strCsvFileName_temp))
+                        {
+                            int intVar = 1;
+                            while (File.Exists(strCsvFileName_temp))
+                            {
+                                strCsvFileName_temp = strDestFilePath + @"\" 
+                                                    + ConstantsDll.FourZero + @"_" + intVar.ToString() + ConstantsDll.SixTwo;
+                                intVar += 1;
+                            }
+                        }
+                    }
+                    try
+                    {
+                        if (strCsvFileName_temp.Length > 259)
+                        {
+                            string strTemp = null;
+                            strTemp = strCsvFileName_temp.Remove(0, strCsvFileName_temp.Length - 203);
+                            strCsvFileName_temp = strTemp;
+                            strCsvFileName_temp += "\\temp.mbox";
+                            int intLoopIncrement = 0;
+                            while (File.Exists(strCsvFileName_temp))
+                            {
+                                strCsvFileName_temp = strTemp + @"_" + intLoopIncrement + "\\temp.mbox";
+                                intLoopIncrement += 1;
+                            }
+                        }
+                        System.IO.File.Create(strCsvFileName_temp).Close();
+                        if (File.Exists(strCsvFileName_temp))
+                        {
+                            File.Delete(strCsvFileName_temp);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        string strError = String.Format("Exception: {0}", ex);
+                        bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + 
+                                                           strError + "\r\n WARNING - Long path issue.");
+
+                    }
+                    try
+                    {
+                        writeStream = new FileStream(strCsvFileName_temp, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                        mboxrdStorageWriter = new MboxrdStorageWriter(writeStream, false);
+                    }
+                    catch (Exception ex)
+                    {
+                        string strError = String.Format("Exception: {0}", ex);
+                        bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " 
+                                                           + strError + "\r\n...system use 'Inbox' " + 
+                                                           "instead\r\n");
+                        if (mboxrdStorageWriter != null)
+                            mboxrdStorageWriter.Dispose();
+                        return (0);//failure
+                    }
+                }
+                else
+                {
+                    strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                    strCsvAttDir = strDestFilePath;
+                }
+
+
+            }
+            catch (Exception ex)
+            {
+                string strError = String.Format("Exception: {0}", ex);
+                bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError + 
+                                                  "\r\n...system use 'Inbox' " + 
+                                                  "instead\r\n");
+                strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                strCsvAttDir = strDestFilePath;
+            }
+            return 1;
+        }
+
+
+        public int ResolveAttachmentPaths(string strNewItem, string strDestFilePath, 
+                       ref string strCsvFileName, ref string strCsvAttDir)
+        {
+            try
+            {
+                if (strNewItem.Substring(strNewItem.Length - 1, 1) == ConstantsDll.ThreeNine)
+                {
+                    strNewItem = strNewItem.Remove(strNewItem.Length - 1, 1);
+                }
+                int intIndex = strNewItem.LastIndexOf(ConstantsDll.ThreeNine, StringComparison.Ordinal);
+                if (intIndex != -1)
+                {
+                    string strDirName = strNewItem.Substring(intIndex + 1, strNewItem.Length - intIndex - 1);
+                    strCsvFileName = strDestFilePath + ConstantsDll.ThreeNine + strDirName + ConstantsDll.SixThree;
+                }
+                else
+                {
+                    strCsvFileName = strDestFilePath + ConstantsDll.ThreeNine + strNewItem + ConstantsDll.SixThree;
+                }
+               
+                try
+                {
+                    strCsvAttDir = (strDestFilePath + ConstantsDll.ThreeNine + ConstantsDll.SixFour);
+                    DirectoryInfo fileInfo = Directory.CreateDirectory(strCsvAttDir);
+                }
+                catch (Exception ex)
+                {
+                    string strError = String.Format("Exception: {0}", ex);
+                    bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError + 
+                                                       "\r\n...system use 'Inbox' " + 
+                                                       "instead\r\n");
+                    strCsvAttDir = strDestFilePath + @"\" + strNewItem;
+                }
+            }
+            catch (Exception ex)
+            {
+                string strError = String.Format("Exception: {0}", ex);
+                bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError +
+                                                  "\r\n...system use 'Inbox' " + 
+                                                  "instead\r\n");
+                strCsvAttDir = strDestFilePath + ConstantsDll.ThreeNine + strNewItem;
+                strCsvFileName = strDestFilePath + ConstantsDll.ThreeNine + strNewItem +
+                                 ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.SixThree;
+            }
+            return 1;
+        }
+    }
+}

@@ -1,0 +1,339 @@
+using System;
+using AppKit;
+using Foundation;
+using CoreGraphics;
+namespace EMLConverter
+{
+    public class Tab2TableDelegate : NSOutlineViewDelegate
+    {
+        public Tab2TableDelegate()
+        {
+        }
+
+        public Tab2TableDelegate(Tab2TableDataSource datasource)
+        {
+
+        }
+
+
+        public void ShowAllParent(Node node, int state)
+        {
+            try 
+            {
+            if (node == null)
+            {
+                return;
+            }
+            
+                if (node != null)
+                {
+
+                    if (CheckChildCheckBoxState(node, state) == 0)
+                    {
+                        node.State = state;
+                    }
+                    else
+                    {
+                        node.State = 3;
+                    }
+
+                    if (node.Parent == null && node.HasChildren)
+                    {
+                        int check = 0;
+                        foreach (Node NodeObj in node.leaf)
+                        {
+                            if (NodeObj.State != 1)
+                            {
+                                check = check + 1;
+                            }
+                        }
+
+                        if (check == 0)
+                        {
+                            node.State = 1;
+                        }
+                    }
+
+                    ShowAllParent(node.Parent, state);
+                }
+            }catch (Exception ex)
+            {
+                string errormsg = string.Format("{0} exception caught",ex);
+                Log.WriteErrorLog(" "+errormsg+" in T2TD.ShowAllParent");
+            }
+        }
+
+
+        public int CheckChildCheckBoxState(Node node, int state)
+        {
+            int val = 0;
+            try
+            {
+                int val1 = state;
+                int val2 = 0;
+
+                if (node.HasChildren)
+                {
+                    foreach (Node req in node.leaf)
+                    {
+                        if (val1 != req.State)
+                        {
+                            val2 = 1;
+                            break;
+                        }
+                    }
+
+                    val = val2;
+                }
+            }catch(Exception ex)
+            {
+                string errormsg = string.Format("{0} exception caught",ex);
+                Log.WriteErrorLog(" "+errormsg+" in T2TD.CheckChildCheckBoxState");
+            }
+            return val;
+        }
+
+        public void ShowAllNodes(Node node, int state)
+        {
+            try
+            {
+                if (node.HasChildren)
+                {
+                    foreach (Node NodeObj in node.leaf)
+                    {
+                        NodeObj.State = state;
+                        ShowAllNodes(NodeObj, state);
+                    }
+                }
+            }catch (Exception ex)
+            {
+                string errormsg = string.Format("{0} exception caught",ex);
+                Log.WriteErrorLog(" "+errormsg+" in T2TD.ShowAllNodes");
+            }
+        }
+
+
+        public override NSView GetView(NSOutlineView outlineView, NSTableColumn tableColumn, NSObject item)
+        {
+            Node NodeObj;
+            try
+            {
+                NodeObj = (Node)(item);
+
+                var view = new NSTableCellView();
+                view.TextField = new NSTextField(new CGRect(42, 0, 800, 16));
+                view.AddSubview(view.TextField);
+                view.TextField.BackgroundColor = NSColor.Clear;
+                view.TextField.Bordered = false;
+                view.TextField.Editable = false;
+                view.TextField.Selectable = false;
+                view.TextField.StringValue = NodeObj.Name;
+                view.TextField.ToolTip = NodeObj.Name;
+
+                NSButton checkBox = new NSButton(new CGRect(5.0f, 0, 16, 16));
+                view.AddSubview(checkBox);
+
+                checkBox.SetButtonType(NSButtonType.Switch);
+                checkBox.AllowsMixedState = true;
+
+                checkBox.State = GetNodeObjState(NodeObj);
+
+                try
+                {
+                    checkBox.Activated += (sender, e) =>
+                    {
+                        NSButton chk = (NSButton)sender;
+                        int state1 = 0;
+                        int state2 = 0;
+                        if (NodeObj.Parent == null)
+                        {
+                            if (NodeObj.State == 1)
+                            {
+                                NodeObj.State = 2;
+                                state1 = 2;
+                                state2 = 2;
+                            }
+                            else if (NodeObj.State == 2)
+                            {
+                                NodeObj.State = 1;
+                                state1 = 1;
+                                state2 = 1;
+                            }
+                            else
+                            {
+                                NodeObj.State = 1;
+                                state1 = 1;
+                                state2 = 1;
+                            }
+
+                        }
+                        else if (NodeObj.State == 1)
+                        {
+                            NodeObj.State = 2;
+                            state1 = 2;
+                            state2 = 2;
+                        }
+
+                        else if (NodeObj.State == 2)
+                        {
+                            if (NodeObj.HasChildren)
+                            {
+                                NodeObj.State = 3;
+                                state1 = 3;
+                                state2 = 1;
+                            }
+                            else
+                            {
+                                NodeObj.State = 1;
+                                state1 = 3;
+                                state2 = 1;
+                            }
+
+                        }
+                        else
+                        {
+                            NodeObj.State = 1;
+                            state1 = 3;
+                            state2 = 1;
+                        }
+
+
+
+                        ShowAllNodes(NodeObj, state2);
+                        ShowAllParent(NodeObj.Parent, state1);
+                        outlineView.ReloadData();
+
+
+                    };
+                }catch (Exception ex)
+                {
+                    string errormsg = string.Format("{0} exception caught",ex);
+                    Log.WriteErrorLog(" "+errormsg+" in T2TD.GetView1");
+                }
+
+
+                view.ImageView = new NSImageView(new CGRect(22, 0, 16, 16));
+
+                view.AddSubview(view.ImageView);
+
+                string icon = ConstantsDll.SevenEight;
+
+                if (tableColumn.Title == "EML Files")
+                {
+                    if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.TenZero) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineNine) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineEight) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineSeven) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineSix) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineFive))
+                    {
+                        icon = ConstantsDll.SevenNine;
+                    }
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineFour) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineThree))
+                    {
+                        icon = ConstantsDll.EightZero;
+                    }
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineTwo))
+                    {
+                        icon = ConstantsDll.EightOne;
+                    }
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineOne))
+                    {
+                        icon = ConstantsDll.EightTwo;
+                    }
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineZero))
+                    {
+                        icon = ConstantsDll.EightThree;
+                    }
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.EightNine))
+                    {
+                        icon = ConstantsDll.EightFour;
+                    }
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.EightEight))
+                    {
+                        icon = ConstantsDll.EightFive;
+                    }
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.EightSeven))
+                    {
+                        icon = ConstantsDll.EightSix;
+                    }
+
+                    view.ImageView.Image = NSImage.ImageNamed(icon);
+                    view.TextField.StringValue = NodeObj.Name;
+
+
+                }
+                return view;
+
+            }catch (Exception ex)
+            {
+                string errormsg = string.Format("{0} exception caught" ,ex);
+                Log.WriteErrorLog(" " + errormsg + " in T2TD.GetView2");
+                return new NSOutlineView();
+            }
+        }
+
+        private int GetCheckboxState(NSButton checkbox)
+        {
+            int val = 0;
+            try
+            {
+                switch (checkbox.State)
+                {
+                    case NSCellStateValue.On:
+                        val = 2;
+                        break;
+                    case NSCellStateValue.Off:
+                        val = 1;
+                        break;
+                    case NSCellStateValue.Mixed:
+                        val = 3;
+                        break;
+                    default:
+                        val = 1;
+                        break;
+                }
+            }catch (Exception ex)
+            {
+                string errormsg = string.Format("{0} exception caught",ex);
+                Log.WriteErrorLog(" "+ errormsg+ " in T2TD.GetCheckboxState");
+                val = 1;
+            }
+            return val;
+        }
+
+
+
+        private NSCellStateValue GetNodeObjState(Node NodeObj)
+        {
+            NSCellStateValue retval = 0;
+            try
+            {
+                switch (NodeObj.State)
+                {
+                    case 2:
+                        retval = NSCellStateValue.On;
+                        break;
+                    case 1:
+                        retval = NSCellStateValue.Off;
+                        break;
+                    case 3:
+                        retval = NSCellStateValue.Mixed;
+                        break;
+                    default:
+                        retval = NSCellStateValue.Off;
+                        break;
+                }
+            }catch (Exception ex)
+            {
+                string errormsg = string.Format("{0} exception caught",ex);
+                Log.WriteErrorLog(" "+ errormsg+ " in T2TD.GetNodeObjState");
+                retval = NSCellStateValue.Off;
+            }
+            return retval;
+        }
+
+
+    }
+}
