@@ -117,9 +117,6 @@ namespace EMLConverter
 
             try
             {
-                Tab2DataSourceObj = new Tab2TableDataSource(nodeTree);
-                this.Tab2Table.DataSource = Tab2DataSourceObj;
-                this.Tab2Table.Delegate = new Tab2TableDelegate(Tab2DataSourceObj);
 
                 var myColor = NSColor.Red;
                 var attributedTitle = new NSMutableAttributedString(Tab3Box2THelp.Cell.Title);
@@ -208,7 +205,7 @@ namespace EMLConverter
 
                 try
                 {
-                    Constants.class1Obj = new Class1();
+                    Constants.class1Obj = new MailConverter();
                 }
                 catch
                 {
@@ -222,7 +219,7 @@ namespace EMLConverter
 
                 try
                 {
-                    Constants.class1Obj.two();
+                    Constants.class1Obj.RegisterSyncfusionLicense();
                 }
                 catch (Exception ex)
                 {
@@ -232,7 +229,7 @@ namespace EMLConverter
 
                 try
                 {
-                    Constants.class1Obj.one();
+                    Constants.class1Obj.ApplyMailBeeLicense();
                 }
                 catch (Exception ex)
                 {
@@ -662,6 +659,9 @@ namespace EMLConverter
                 nodeTreeRoot = nodeTree;
                 nodeTree.Parent = null;
                 nodeTree.State = 2;
+                Tab2DataSourceObj = new Tab2TableDataSource(nodeTree);
+                this.Tab2Table.DataSource = Tab2DataSourceObj;
+                this.Tab2Table.Delegate = new Tab2TableDelegate(Tab2DataSourceObj);
                 base.ViewDidLoad();
             }
             catch (Exception ex)
@@ -1330,7 +1330,7 @@ namespace EMLConverter
                     explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.ThreeNine + ConstantsDll.FiveSix;
                     try
                     {
-                        Process.Start(explPath);
+                        Process.Start("xdg-open", explPath);
                     }
                     catch (Exception ex)
                     {
@@ -1341,7 +1341,7 @@ namespace EMLConverter
 
                 if (iExportType != 10)
                 {
-                    Process.Start(strDestFilePathForDisplay);
+                    Process.Start("xdg-open", strDestFilePathForDisplay);
                 }
 
             }
@@ -1393,7 +1393,7 @@ namespace EMLConverter
                     explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.ThreeNine + ConstantsDll.FiveSix;
                     try
                     {
-                        Process.Start(explPath);
+                        Process.Start("xdg-open", explPath);
                     }
                     catch (Exception ex)
                     {
@@ -1404,8 +1404,8 @@ namespace EMLConverter
 
                 if (iExportType != 10)
                 {
-                    Process.Start(strDestFilePathForDisplay);
-                    Process.Start("open", strDestFilePathTab3);
+                    Process.Start("xdg-open", strDestFilePathForDisplay);
+                    Process.Start("xdg-open", strDestFilePathTab3);
                 }
 
             }
@@ -2198,7 +2198,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 1 || iExportType == 2)
                                 {
-                                    if (Constants.class1Obj.Ten(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag, iExportType) == 0)
+                                    if (Constants.class1Obj.SaveMessageFile(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag, iExportType) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
@@ -2665,7 +2665,7 @@ namespace EMLConverter
         {
             try
             {
-                Process.Start(ConstantsDll.BUYURL);
+                Process.Start("xdg-open", ConstantsDll.BUYURL);
             }
             catch (Exception ex)
             {
@@ -2690,7 +2690,7 @@ namespace EMLConverter
         {
             try
             {
-                Process.Start(ConstantsDll.HELPURL);
+                Process.Start("xdg-open", ConstantsDll.HELPURL);
             }
             catch (Exception ex)
             {
@@ -3175,7 +3175,7 @@ namespace EMLConverter
                 {
                     string explPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                     explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.ThreeNine + ConstantsDll.FiveSix;
-                    Process.Start(explPath);
+                    Process.Start("xdg-open", explPath);
                 }
             }
             catch (Exception ex)
@@ -3189,7 +3189,7 @@ namespace EMLConverter
         {
             try
             {
-                Process.Start(ConstantsDll.SUPPORTURL);
+                Process.Start("xdg-open", ConstantsDll.SUPPORTURL);
             }
             catch (Exception ex)
             {
@@ -3465,66 +3465,6 @@ namespace EMLConverter
                 ActLic.Enabled = true;
                 ActLic.Hidden = false;
                 SetWindowTitle(ConstantsDll.PRODUCTNAMEDEMO);
-            }
-        }
-    }
-
-    public class Node : Foundation.NSObject
-    {
-        public Node(String name, String fullname, String folder, long id, long parentid, int state, int itemFlag, int fileCount, String root)
-        {
-            Name = name;
-            FullName = fullname;
-            State = state;
-            Item = this;
-            this.folder = folder;
-            this.root = root;
-            this.itemFlag = itemFlag;
-            this.fileCount = fileCount;
-            this.id = id;
-            this.parentid = parentid;
-        }
-
-        public string Name;
-        public string FullName;
-        public string root;
-        public string folder;
-        public int itemFlag;
-        public int fileCount;
-        public long id;
-        public long parentid;
-        public int level;
-        public int State = 1;
-        public Node Parent;
-        public Node Item;
-        public List<Node> leaf = new List<Node>();
-        public List<Node> NodeList = new List<Node>();
-
-        [Export("Name")]
-        public string _Name
-        {
-            get { return Name; }
-            set { Name = value; }
-        }
-
-        [Export("State")]
-        public int _Status
-        {
-            get { return State; }
-            set { State = value; }
-        }
-        [Export("Item")]
-        public Node _Item
-        {
-            get { return Item = this; }
-            set { Item = value; }
-        }
-
-        public bool HasChildren
-        {
-            get
-            {
-                return (leaf.Count > 0);
             }
         }
     }

@@ -2,7 +2,7 @@
   using System.IO;
   using System.Collections.Generic;
   using System.Linq;
-  using MailBee.Global;
+  using static MailBee.Global;
   using MailBee.Mime;
   using MailBee.ImapMail;
 

@@ -5,6 +5,10 @@ namespace EMLConverter
 {
 	public class LogDll
 	{
+		public static string s_RemoteHeader = "EMLConverterDLL : ";
+		public static string s_RemoteTrailer = "\n";
+		public static string sStandardErrorMsg = "EML Converter error: ";
+
 		public LogDll()
 		{
 		}

@@ -78,7 +78,7 @@ namespace EMLConverter
 
                     writeStream = new FileStream(strPath, FileMode.OpenOrCreate, FileAccess.Write);
                     mboxrdStorageWriter =
-                        new MboxrdStorageWriter(writeStream, Constants.StrMboxrdStorageWriter == Constants.strTrue);
+                        new MboxrdStorageWriter(writeStream, ConstantsDll.StrMboxrdStorageWriter == ConstantsDll.strTrue);
 
                     #endregion destination Root
                 }
@@ -144,7 +144,7 @@ namespace EMLConverter
                                         try
                                         {
                                             writeStreamTB = new FileStream(ftmp, FileMode.OpenOrCreate, FileAccess.Write);
-                                            mboxrdStorageWriterTB = new MboxrdStorageWriter(writeStreamTB, Constants.StrMboxrdStorageWriter == Constants.strTrue);
+                                            mboxrdStorageWriterTB = new MboxrdStorageWriter(writeStreamTB, ConstantsDll.StrMboxrdStorageWriter == ConstantsDll.strTrue);
                                         }
                                         catch (Exception ex)
                                         {
@@ -282,18 +282,18 @@ namespace EMLConverter
 
             if (iFileFlag == 0)
             {
-                savingpath = strDestFilePath + Constants.Strsls + strContent +
-                    Constants.Stremlext;
+                savingpath = strDestFilePath + ConstantsDll.Strsls + strContent +
+                    ConstantsDll.Stremlext;
             }
             else if (radioFlag == 0)
             {
-                savingpath = strDestFilePath + Constants.Strsls + strContent +
-                    Constants.Stremlext;
+                savingpath = strDestFilePath + ConstantsDll.Strsls + strContent +
+                    ConstantsDll.Stremlext;
             }
             else
             {
-                savingpath = strDestFilePath + Constants.Strsls + strContent +
-                    Constants.Stremlext;
+                savingpath = strDestFilePath + ConstantsDll.Strsls + strContent +
+                    ConstantsDll.Stremlext;
             }
 
             iRetVal = 1;
@@ -302,18 +302,18 @@ namespace EMLConverter
                 savingpath = string.Empty;
                 if (iFileFlag == 1)
                 {
-                    savingpath = strDestFilePath + Constants.Strsls + strContent + "_" + iRetVal.ToString() +
-                        Constants.Stremlext;
+                    savingpath = strDestFilePath + ConstantsDll.Strsls + strContent + "_" + iRetVal.ToString() +
+                        ConstantsDll.Stremlext;
                 }
                 else if (radioFlag == 1)
                 {
-                    savingpath = strDestFilePath + Constants.Strsls + strContent + "_" + iRetVal.ToString() +
-                   Constants.Stremlext;
+                    savingpath = strDestFilePath + ConstantsDll.Strsls + strContent + "_" + iRetVal.ToString() +
+                   ConstantsDll.Stremlext;
                 }
                 else
                 {
-                    savingpath = strDestFilePath + Constants.Strsls + strContent + "_" + iRetVal.ToString() +
-                        Constants.Stremlext;
+                    savingpath = strDestFilePath + ConstantsDll.Strsls + strContent + "_" + iRetVal.ToString() +
+                        ConstantsDll.Stremlext;
                 }
                 iRetVal += 1;
             }
@@ -326,13 +326,13 @@ namespace EMLConverter
                     string strNewPath = "";
                     strNewPath = savingpath.Remove(150, savingpath.Length - 150);
                     savingpath = strNewPath;
-                    savingpath += Constants.Stremlext;
+                    savingpath += ConstantsDll.Stremlext;
 
                     iRetVal = 0;
 
                     while (File.Exists(savingpath))
                     {
-                        savingpath = strNewPath + "_" + iRetVal.ToString() + Constants.Stremlext;
+                        savingpath = strNewPath + "_" + iRetVal.ToString() + ConstantsDll.Stremlext;
                         iRetVal += 1;
                     }
                 }
@@ -355,32 +355,32 @@ namespace EMLConverter
                     string stringToWrite = string.Format("Exception Occurred : {0}", ex);
                     LogDll.WriteErrorLog("EMLConverter Class1.cs Ten" + stringToWrite +
                                                        "File exist exception");
-                    savingpath = strDestFilePath + Constants.Strsls + iCurMsgFilesinFolderCount.ToString() +
-                                Constants.Stremlext;
+                    savingpath = strDestFilePath + ConstantsDll.Strsls + iCurMsgFilesinFolderCount.ToString() +
+                                ConstantsDll.Stremlext;
                 }
             }
             else
-                savingpath = strDestFilePath + Constants.Strsls + iCurMsgFilesinFolderCount.ToString() +
-                            Constants.Stremlext;
+                savingpath = strDestFilePath + ConstantsDll.Strsls + iCurMsgFilesinFolderCount.ToString() +
+                            ConstantsDll.Stremlext;
 
             string strmsgpath = string.Empty;
             string strTmpPath;
-            if (iExportType == Constants.iInt64One)
+            if (iExportType == ConstantsDll.iInt64One)
             {
-                savingpath = savingpath + Constants.Strmsgext;
+                savingpath = savingpath + ConstantsDll.Strmsgext;
                 iRetVal = 1;
                 strTmpPath = savingpath.Remove(savingpath.Length - 4);
                 while (File.Exists(savingpath))
                 {
-                    savingpath = strTmpPath + "_" + iRetVal.ToString() + Constants.Strmsgext;
+                    savingpath = strTmpPath + "_" + iRetVal.ToString() + ConstantsDll.Strmsgext;
                     iRetVal += 1;
                 }
-                strmsgpath = savingpath.Replace(Constants.Strmsgext, Constants.Stremlext);
+                strmsgpath = savingpath.Replace(ConstantsDll.Strmsgext, ConstantsDll.Stremlext);
             }
 
             try
             {
-                if (iExportType == Constants.iInt64One)
+                if (iExportType == ConstantsDll.iInt64One)
                 {
                     mailMessageObj.Save(strmsgpath, SaveOptions.DefaultMsg);
                     MailMessage.Load(strmsgpath).Save(savingpath, SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
@@ -389,7 +389,7 @@ namespace EMLConverter
                 }
                 else
                     mailMessageObj.Save(savingpath, SaveOptions.DefaultEml);
-                return 1;
+                return 0;
             }
             catch (Exception ex)
             {
@@ -397,7 +397,7 @@ namespace EMLConverter
                 bool Flag = LogDll.WriteErrorLog("EMLConverter Class1.cs Ten" + stringToWrite +
                                                    "Problem in saving the file at the given path");
             }
-            return 0;
+            return 1;
         }
     }
 }

@@ -91,6 +91,26 @@ namespace EMLConverter
             return 0;
         }
 
+        public int Six(string strNewItem, string strDestFilePath, ref string strCsvFileName, ref string strCsvAttDir)
+        {
+            string strDirName = strNewItem.TrimEnd('/');
+            try
+            {
+                strDirName = strDirName.Substring(strDirName.LastIndexOf("/", StringComparison.Ordinal) + 1);
+                strCsvFileName = strDestFilePath + "/" + strDirName + ConstantsDll.SixThree;
+                strCsvAttDir = strDestFilePath + "/" + ConstantsDll.SixFour;
+                Directory.CreateDirectory(strCsvAttDir);
+            }
+            catch (Exception ex)
+            {
+                string strError = String.Format("Exception: {0}", ex);
+                bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError +
+                                                   "\r\n...system use the destination folder instead\r\n");
+                strCsvAttDir = strDestFilePath;
+            }
+            return 0;
+        }
+
         public int Five(string strNewItem, string strDestFilePath, ref string strCsvFileName, 
                         ref string strCsvAttDir, ref FileStream writeStream, ref MboxrdStorageWriter mboxrdStorageWriter)
         {

@@ -299,7 +299,7 @@ namespace EMLConverter
         public string ReadEntryFromConfigFile()
         {
             #region Read Entry To Config File
-            string strWANTTOREAD = Constants.LICKEY_WTR;
+            string strWANTTOREAD = ConstantsDll.LICKEY_WTR;
             string strReturn = "";
             try
             {
@@ -339,7 +339,7 @@ namespace EMLConverter
             email = string.Empty;
             lic = string.Empty;
             type = string.Empty;
-            string strWANTTOREAD = Constants.LICKEY_WTR;
+            string strWANTTOREAD = ConstantsDll.LICKEY_WTR;
             try
             {
                 string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + ConstantsDll.PRODUCTROOTDIR + "\\" + ConstantsDll.PRODUCTNAMEDIR + "\\" + ConstantsDll.CONFIGFILE;
@@ -403,9 +403,9 @@ namespace EMLConverter
                     while ((strInput = sr.ReadLine()) != null)
                     {
                         string decrstr = Security.Decrypt(strInput, ConstantsDll.SECURITY_KEY);
-                        if (decrstr.Contains(Constants.LICKEY_WTR))
+                        if (decrstr.Contains(ConstantsDll.LICKEY_WTR))
                         {
-                            string strProType = decrstr.Substring(Constants.LICKEY_WTR.Length);
+                            string strProType = decrstr.Substring(ConstantsDll.LICKEY_WTR.Length);
                             if (strProType == ConstantsDll.IC_MM)
                             {
                                 i = 2;

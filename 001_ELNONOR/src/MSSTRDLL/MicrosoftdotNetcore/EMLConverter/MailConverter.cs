@@ -4,7 +4,7 @@ using Aspose.Email.Mapi;
 using Aspose.Email;
 using System.IO;
 using System.Collections.Generic;
-using static ConstantsDll;
+using static EMLConverter.ConstantsDll;
 
 namespace EMLConverter
 {

@@ -5,7 +5,7 @@ namespace EMLConverter
 {
     public class Constants
     {
-        public static Class1 class1Obj;
+        public static MailConverter class1Obj;
         public Constants()
         {
         }

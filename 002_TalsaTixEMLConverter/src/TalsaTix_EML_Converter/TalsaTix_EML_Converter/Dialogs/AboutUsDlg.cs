@@ -75,7 +75,7 @@ namespace EMLConverter
         {
             try
             {
-                System.Diagnostics.Process.Start(ConstantsDll.WEBSITE);
+                System.Diagnostics.Process.Start("xdg-open", ConstantsDll.WEBSITE);
             }
             catch (Exception E)
             {
@@ -88,7 +88,7 @@ namespace EMLConverter
         {
             try
             {
-                System.Diagnostics.Process.Start(ConstantsDll.BUYURL);
+                System.Diagnostics.Process.Start("xdg-open", ConstantsDll.BUYURL);
             }
             catch (Exception E)
             {
@@ -101,7 +101,7 @@ namespace EMLConverter
 		{
 			try
 			{
-				System.Diagnostics.Process.Start(ConstantsDll.SUPPORTURL);
+				System.Diagnostics.Process.Start("xdg-open", ConstantsDll.SUPPORTURL);
 			}
 			catch (Exception E)
 			{

@@ -22,7 +22,7 @@ namespace EMLConverter
         string strConfigBasePath;
         string CONFIGFILEPATH;
         string CONFIGFILENAMEWITHPATH;
-        Class1 class1Obj;
+        MailConverter class1Obj;
 
         // Called when created from unmanaged code
         public ActivateLicDlg (IntPtr handle) : base (handle)
@@ -55,7 +55,7 @@ namespace EMLConverter
                 View.Window.StandardWindowButton(NSWindowButton.ZoomButton).Hidden = true;
                 try
                 {
-                    class1Obj = new Class1();
+                    class1Obj = new MailConverter();
                 }
                 catch (Exception E)
                 {

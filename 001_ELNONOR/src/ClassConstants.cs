@@ -1,0 +1,60 @@
+namespace EMLConverter
+{
+    // Header block and path pieces of the DOC export (Twelve); the same HTML that Sixteen writes with literals.
+    public class ClassConstants
+    {
+        public const string strbackslash = "/";
+        public const string strDoubleBackSlash = "/";
+        public const string strAngleSign = "; ";
+        public const string strBackSlashinString = "\\";
+        public const string strForwardSlashinString = "/";
+        public const string strColoninString = ":";
+        public const string strLessThaninString = "<";
+        public const string strGreaterThaninString = ">";
+        public const string strPipelineninString = "|";
+        public const string strQuestionmarkninString = "?";
+        public const string strAsteriskinString = "*";
+        public const string strCirucflexinString = "^";
+        public const string strUnderscore = "_";
+        public const string strdotinString = ".";
+        public const string strtrippleeye = "<";
+        public const string strangleEye = ">";
+        public const string strEyeinsidetag = "[";
+        public const string strGreaterinsidetag = "]";
+        public const string strdivstarted = "<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"></head><body><div><font size=\"";
+        public const string strfontsize2 = "2";
+        public const string strfontEye1 = "\">";
+        public const string strbreakpoint = "</BR>";
+        public const string strDbrEye = "<BR><B><U>DateTime:</U></B>&nbsp;&nbsp;";
+        public const string strFromEye = "<BR><B><U>From:</U></B>&nbsp;&nbsp;";
+        public const string strToEye = "<BR><B><U>To:</U></B>&nbsp;&nbsp;";
+        public const string strCCEye = "<BR><B><U>CC:</U></B>&nbsp;&nbsp;";
+        public const string strBCCEye = "<BR><B><U>Bcc:</U></B>&nbsp;&nbsp;";
+        public const string strSubjectEye = "<BR><B><U>Subject:</U></B>&nbsp;&nbsp;";
+        public const string strMID1 = "<BR><B><U>Message ID:</U></B>&nbsp;&nbsp;";
+        public const string strMID2 = "";
+        public const string strattachmentEye = "<BR><B><U>Attachments:</U></B>&nbsp;&nbsp;";
+        public const string strdivcloser = "</font></div><hr>";
+        public const string strdivimgfooter = "</body></html>";
+    }
+
+    // CSV fields and the evaluation watermark (2028.cs).
+    public class ConstValue
+    {
+        public const string strSpecialStr = "\"";
+        public const string strMysqlAttachSplit = ";";
+        public const string strReverseZhou = "/";
+        public const string strWaterFontPath = "Helvetica";
+        public const string strWateContent = "EML Converter Demo - Evaluation Version";
+    }
+
+    public enum EMLFileFlags { Converter = 0, MSGORPDFFILENAQMEEXISTERROR = 1, PDF_ONLY = 2 }
+
+    public enum Radios { radio_MSGOnlywithAtts = 2 }
+
+    public enum ConversionType { oneTone = 1 }
+
+    public enum ExportFlag { GenericSuccess = 0 }
+
+    public enum SplitSeperateflag { SeperateFile = 1 }
+}
