@@ -25,13 +25,17 @@ if [ "$port" = 0 ]; then
   while open "$port"; do port=$((20000 + RANDOM % 20000)); done
 fi
 
-# Root: mail belongs to the 'mail' user and logins run as dovenull/dovecot; otherwise all runs as the current user.
+# As root: mail belongs to the 'mail' user, logins run as dovenull/dovecot, so DIR must be reachable by others
+# (e.g. made under /tmp with mode 755). Otherwise everything runs as the current user.
 if [ "$(id -u)" = 0 ]; then
   muser=mail; luser=dovenull; iuser=dovecot; igroup=dovecot
 else
   muser=$(id -un); luser=$muser; iuser=$muser; igroup=$(id -gn)
 fi
 mkdir -p "$dir/run" "$dir/state" "$dir/mail"
+if [ "$(id -u)" = 0 ] && ! runuser -u "$iuser" -- test -x "$dir"; then
+  echo "$dir must be reachable by users $iuser and $muser (a parent folder is closed)" >&2; exit 1
+fi
 chown "$muser:" "$dir/mail"
 printf '%s:{PLAIN}%s\n' "$user" "$pass" > "$dir/users"
 cat > "$conf" <<EOF
