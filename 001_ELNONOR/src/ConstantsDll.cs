@@ -71,70 +71,44 @@ Mode Type: Adobe PDF
 Other options:
     1. Layout (Portrait, Landscape)
     2. Page Setting (Size - A3, A4, A5, Buttons)",
-                    ThreeOne = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
-
-Mode Type: PST
-
-Other options:
-    1. Split PST after - Specify PST size by entering size in GB.",
-                    ThreeTwo = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
-
-Mode Type: RTF
-
-Other options:
-    1. Layout (Portrait, Landscape)
-    2. Page Setting (Size - A3, A4, A5, Buttons)",
+                    ThreeOne = "NSAppearanceNameDarkAqua",
+                    ThreeTwo = "NSAppearanceNameAqua",
                     ConfigThreeThree = "Email?",
-                    ThreeFour = "|",
-                    ThreeFive = "?>?",
-                    ThreeSix = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
-
-Mode Type: TXT
-
-No Other Options",
-                    ThreeSeven = ": We support conversion of data from both single as well as from multiple EML files or folders.",
-                    ThreeEight = ": We support encoding options of conversion of EML to HTML.",
-                    ThreeNine = "#page/";
-        public static string FourZero = "`";
-        public static string FourOne = @": This software has the ability to provide a log file after EML to Outlook conversion. 
-         This log file will help you to troubleshoot the issue if it arises during conversion. Using this log file, our team can give better support. As a user you could also open this log file in any text editor and check the issue by yourself.";
-        public static string FourTwo = "~!";
+                    ThreeFour = "1",
+                    ThreeFive = "Standard",
+                    ThreeSix = "Professional",
+                    ThreeSeven = "PDF",
+                    ThreeEight = "IMAP",
+                    ThreeNine = "/";
+        public static string FourZero = "Fendatix";
+        public static string FourOne = "993";
+        public static string FourTwo = "Root";
         public static string FourThree = "\"";
-        public static string FourFour = "\u00A01.";
-        public static string FourFive = "\u00A012.";
-        public static string FourSix = @":- When you are converting your EML file to PST, you can select the number of files to be converted using PST option from the drop-down button. This allows you to restrict the number of files in the resultant PST file. However, this option only applies to MS Outlook PST file.";
-        public static string FourSeven = @":Click on Select  ""Convert Selected Files"" checkbox and choose files for conversion.";
-        public static string FourEight = @": For the MS Outlook PST option, you will be given additional option i.e. Split PST Files. You can enable the same and specify the size of PST (default is 5GB) to prevent it from becoming an email.\u00A0";
-        public static string FourNine = @":
-Select the file type selected for converting multiple EML files.
-The software converts the selected files to the required output. You can view the progress in a progress bar.";
-        public static string FiveZero = " (";
-        public static string FiveOne = ")";
+        public static string FourFour = "PST";
+        public static string FourFive = "CSV";
+        public static string FourSix = "MBOX";
+        public static string FourSeven = "Thunderbird";
+        public static string FourEight = "DOC";
+        public static string FourNine = "TXT";
+        public static string FiveZero = "Not Found";
+        public static string FiveOne = "eml";
         public static string FiveTwo = @": Close Scanning/Conversion Process, This action closes the converter tool. Also, displays a message box asking for permission.";
-        public static string FiveThree = @": Yes, please follow below steps:
-Turn on the ""Auto Save"" option from the top left corner and save the file.
-For Office 365 users, you can upload the resultant published file on ""One Drive"" and view it anywhere in the world.
-For Outlook desktop users, open the ""Saved PST"" file in Outlook, (Launch Outlook-> File -> Open & Export -> Import/Export -> Import from another program or file -> Outlook Data File (.pst) -> Send PST in reply to a local database auto/native stored in the SQL Server for All Users.";
-        public static string FiveFour = "$";
-        public static string FiveFive = "\u00A02.";
-        public static string FiveSix = "\u00A010.";
-        public static string FiveSeven = @": The Edit button on the main toolbar enables you to customize columns, change layout settings, and use find and replace functions.
-For Example: You can click on the Remove button provided to delete all unwanted columns, while scanning EML filesS/W will load only the basic and essential column properties.";
-        public static string FiveEight = "\u00A07.";
-        public static string FiveNine = @": The software only extracts the EML files from the Windows OS matching the emailNotifications file extension. If you have these files in any other format then you have to change them to emailNotifications format. Only then will this software detect and convert those file formats.\r\nFor this, you can use our EML or PST to EML converter software.";
-        public static string SixOne = "#page/";
-        public static string SixTwo = "\u00A04.";
-        public static string SixThree = ":- You can see the preview of resultant message here, user can also edit the message if required.\n\r" +
-        "\nKeyboard Shortcuts:\n\r" +
-       "\nPreview panel- Ctrl  X  Cut, Ctrl C  Copy, Select all Ctrl A, Ctrl V Paste, Ctrl Z Undo, Ctrl Y Redo";
-        public static string SixFour = @": Click on the left and right arrow key to go to previous and proceeding emails.\u00A0
-Click on File in Top Left Corner -> New or Ctrl+N. Type email in email notificationTo field and press send.";
-        public static string SixFive = @": There is no universal 'EML file' that runs on all operating systems, most operating systems open EML files within their respective native email client.
-However with the help of best EML file viewer software you can view EML files on your computer without any further processing.";
+        public static string FiveThree = "Next";
+        public static string FiveFour = "Export";
+        public static string FiveFive = "Stop";
+        public static string FiveSix = "SavingLog.txt";
+        public static string FiveSeven = "_D";
+        public static string FiveEight = ".";
+        public static string FiveNine = ".sbd";
+        public static string SixOne = "*.eml";
+        public static string SixTwo = ".mbox";
+        public static string SixThree = ".csv";
+        public static string SixFour = "Attachments";
+        public static string SixFive = "Inbox";
         public const string LicModalSegue = "LicModalSegue";
         public const string SixSeven = "AbtModalSegue";
-        public static string SixEight = "msconv://localhost/?client=eml&action=UploadLicense";
-        public static string SixNine = "";
+        public static string SixEight = ".pst";
+        public static string SixNine = "_";
         public static string SevenZero = @": The software only extracts the EML files from the Windows OS matching the listed below file extension. If you have these files in any other format then you have to change them to EML format. Only then will this software detect and convert those file formats.
 For this, you can use our EML to PST or PST to EML converter software.";
         public static string SevenOne = @": EML is an extension for a Unified Email Message that is stored in Microsoft Outlook. Most commonly used when a file is downloaded from MS Exchange Server or Office 365 Exchange Online as email messages are exported into an EML file.
@@ -173,30 +147,20 @@ For Example: Click on Add File to select single EML file and for folders click o
         public const string TenThree = "Files1";
         public static string TenFour = "%200-";
         public static string TenFive = "no.of.cloud";
-        public static string ConfigTenSix = "_tools";
+        public static string TenSix = "_tools";
         public static string TenSeven = "";
         public static string TenEight = "";
         public static string TenNine = @"mailto:support@converter-vendor.example?subject=Support Required for ";
         public static int TBInstallFlag = ConstantsDll.newKeyChar - 10;
-        public static int SixZero = 40;
+        public static int SixZero = 100;
         public static bool _quitConfirmed = false;
         public static string ElevenZero = "Select Folder TP Convert EML to PDF";
-        public static string ElevenOne = "PDF Files (*.pdf)|*.pdf";
+        public static string ElevenOne = "HTML";
         public static bool MIDFlag = false;
-        public static string strDContents = @" Dear Customer,
-
-Thank you for Purchasing !prodName!. Your Licensed Product Key is !reg_key! and the registered user name is !reg_user!. Please keep a safe copy of this for future reference.
-
-Thank you for choosing the !prodName!. We hope you will enjoy using our software.
-
-An email with the license key has been sent to your registered email address, you can activate the !prodName! by selecting ""1.Upload License"" under ""Help"" main menu.  
-For support and queries, Please visit 'support' page and submit a ticket now.
-
-With Regards,
-CS Team";
+        public static string strDContents = "\"Display Name\",\"Email Address\"";
         public static char szQuotes = (char)34;
-        public static char szSep = unchecked((char)-10);
-        public static string ConfigTenTen = @"converter-vendor.example";
+        public static char szSep = ',';
+        public static string TenTen = "\n";
         public static string ElevenTwo = @"mailto:support@converter-vendor.example?subject=Support Required for ";
         public static string ElevenThree = @"?>? Support Department
 ?>? +1 (555) 010-0100
@@ -233,12 +197,27 @@ feature-0820";
         public static string ThirteenOne;
         public static string ThirteenTwo;
         public static string ThirteenThree;
-        public static string ThirteenFour = "";
+        public static string ThirteenFour = "Show Report";
         public static string ThirteenFive;
         public static string ThirteenSix;
         public static string ThirteenSeven;
         public static int ThirteenEight = ConstantsDll.FILEEXT.Length + ConstantsDll.CONFIGFILE.Length + 16;
         public static string ThirteenNine = "";
+        public static int iMaxFilePathLength = 255;
+        public static string LICKEY_WTR = "ProductType:";
+        public static string SIL_IP = LICKEY_WTR + "Single";
+        public static string PDF_EML = LICKEY_WTR + "PdfEml";
+        public static string EMAIL_RE = LICKEY_WTR + ThreeFive;
+        public static string IC_MM = LICKEY_WTR + ThreeSix;
+        public static string MAILBEE_KEY = "";
+        public static string SyncUS_KEY = "";
+        public static string Strsls = "/";
+        public static string Stremlext = ".eml";
+        public static string Strmsgext = "x";
+        public static string StrMboxrdStorageWriter = "false";
+        public static string strTrue = "true";
+        public static int iInt64One = 2;
+        public enum ExportType { EML = 5 }
         public static string ThirteenTen = "";
     }
 }

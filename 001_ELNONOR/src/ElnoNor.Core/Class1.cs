@@ -171,7 +171,7 @@
           public int getMsgFileCountInDir(string dir)
           {
               int count = 0;
-              foreach (string file in Directory.EnumerateFiles(dir, ConstantsDll.SixOne, SearchOption.AllDirectories))
+              foreach (string file in Directory.EnumerateFiles(dir, ConstantsDll.SixOne, SearchOption.TopDirectoryOnly))
               {
                   count++;
               }
@@ -188,50 +188,47 @@
               int iExportType = 0;
               switch (str)
               {
-                  case "EML":
+                  case "PST":
                       iExportType = 0;
                       break;
-                  case "HTML":
+                  case "EML":
                       iExportType = 1;
                       break;
-                  case "RTF":
+                  case "EMLX":
                       iExportType = 2;
                       break;
-                  case "PST":
+                  case "MSG":
                       iExportType = 3;
                       break;
-                  case "TXT":
+                  case "HTML":
                       iExportType = 4;
                       break;
-                  case "FDF":
+                  case "MHT":
                       iExportType = 5;
                       break;
-                  case "DOC":
+                  case "CSV":
                       iExportType = 6;
                       break;
-                  case "WORDML":
+                  case "PDF":
                       iExportType = 7;
                       break;
-                  case "XPS":
+                  case "MBOX":
                       iExportType = 8;
                       break;
-                  case "PPT":
+                  case "Thunderbird":
                       iExportType = 9;
                       break;
-                  case "Thunderbird":
+                  case "IMAP":
                       iExportType = 10;
                       break;
-                  case "Office365":
+                  case "DOC":
                       iExportType = 11;
                       break;
-                  case "Gmail":
+                  case "TXT":
                       iExportType = 12;
                       break;
-                  case "Yahoo":
+                  case "OFT":
                       iExportType = 13;
-                      break;
-                  case "DBX":
-                      iExportType = 14;
                       break;
               }
               return iExportType;
@@ -248,49 +245,46 @@
               switch (ExportType)
               {
                   case 0:
-                      exportType = "EML";
-                      break;
-                  case 1:
-                      exportType = "HTML";
-                      break;
-                  case 2:
-                      exportType = "RTF";
-                      break;
-                  case 3:
                       exportType = "PST";
                       break;
+                  case 1:
+                      exportType = "EML";
+                      break;
+                  case 2:
+                      exportType = "EMLX";
+                      break;
+                  case 3:
+                      exportType = "MSG";
+                      break;
                   case 4:
-                      exportType = "TXT";
+                      exportType = "HTML";
                       break;
                   case 5:
-                      exportType = "FDF";
+                      exportType = "MHT";
                       break;
                   case 6:
-                      exportType = "DOC";
+                      exportType = "CSV";
                       break;
                   case 7:
-                      exportType = "WORDML";
+                      exportType = "PDF";
                       break;
                   case 8:
-                      exportType = "XPS";
+                      exportType = "MBOX";
                       break;
                   case 9:
-                      exportType = "PPT";
-                      break;
-                  case 10:
                       exportType = "Thunderbird";
                       break;
+                  case 10:
+                      exportType = "IMAP";
+                      break;
                   case 11:
-                      exportType = "Office365";
+                      exportType = "DOC";
                       break;
                   case 12:
-                      exportType = "Gmail";
+                      exportType = "TXT";
                       break;
                   case 13:
-                      exportType = "Yahoo";
-                      break;
-                  case 14:
-                      exportType = "DBX";
+                      exportType = "OFT";
                       break;
               }
               return exportType;
