@@ -1,0 +1,39 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace EMLConverter.Tests
+{
+    // Runs the built program (`dotnet TalsaTixEMLConverter.dll`, copied beside the tests with its Info.plist and
+    // Main.storyboard) as a child process with HOME set to `home`, types `events` on its standard input, and returns
+    // what it printed. The program ends at the end of its input.
+    public static class ProgramRunner
+    {
+        public static string Run(string home, params string[] events)
+        {
+            var info = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "TalsaTixEMLConverter.dll"));
+            info.Environment["HOME"] = home;
+            using (var process = Process.Start(info))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var errors = process.StandardError.ReadToEndAsync();
+                foreach (var line in events)
+                    process.StandardInput.WriteLine(line);
+                process.StandardInput.Close();
+                if (!process.WaitForExit(120000))
+                {
+                    process.Kill(true);
+                    throw new TimeoutException("the program did not end: " + output.Result + errors.Result);
+                }
+                return output.Result;
+            }
+        }
+    }
+}
