@@ -164,14 +164,14 @@ namespace EMLConverter
                         case 6:
                             if (class1Obj.ActivateLic(2, strEmail, EncUserEmailId))
                             {
-                                NSAlert alert = new NSAlert
+                                NSAlert alert1 = new NSAlert
                                 {
                                     AlertStyle = NSAlertStyle.Informational,
                                     InformativeText = ConstantsDll.TwoThree,
                                     MessageText = ConstantsDll.TwoFour,
                                     Icon = NSImage.ImageNamed(NSImageName.StatusAvailable)
                                 };
-                                _ = alert.RunModal();
+                                _ = alert1.RunModal();
 
                                 RaiseHideActButton();
                                 DismissViewController(this);
@@ -255,14 +255,14 @@ namespace EMLConverter
                             case 6:
                                 if (class1Obj.ActivateLic(3, strEmail, EncUserEmailId))
                                 {
-                                    NSAlert alert = new NSAlert
+                                    NSAlert alert1 = new NSAlert
                                     {
                                         AlertStyle = NSAlertStyle.Informational,
                                         InformativeText = ConstantsDll.TwoThree,
                                         MessageText = ConstantsDll.TwoFour,
                                         Icon = NSImage.ImageNamed(NSImageName.StatusAvailable)
                                     };
-                                    _ = alert.RunModal();
+                                    _ = alert1.RunModal();
 
                                     RaiseHideActButton();
                                     DismissViewController(this);
