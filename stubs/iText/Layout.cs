@@ -33,7 +33,7 @@ namespace iText.Layout
             TS.BaseFont baseFont = p.Font == null ? TS.BaseFont.CreateFont(TS.BaseFont.HELVETICA, TS.BaseFont.CP1252, TS.BaseFont.NOT_EMBEDDED) : p.Font.Font;
             T.Font font = new T.Font(baseFont, p.FontSize, T.Font.NORMAL, canvas.FillColor?.ToBaseColor());
             int align = textAlign == Properties.TextAlignment.LEFT ? T.Element.ALIGN_LEFT : textAlign == Properties.TextAlignment.RIGHT ? T.Element.ALIGN_RIGHT : T.Element.ALIGN_CENTER;
-            // Move the baseline so that the text's top, middle or bottom lies on y, across the turned text.
+            // Move the baseline so that the text's top or middle lies on y (BOTTOM keeps the baseline there), across the turned text.
             float shift = 0;
             if (vertAlign == Properties.VerticalAlignment.TOP)
             {
