@@ -32,6 +32,7 @@ namespace EMLConverter
         public static int newKeyChar = 40;
         public static string strEmailG = "";
         public static string strLicG = "";
+        public static string ConfigEfl = "";
         public static string efl = System.IO.Path.Combine(AppContext.BaseDirectory, "efl");
         public static string TenTwo = "fendatix";
         public static string TwoThree = "Copyright \u00D5 2020 Fendatix Technologies.\nAll rights reserved.";
@@ -184,7 +185,7 @@ feature-0820";
 ? File status report to know Conversion status for complete files and folders.";
         public static string ElevenTen;
         public static string TwelveOne = new StringBuilder().AppendFormat(@"
-?> EML Converter Software :{0}{1}{0}", ConstantsDll.efl, ConstantsDll.PRODUCTNAMEDIR).ToString();
+?> EML Converter Software :{0}{1}{0}", ConstantsDll.ConfigEfl, ConstantsDll.PRODUCTNAMEDIR).ToString();
         public static string TwelveTwo;
         public static string TwelveThree;
         public static string TwelveFour;
