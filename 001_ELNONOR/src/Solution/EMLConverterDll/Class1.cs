@@ -137,8 +137,8 @@ namespace EMLConverter
         public bool ActivateLic(int iLicType, string em, string li)
         {
             #region Activate Lic
-            string STR_PATH = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + ConstantsDll.PRODUCTROOTDIR + "\\" + ConstantsDll.PRODUCTNAMEDIR;
-            string configFilepath = STR_PATH + "\\" + ConstantsDll.CONFIGFILE;
+            string STR_PATH = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR;
+            string configFilepath = STR_PATH + "/" + ConstantsDll.CONFIGFILE;
             if (!File.Exists(configFilepath))
             {
                 int iOutput = CreateNewConfigFileWithLicKey(ConstantsDll.CONFIGFILE, iLicType, em, li);
@@ -155,7 +155,7 @@ namespace EMLConverter
                 while (File.Exists(newNewFile))
                 {
                     newFile = "OLDConfig" + iCountVersion.ToString() + ".oc";
-                    newNewFile = STR_PATH + "\\" + newFile;
+                    newNewFile = STR_PATH + "/" + newFile;
                     iCountVersion = iCountVersion + 1;
                 }
                 int iOutput = CreateNewConfigFileWithLicKey(newFile, iLicType, em, li);
@@ -177,7 +177,7 @@ namespace EMLConverter
                     File.Move(configFilepath, configFilepath + ".old");
                     if (!File.Exists(configFilepath))
                     {
-                        File.Move(STR_PATH + "\\" + newFile, configFilepath);
+                        File.Move(STR_PATH + "/" + newFile, configFilepath);
                     }
                     else
                     {
@@ -251,12 +251,12 @@ namespace EMLConverter
             #region Create Config File
             try
             {
-                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + ConstantsDll.PRODUCTROOTDIR + "\\" + ConstantsDll.PRODUCTNAMEDIR;
+                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR;
                 if (!Directory.Exists(path))
                 {
                     DirectoryInfo di = Directory.CreateDirectory(path);
                 }
-                FileStream fsConfig = new FileStream(path + "\\" + strFileName, FileMode.Create, FileAccess.Write);
+                FileStream fsConfig = new FileStream(path + "/" + strFileName, FileMode.Create, FileAccess.Write);
                 StreamWriter objStreamWriterConfig = new StreamWriter(fsConfig);
                 string encstr = Security.Encrypt(ConstantsDll.PRODUCTNAMEDIR + "\n", ConstantsDll.ENC_DEC_KEY);
                 objStreamWriterConfig.WriteLine(encstr);
@@ -278,8 +278,8 @@ namespace EMLConverter
             try
             {
 
-                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + ConstantsDll.PRODUCTROOTDIR + "\\" + ConstantsDll.PRODUCTNAMEDIR;
-                FileStream fsConfig = new FileStream(path + "\\" + strFileName, FileMode.Append, FileAccess.Write);
+                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR;
+                FileStream fsConfig = new FileStream(path + "/" + strFileName, FileMode.Append, FileAccess.Write);
                 StreamWriter objStreamWriterConfig = new StreamWriter(fsConfig);
                 string encstr = Security.Encrypt(strData, ConstantsDll.ENC_DEC_KEY);
                 objStreamWriterConfig.WriteLine(encstr);
@@ -303,7 +303,7 @@ namespace EMLConverter
             string strReturn = "";
             try
             {
-                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + ConstantsDll.PRODUCTROOTDIR + "\\" + ConstantsDll.PRODUCTNAMEDIR + "\\" + ConstantsDll.CONFIGFILE;
+                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR + "/" + ConstantsDll.CONFIGFILE;
                 if (!File.Exists(path))
                 {
                     return "";
@@ -342,7 +342,7 @@ namespace EMLConverter
             string strWANTTOREAD = ConstantsDll.LICKEY_WTR;
             try
             {
-                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + ConstantsDll.PRODUCTROOTDIR + "\\" + ConstantsDll.PRODUCTNAMEDIR + "\\" + ConstantsDll.CONFIGFILE;
+                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR + "/" + ConstantsDll.CONFIGFILE;
                 if (!File.Exists(path))
                 {
                     return 1;
@@ -391,7 +391,7 @@ namespace EMLConverter
             #region Check Product Type
             try
             {
-                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + ConstantsDll.PRODUCTROOTDIR + "\\" + ConstantsDll.PRODUCTNAMEDIR + "\\" + ConstantsDll.CONFIGFILE;
+                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR + "/" + ConstantsDll.CONFIGFILE;
                 int i = 1;
                 if (!File.Exists(path))
                 {
@@ -435,7 +435,7 @@ namespace EMLConverter
 
             try
             {
-                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + ConstantsDll.PRODUCTROOTDIR + "\\" + ConstantsDll.PRODUCTNAMEDIR + "\\" + ConstantsDll.CONFIGFILE;
+                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR + "/" + ConstantsDll.CONFIGFILE;
                 FileStream fsConfig = new FileStream(path, FileMode.Append, FileAccess.Write);
                 StreamWriter objStreamWriterConfig = new StreamWriter(fsConfig);
                 string encstr = Security.Encrypt(strData, ConstantsDll.SECURITY_KEY);
