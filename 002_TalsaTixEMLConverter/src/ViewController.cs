@@ -262,7 +262,7 @@ namespace EMLConverter
 
                 if (ConstantsDll.strProdTypeG != ConstantsDll.ThreeFour)
                 {
-                    int exitCode = 1;
+                    int exitCode = 0;
 
                     try
                     {
