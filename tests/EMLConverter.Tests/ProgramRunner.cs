@@ -20,6 +20,7 @@ namespace EMLConverter.Tests
             };
             info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "TalsaTixEMLConverter.dll"));
             info.Environment["HOME"] = home;
+            Directory.CreateDirectory(Path.Combine(home, "Desktop")); // a user's home has one; the logs go there
             using (var process = Process.Start(info))
             {
                 var output = process.StandardOutput.ReadToEndAsync();
