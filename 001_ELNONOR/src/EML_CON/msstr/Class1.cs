@@ -13,19 +13,19 @@ namespace EMLConverter
         {
             try
             {
-                int intIndex = strNewItem.LastIndexOf("\\", StringComparison.Ordinal);
+                int intIndex = strNewItem.LastIndexOf("/", StringComparison.Ordinal);
                 if (intIndex != -1)
                 {
                     string strDirName = strNewItem.Remove(intIndex, strNewItem.Length - intIndex);
-                    intIndex = strDirName.LastIndexOf("\\", StringComparison.Ordinal);
+                    intIndex = strDirName.LastIndexOf("/", StringComparison.Ordinal);
                     if (intIndex != -1)
                     {
 
                         strDirName = strDirName.Substring(intIndex + 1, strDirName.Length - intIndex - 1);
                     }
-                    strCsvFileName = strDestFilePath + @"\" + strDirName + @"\" + ConstantsDll.FourZero +
+                    strCsvFileName = strDestFilePath + "/" + strDirName + "/" + ConstantsDll.FourZero +
                                      ConstantsDll.SixThree;
-                    strCsvAttDir = strDestFilePath + @"\" + strDirName + @"\" + ConstantsDll.SixFour;
+                    strCsvAttDir = strDestFilePath + "/" + strDirName + "/" + ConstantsDll.SixFour;
                     try
                     {
                         Directory.CreateDirectory(strCsvAttDir);
@@ -36,13 +36,13 @@ namespace EMLConverter
                         bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError +
                                                            "\r\n...system use 'Inbox' " +
                                                            "instead\r\n");
-                        strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                        strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixThree;
                         if (!File.Exists(strCsvFileName))
                         {
                             int intVar = 1;
                             while (File.Exists(strCsvFileName))
                             {
-                                strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + @"_" +
+                                strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + @"_" +
                                                  intVar.ToString() +
                                                  ConstantsDll.SixThree;
                                 intVar += 1;
@@ -53,14 +53,14 @@ namespace EMLConverter
                 }
                 else
                 {
-                    strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                    strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixThree;
                     strCsvAttDir = strDestFilePath;
                     if (!File.Exists(strCsvFileName))
                     {
                         int intVar = 1;
                         while (File.Exists(strCsvFileName))
                         {
-                            strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + @"_" +
+                            strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + @"_" +
                                              intVar.ToString() +
                                              ConstantsDll.SixThree;
                             intVar += 1;
@@ -75,14 +75,14 @@ namespace EMLConverter
                 bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError +
                                                   "\r\n...system use 'Inbox' " +
                                                   "instead\r\n");
-                strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixThree;
                 strCsvAttDir = strDestFilePath;
                 if (!File.Exists(strCsvFileName))
                 {
                     int intVar = 1;
                     while (File.Exists(strCsvFileName))
                     {
-                        strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + @"_" + intVar.ToString() +
+                        strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + @"_" + intVar.ToString() +
                                          ConstantsDll.SixThree;
                         intVar += 1;
                     }
@@ -118,21 +118,21 @@ namespace EMLConverter
 
             try
             {
-                int intIndex = strNewItem.LastIndexOf(@"\", StringComparison.Ordinal);
+                int intIndex = strNewItem.LastIndexOf("/", StringComparison.Ordinal);
                 if (intIndex != -1)
                 {
                     string strDirName = strNewItem.Remove(intIndex, strNewItem.Length - intIndex);
-                    intIndex = strDirName.LastIndexOf(@"\", StringComparison.Ordinal);
+                    intIndex = strDirName.LastIndexOf("/", StringComparison.Ordinal);
                     if (intIndex != -1)
                     {
 
                         strDirName = strDirName.Substring(intIndex + 1, strDirName.Length - intIndex - 1);
                     }
-                    strCsvFileName_temp = strDestFilePath + @"\" + strDirName + @"\"
+                    strCsvFileName_temp = strDestFilePath + "/" + strDirName + "/"
                                         + ConstantsDll.FourZero + ConstantsDll.SixTwo;
                     try
                     {
-                        DirectoryInfo fileInfo = Directory.CreateDirectory(strDestFilePath + @"\" + strDirName);
+                        DirectoryInfo fileInfo = Directory.CreateDirectory(strDestFilePath + "/" + strDirName);
                     }
                     catch (Exception ex)
                     {
@@ -141,14 +141,14 @@ namespace EMLConverter
                                                            strError + 
                                                             "\r\n...system use 'Inbox' " + 
                                                             "instead\r\n");
-                        strCsvFileName_temp = strDestFilePath + @"\" + 
+                        strCsvFileName_temp = strDestFilePath + "/" + 
                                               ConstantsDll.FourZero + ConstantsDll.SixTwo;
                         if (!File.Exists(strCsvFileName_temp))
                         {
                             int intVar = 1;
                             while (File.Exists(strCsvFileName_temp))
                             {
-                                strCsvFileName_temp = strDestFilePath + @"\" 
+                                strCsvFileName_temp = strDestFilePath + "/" 
                                                     + ConstantsDll.FourZero + @"_" + intVar.ToString() + ConstantsDll.SixTwo;
                                 intVar += 1;
                             }
@@ -161,11 +161,11 @@ namespace EMLConverter
                             string strTemp = null;
                             strTemp = strCsvFileName_temp.Remove(0, strCsvFileName_temp.Length - 203);
                             strCsvFileName_temp = strTemp;
-                            strCsvFileName_temp += "\\temp.mbox";
+                            strCsvFileName_temp += "/temp.mbox";
                             int intLoopIncrement = 0;
                             while (File.Exists(strCsvFileName_temp))
                             {
-                                strCsvFileName_temp = strTemp + @"_" + intLoopIncrement + "\\temp.mbox";
+                                strCsvFileName_temp = strTemp + @"_" + intLoopIncrement + "/temp.mbox";
                                 intLoopIncrement += 1;
                             }
                         }
@@ -200,7 +200,7 @@ namespace EMLConverter
                 }
                 else
                 {
-                    strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                    strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixTwo;
                     strCsvAttDir = strDestFilePath;
                 }
 
@@ -212,7 +212,7 @@ namespace EMLConverter
                 bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError + 
                                                   "\r\n...system use 'Inbox' " + 
                                                   "instead\r\n");
-                strCsvFileName = strDestFilePath + @"\" + ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixTwo;
                 strCsvAttDir = strDestFilePath;
             }
             return 1;
