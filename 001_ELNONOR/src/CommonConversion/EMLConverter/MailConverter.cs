@@ -16,8 +16,8 @@ namespace EMLConverter
             string strPath = string.Empty;
             try
             {
-                if (strNewItem.Substring(strNewItem.Length - 4, 4) == ConstantsDll.ThreeNine)
-                    strNewItem = strNewItem.Remove(strNewItem.Length - 4, 4);
+                if (strNewItem.Substring(strNewItem.Length - 1, 1) == ConstantsDll.ThreeNine)
+                    strNewItem = strNewItem.Remove(strNewItem.Length - 1, 1);
 
                 int ind = strNewItem.LastIndexOf(ConstantsDll.ThreeNine, StringComparison.Ordinal);
 
@@ -41,7 +41,7 @@ namespace EMLConverter
 
             //Generate the file name which does not exist in destination
             //including if the file path is long for Windows
-            if (TotFilesPerFolderCountList[iForIndex] > 1)
+            if (TotFilesPerFolderCountList[iForIndex] > 0)
             {
                 try
                 {
@@ -194,7 +194,7 @@ namespace EMLConverter
             try
             {
                 string tmp123 = dir;
-                return tmp123.Split('\\');
+                return tmp123.Split('/');
             }
             catch (Exception ex)
             {
