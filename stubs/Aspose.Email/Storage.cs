@@ -123,11 +123,12 @@ namespace Aspose.Email.Storage.Mbox
                 .Append(text.EndsWith("\n") ? text : text + "\n").Append('\n');
             byte[] b = Encoding.Latin1.GetBytes(sb.ToString());
             stream.Write(b, 0, b.Length);
+            stream.Flush();
         }
 
+        // Each message is already flushed, so the caller may close the stream before disposing the writer.
         public void Dispose()
         {
-            stream.Flush();
             if (!leaveOpen)
                 stream.Dispose();
         }
