@@ -169,11 +169,7 @@ namespace EMLConverter
                                 intLoopIncrement += 1;
                             }
                         }
-                        System.IO.File.Create(strCsvFileName_temp).Close();
-                        if (File.Exists(strCsvFileName_temp))
-                        {
-                            File.Delete(strCsvFileName_temp);
-                        }
+                        System.IO.File.AppendAllText(strCsvFileName_temp, "");
                     }
                     catch (Exception ex)
                     {
@@ -184,7 +180,7 @@ namespace EMLConverter
                     }
                     try
                     {
-                        writeStream = new FileStream(strCsvFileName_temp, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                        writeStream = new FileStream(strCsvFileName_temp, FileMode.Append, FileAccess.Write);
                         mboxrdStorageWriter = new MboxrdStorageWriter(writeStream, false);
                     }
                     catch (Exception ex)
