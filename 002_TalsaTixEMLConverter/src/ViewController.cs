@@ -1850,20 +1850,20 @@ namespace EMLConverter
                             if (iExportType == 9)
                             {
                                 int temp3 = Constants.class1Obj.Eight(flag12, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
-                                if (temp3 == 1)
+                                if (temp3 == -2)
                                 {
                                     BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
                                     j++;
                                     iFileCountForDispaly++;
                                     continue;
                                 }
-                                else if (temp3 == 2)
+                                else if (temp3 == -3)
                                 {
                                     j++;
                                     iFileCountForDispaly++;
                                     continue;
                                 }
-                                else if (temp3 == 3)
+                                else if (temp3 == -4)
                                 {
                                     j++;
                                     iFileCountForDispaly++;
@@ -1928,7 +1928,7 @@ namespace EMLConverter
                         if (iExportType == 8)
                         {
                             int temp3 = Constants.class1Obj.Seven(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn, TotFilesPerFolderCountList, j);
-                            if (temp3 == 1)
+                            if (temp3 == -1)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
                                 continue;
@@ -2006,7 +2006,7 @@ namespace EMLConverter
                         if (iExportType == 8)
                         {
                             int temp3 = Constants.class1Obj.Five(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn);
-                            if (temp3 == 1)
+                            if (temp3 == 0)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
                                 continue;
@@ -2223,12 +2223,12 @@ namespace EMLConverter
                                 else if (iExportType == 6)
                                 {
                                     int temp_code = Constants.class1Obj.Nineteen(mmessage, message, strFolderNameToBeAdded, strFolderInPST);
-                                    if (temp_code == 0)
+                                    if (temp_code == 1)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
                                     }
-                                    else if (temp_code == 1)
+                                    else if (temp_code == 0)
                                     {
                                         iCurMsgFilesCount++;
                                         iCurMsgFilesinFolderCount++;
