@@ -149,7 +149,7 @@ namespace EMLConverter
         {
             try
             {
-                if (iFileFlag == 0)
+                if (iFileFlag == 1)
                 {
                     try
                     {
