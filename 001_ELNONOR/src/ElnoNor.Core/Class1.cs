@@ -16,7 +16,7 @@
           /// <returns></returns>
           public string FindThunderbirdPath()
           {
-              string pathTB = String.Empty;
+              string pathTB = ConstantsDll.FiveZero;
               ConstantsDll.TBInstallFlag = 1;
 
               try
