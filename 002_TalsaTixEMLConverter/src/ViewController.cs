@@ -800,7 +800,7 @@ namespace EMLConverter
 
                         int TotMsgCnt = Constants.class1Obj.getMsgFileCountInDir(path);
 
-                        Node C = new Node(path + " (" + TotMsgCnt.ToString() + ")", tname, troot, ID, ParentID, 1, 0, TotMsgCnt, path);
+                        Node C = new Node(path + " (" + TotMsgCnt.ToString() + ")", tname, troot, ID, ParentID, 1, 0, TotMsgCnt, tname);
                         if (C == null)
                         {
                             new NSAlert()
