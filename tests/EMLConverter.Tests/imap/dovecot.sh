@@ -47,6 +47,7 @@ listen = 127.0.0.1
 ssl = no
 disable_plaintext_auth = no
 auth_mechanisms = plain login
+auth_failure_delay = 0
 default_login_user = $luser
 default_internal_user = $iuser
 default_internal_group = $igroup
