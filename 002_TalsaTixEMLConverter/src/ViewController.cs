@@ -1840,7 +1840,7 @@ namespace EMLConverter
                         if (iExportType == 0)
                         {
                             int temp6 = Constants.class1Obj.Nine(temp, ref entityPst);
-                            if (temp6 == 1)
+                            if (temp6 == 0)
                             {
                                 continue;
                             }

@@ -216,7 +216,7 @@ namespace EMLConverter
             {
                 while (LastInd != -1)
                 {
-                    LastInd = innerString.IndexOf('\\');
+                    LastInd = innerString.IndexOf('/');
                     if (LastInd != -1)
                     {
                         string subString12 = innerString.Substring(0, LastInd);
