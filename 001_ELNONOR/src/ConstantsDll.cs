@@ -109,10 +109,8 @@ Other options:
         public const string SixSeven = "AbtModalSegue";
         public static string SixEight = ".pst";
         public static string SixNine = "_";
-        public static string SevenZero = @": The software only extracts the EML files from the Windows OS matching the listed below file extension. If you have these files in any other format then you have to change them to EML format. Only then will this software detect and convert those file formats.
-For this, you can use our EML to PST or PST to EML converter software.";
-        public static string SevenOne = @": EML is an extension for a Unified Email Message that is stored in Microsoft Outlook. Most commonly used when a file is downloaded from MS Exchange Server or Office 365 Exchange Online as email messages are exported into an EML file.
-In order to open an EML file, you need an on-premise or hosted Microsoft Exchange server, Office 365 Exchange Online account or other email client software that supports the EML format with the most popular program being MS Outlook.";
+        public static string SevenZero = "Aborted";
+        public static string SevenOne = "Complete";
         public const string SevenTwo = "ProdCell";
         public const string SevenThree = "Files/ Folders";
         public const string SevenFour = "Total Counts";
@@ -154,53 +152,39 @@ For Example: Click on Add File to select single EML file and for folders click o
         public static int TBInstallFlag = ConstantsDll.newKeyChar - 10;
         public static int SixZero = 100;
         public static bool _quitConfirmed = false;
-        public static string ElevenZero = "Select Folder TP Convert EML to PDF";
+        public static string ElevenZero = "EML";
         public static string ElevenOne = "HTML";
         public static bool MIDFlag = false;
         public static string strDContents = "\"Display Name\",\"Email Address\"";
         public static char szQuotes = (char)34;
         public static char szSep = ',';
         public static string TenTen = "\n";
-        public static string ElevenTwo = @"mailto:support@converter-vendor.example?subject=Support Required for ";
-        public static string ElevenThree = @"?>? Support Department
-?>? +1 (555) 010-0100
-?>? (System configuration and some other details)";
-        public static string ElevenFour = @"?>? support@converter-vendor.example
-?>? Skype: converter.helpdesk";
-        public static string ElevenFive = @":
-
-1. Application unable to perform some operation? 
-2. Application keeps crashing?
-3. Item you want is not working?
-4. Unsure how to use the software?";
-        public static string ElevenSix = @"feature-0810
-feature-0820";
-        public static string ElevenSeven = @"onlineSupport?appName";
-        public static string ElevenEight = @"file:///";
-        public static string ElevenNine = @"? Effortlessly move unlimited number of emails, contacts, calendars, tasks, notes etc. with attachments from EML Files to Microsoft Exchange Server offline PST files.
-? Software allows to selectively migrate the data from Source PST to Destination PST. Users can customize the migration by the following basis:
-? Search without Connecting to Server (Without Internet Connection) automatically/manually.
-? Offline cataloging files and folders to predefine and store a smart catalog for EML Files filenames, extensions.
-? File status report to know Conversion status for complete files and folders.";
-        public static string ElevenTen;
-        public static string TwelveOne = new StringBuilder().AppendFormat(@"
-?> EML Converter Software :{0}{1}{0}", ConstantsDll.efl, ConstantsDll.PRODUCTNAMEDIR).ToString();
-        public static string TwelveTwo;
-        public static string TwelveThree;
-        public static string TwelveFour;
-        public static string TwelveFive;
-        public static string TwelveSix;
-        public static string TwelveSeven;
-        public static string TwelveEight;
-        public static string TwelveNine;
-        public static string TwelveTen;
-        public static string ThirteenOne;
-        public static string ThirteenTwo;
-        public static string ThirteenThree;
+        public static string ElevenTwo = "Folder: ";
+        public static string ElevenThree = "Total ";
+        public static string ElevenFour = " Files: ";
+        public static string ElevenFive = "Converted Contacts Count: ";
+        public static string ElevenSix = "Converted Messages Count: ";
+        public static string ElevenSeven = "Failed Messages Count: ";
+        public static string ElevenEight = "Failed Files:";
+        public static string ElevenNine = "Converted Contacts Count: ";
+        public static string ElevenTen = "Conversion Status: Failed";
+        public static string TwelveOne = "Conversion Status: Success";
+        public static string TwelveTwo = "File: ";
+        public static string TwelveThree = "Destination Path :";
+        public static string TwelveFour = "Total Folders Processed :";
+        public static string TwelveFive = "Total Files Processed :";
+        public static string TwelveSix = "Total Contacts Converted : ";
+        public static string TwelveSeven = "Total Messages Converted : ";
+        public static string TwelveEight = "Total Messages Failed : ";
+        public static string TwelveNine = "Conversion aborted.";
+        public static string TwelveTen = "Conversion completed successfully";
+        public static string ThirteenOne = "This will convert first 25 items in trial edition. Purchase licensed edition for converting all data.";
+        public static string ThirteenTwo = "This will convert first 5 contacts of each distribution list in trial edition. Purchase licensed edition for converting all data.";
+        public static string ThirteenThree = "Trial version";
         public static string ThirteenFour = "Show Report";
-        public static string ThirteenFive;
-        public static string ThirteenSix;
-        public static string ThirteenSeven;
+        public static string ThirteenFive = " file conversion aborted. Please check destination folder ";
+        public static string ThirteenSix = " file conversion completed successfully. Please check destination folder ";
+        public static string ThirteenSeven = "Conversion Complete";
         public static int ThirteenEight = ConstantsDll.FILEEXT.Length + ConstantsDll.CONFIGFILE.Length + 16;
         public static string ThirteenNine = "";
         public static int iMaxFilePathLength = 255;
