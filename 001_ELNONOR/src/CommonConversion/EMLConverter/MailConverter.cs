@@ -369,13 +369,13 @@ namespace EMLConverter
             {
                 savingpath = savingpath + ConstantsDll.Strmsgext;
                 iRetVal = 1;
-                strTmpPath = savingpath.Remove(savingpath.Length - 4);
+                strTmpPath = savingpath.Remove(savingpath.Length - ConstantsDll.Stremlext.Length - ConstantsDll.Strmsgext.Length);
                 while (File.Exists(savingpath))
                 {
-                    savingpath = strTmpPath + "_" + iRetVal.ToString() + ConstantsDll.Strmsgext;
+                    savingpath = strTmpPath + "_" + iRetVal.ToString() + ConstantsDll.Stremlext + ConstantsDll.Strmsgext;
                     iRetVal += 1;
                 }
-                strmsgpath = savingpath.Replace(ConstantsDll.Strmsgext, ConstantsDll.Stremlext);
+                strmsgpath = savingpath.Remove(savingpath.Length - ConstantsDll.Strmsgext.Length);
             }
 
             try
