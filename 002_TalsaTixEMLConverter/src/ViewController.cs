@@ -2206,7 +2206,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 3)
                                 {
-                                    if (Constants.class1Obj.Eighteen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
+                                    if (Constants.class1Obj.Eighteen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 1)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;

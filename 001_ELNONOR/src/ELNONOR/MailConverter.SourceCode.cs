@@ -33,15 +33,15 @@ namespace EMLConverter
                 }
                 if (iFileFlag == 3)
                 {
-                    text2 = strDestFilePath + "\\" + text + ".msg";
+                    text2 = strDestFilePath + "/" + text + ".msg";
                 }
                 else if (radioFlag == 5)
                 {
-                    text2 = strDestFilePath + "\\" + text + ".msg";
+                    text2 = strDestFilePath + "/" + text + ".msg";
                 }
                 else
                 {
-                    text2 = strDestFilePath + "\\" + text + ".msg";
+                    text2 = strDestFilePath + "/" + text + ".msg";
                 }
                 int num = 1;
                 while (File.Exists(text2))
@@ -52,7 +52,7 @@ namespace EMLConverter
                         text2 = string.Concat(new string[]
                         {
                             strDestFilePath,
-                            "\\",
+                            "/",
                             text,
                             "_",
                             num.ToString(),
@@ -64,7 +64,7 @@ namespace EMLConverter
                         text2 = string.Concat(new string[]
                         {
                             strDestFilePath,
-                            "\\",
+                            "/",
                             text,
                             "_",
                             num.ToString(),
@@ -76,7 +76,7 @@ namespace EMLConverter
                         text2 = string.Concat(new string[]
                         {
                             strDestFilePath,
-                            "\\",
+                            "/",
                             text,
                             "_",
                             num.ToString(),
@@ -117,12 +117,12 @@ namespace EMLConverter
                     {
                         string value2 = string.Format("{0}", ex3);
                         LogDll.WriteErrorLog("\n" + value2 + "\n Exception Thrown while Deleting the File");
-                        text2 = strDestFilePath + "\\" + iCurMsgFilesinFolderCount.ToString() + ".msg";
+                        text2 = strDestFilePath + "/" + iCurMsgFilesinFolderCount.ToString() + ".msg";
                     }
                 }
                 else
                 {
-                    text2 = strDestFilePath + "\\" + iCurMsgFilesinFolderCount.ToString() + ".msg";
+                    text2 = strDestFilePath + "/" + iCurMsgFilesinFolderCount.ToString() + ".msg";
                 }
                 try
                 {
