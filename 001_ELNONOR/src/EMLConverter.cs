@@ -29,15 +29,15 @@ namespace EMLConverter
                 }
                 if (iFileFlag == (int)EMLFileFlags.PDF_ONLY)
                 {
-                    strDestFileName2 = strDestFilePath + "\\" + strDestFileName + ".pdf";
+                    strDestFileName2 = strDestFilePath + "/" + strDestFileName + ".oft";
                 }
                 else if (radioFlag == (int)Radios.radio_MSGOnlywithAtts) // radio for msg only with atts has flag 2
                 {
-                    strDestFileName2 = strDestFilePath + "\\" + strDestFileName + ".pdf";
+                    strDestFileName2 = strDestFilePath + "/" + strDestFileName + ".oft";
                 }
                 else
                 {
-                    strDestFileName2 = strDestFilePath + "\\" + strDestFileName + ".pdf";
+                    strDestFileName2 = strDestFilePath + "/" + strDestFileName + ".oft";
                 }
                 int iCounter = 1;
                 while (File.Exists(strDestFileName2))
@@ -45,15 +45,15 @@ namespace EMLConverter
                     strDestFileName2 = string.Empty;
                     if (iFileFlag == (int)EMLFileFlags.PDF_ONLY)
                     {
-                        strDestFileName2 = strDestFilePath + "\\" + strDestFileName + "-" + iCounter.ToString() + ".pdf";
+                        strDestFileName2 = strDestFilePath + "/" + strDestFileName + "-" + iCounter.ToString() + ".oft";
                     }
                     else if (radioFlag == (int)Radios.radio_MSGOnlywithAtts) //radio for msg only with atts has flag 2
                     {
-                        strDestFileName2 = strDestFilePath + "\\" + strDestFileName + "-" + iCounter.ToString() + ".pdf";
+                        strDestFileName2 = strDestFilePath + "/" + strDestFileName + "-" + iCounter.ToString() + ".oft";
                     }
                     else
                     {
-                       strDestFileName2 = strDestFilePath + "\\" + strDestFileName + "-" + iCounter.ToString() + ".pdf";
+                       strDestFileName2 = strDestFilePath + "/" + strDestFileName + "-" + iCounter.ToString() + ".oft";
                     }
                     iCounter = iCounter + 1;
                 }
@@ -64,11 +64,11 @@ namespace EMLConverter
                         string strNewDestFileName = "";
                         strNewDestFileName = strDestFileName2.Remove(164, strDestFileName2.Length - 164);
                         strDestFileName2 = strNewDestFileName;
-                        strDestFileName2 += ".pdf"; // need to add extension, it was by default added when saving
+                        strDestFileName2 += ".oft"; // need to add extension, it was by default added when saving
                         int iCount = 1;
                         while (File.Exists(strDestFileName2))
                         {
-                            strDestFileName2 = strNewDestFileName + "-" + iCount.ToString() + ".pdf";
+                            strDestFileName2 = strNewDestFileName + "-" + iCount.ToString() + ".oft";
                             iCount = iCount + 1;
                         }
                     }
@@ -91,11 +91,11 @@ namespace EMLConverter
                     { 
                         string strError = string.Format("An exception occurred: {0}", ex);
                         bool writeError = LogDll.WriteErrorLog("Error is: " + strError + "EML Converter");
-                        strDestFileName2 = strDestFilePath + "\\" + iCurMsgFilesinFolderCount.ToString() + ".pdf";
+                        strDestFileName2 = strDestFilePath + "/" + iCurMsgFilesinFolderCount.ToString() + ".oft";
                     }
                 }
                 else
-                    strDestFileName2 = strDestFilePath + "\\" + iCurMsgFilesinFolderCount.ToString() + ".pdf";
+                    strDestFileName2 = strDestFilePath + "/" + iCurMsgFilesinFolderCount.ToString() + ".oft";
 
                 try
                 {
@@ -105,7 +105,7 @@ namespace EMLConverter
                         PreserveOriginalDates = true,
                     };
 
-                    string originalFileSavingPath = strDestFilePath + "\\" + strDestFileName + "-" + ".eml";
+                    string originalFileSavingPath = strDestFilePath + "/" + strDestFileName + "-" + ".eml";
                     mailMessageObj.Save(originalFileSavingPath, Aspose.Email.SaveOptions.DefaultMsg);
 
                     Aspose.Email.MailMessage.Load(originalFileSavingPath).Save(strDestFileName2, opts);
