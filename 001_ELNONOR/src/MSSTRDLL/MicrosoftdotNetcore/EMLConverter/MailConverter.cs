@@ -29,16 +29,16 @@ namespace EMLConverter
                 }
                 if (iFileFlag == (int)SplitSeperateflag.SeperateFile)
                 {
-                    destinationName = strDestFilePath + @"\" + savingName + ".eml";
+                    destinationName = strDestFilePath + @"/" + savingName + ".mht";
                 }
 
                 else if (radioFlag == (int)ConversionType.oneTone)
                 {
-                    destinationName = strDestFilePath + @"\" + savingName + ".eml";
+                    destinationName = strDestFilePath + @"/" + savingName + ".mht";
                 }
                 else
                 {
-                    destinationName = strDestFilePath + @"\" + savingName + ".eml";
+                    destinationName = strDestFilePath + @"/" + savingName + ".mht";
                 }
                 int counter = 1;
                 while (File.Exists(destinationName))
@@ -46,15 +46,15 @@ namespace EMLConverter
                     destinationName = "";
                     if (iFileFlag == (int)SplitSeperateflag.SeperateFile)
                     {
-                        destinationName = strDestFilePath + @"\" + savingName + "_" + counter + ".eml";
+                        destinationName = strDestFilePath + @"/" + savingName + "_" + counter + ".mht";
                     }
                     else if (radioFlag == (int)ConversionType.oneTone)
                     {
-                        destinationName = strDestFilePath + @"\" + savingName + "_" + counter + ".eml";
+                        destinationName = strDestFilePath + @"/" + savingName + "_" + counter + ".mht";
                     }
                     else
                     {
-                        destinationName = strDestFilePath + @"\" + savingName + "_" + counter + ".eml";
+                        destinationName = strDestFilePath + @"/" + savingName + "_" + counter + ".mht";
                     }
 
                     counter = counter + 1;
@@ -66,11 +66,11 @@ namespace EMLConverter
                         string filename = "";
                         filename = destinationName.Remove(244, destinationName.Length - 244);
                         destinationName = filename;
-                        destinationName += ".eml";
+                        destinationName += ".mht";
                         int i = 0;
                         while (File.Exists(destinationName))
                         {
-                            destinationName = filename + "_" + i + ".eml";
+                            destinationName = filename + "_" + i + ".mht";
                             i = i + 1;
                         }
                     }
@@ -91,12 +91,12 @@ namespace EMLConverter
                     {
                         string strMsg = string.Format("EMLConverterDLL : 7452 : The exception is  {0}\n", ex);
                         bool bConversionFlag = LogDll.WriteErrorLog(LogDll.sStandardErrorMsg + strMsg + "While Deleting the file");
-                        destinationName = strDestFilePath + @"\" + iCurMsgFilesinFolderCount + ".eml";
+                        destinationName = strDestFilePath + @"/" + iCurMsgFilesinFolderCount + ".mht";
                     }
                 }
                 else
                 {
-                    destinationName = strDestFilePath + @"\" + iCurMsgFilesinFolderCount + ".eml";
+                    destinationName = strDestFilePath + @"/" + iCurMsgFilesinFolderCount + ".mht";
                 }
                 try
                 {
@@ -130,15 +130,15 @@ namespace EMLConverter
                     destinationPath = strDestFilePath;
                     if (iFileFlag == (int)SplitSeperateflag.SeperateFile)
                     {
-                        destinationName = strDestFilePath + @"\" + savingName + ".html";
+                        destinationName = strDestFilePath + @"/" + savingName + ".html";
                     }
                     else if (radioFlag == (int)ConversionType.oneTone)
                     {
-                        destinationName = strDestFilePath + @"\" + savingName + ".html";
+                        destinationName = strDestFilePath + @"/" + savingName + ".html";
                     }
                     else
                     {
-                        destinationName = strDestFilePath + @"\" + savingName + ".html";
+                        destinationName = strDestFilePath + @"/" + savingName + ".html";
                     }
 
                     try
@@ -146,7 +146,7 @@ namespace EMLConverter
 
                         if (Directory.Exists(destinationPath))
                         {
-                            destinationPath += @"\";
+                            destinationPath += @"/";
                             try
                             {
                                 DirectoryInfo di = Directory.CreateDirectory(destinationPath);
@@ -180,15 +180,15 @@ namespace EMLConverter
 
                         if (iFileFlag == (int)SplitSeperateflag.SeperateFile)
                         {
-                            destinationName = strDestFilePath + @"\" + savingName + "_" + counter + ".html";
+                            destinationName = strDestFilePath + @"/" + savingName + "_" + counter + ".html";
                         }
                         else if (radioFlag == (int)ConversionType.oneTone)
                         {
-                            destinationName = strDestFilePath + @"\" + savingName + "_" + counter + ".html";
+                            destinationName = strDestFilePath + @"/" + savingName + "_" + counter + ".html";
                         }
                         else
                         {
-                            destinationName = strDestFilePath + @"\" + savingName + "_" + counter + ".html";
+                            destinationName = strDestFilePath + @"/" + savingName + "_" + counter + ".html";
                         }
 
                         counter = counter + 1;
@@ -225,12 +225,12 @@ namespace EMLConverter
                         {
                             string strMsg = string.Format("EMLConverterDLL : 7717 : The exception is  {0}\n", ex);
                             LogDll.WriteErrorLog(LogDll.sStandardErrorMsg + strMsg + "While Deleting the file");
-                            destinationName = strDestFilePath + @"\" + iCurMsgFilesinFolderCount + ".html";
+                            destinationName = strDestFilePath + @"/" + iCurMsgFilesinFolderCount + ".html";
                         }
                     }
                     else
                     {
-                        destinationName = strDestFilePath + @"\" + iCurMsgFilesinFolderCount + ".html";
+                        destinationName = strDestFilePath + @"/" + iCurMsgFilesinFolderCount + ".html";
                     }
                     string filePath = destinationName;
                     try
@@ -310,7 +310,7 @@ namespace EMLConverter
                                     singleAttchLongFileName = singleAttchLongFileName.Replace(@"*", @"");
 
 
-                                    string saveAttchmentsPath = destinationPath + @"\" + singleAttchLongFileName;
+                                    string saveAttchmentsPath = destinationPath + @"/" + singleAttchLongFileName;
 
                                     FileInfo attchFileInfo = new FileInfo(saveAttchmentsPath);
 
@@ -320,7 +320,7 @@ namespace EMLConverter
                                     int z = 0;
                                     while (File.Exists(saveAttchmentsPath))
                                     {
-                                        saveAttchmentsPath = destinationPath + @"\" + tempFile + "_" + z + ext;
+                                        saveAttchmentsPath = destinationPath + @"/" + tempFile + "_" + z + ext;
                                         z = z + 1;
                                     }
                                     attachment.Save(saveAttchmentsPath);
