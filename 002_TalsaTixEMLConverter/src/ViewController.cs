@@ -2135,6 +2135,15 @@ namespace EMLConverter
                                 if (message != null)
                                     message.Dispose();
 
+                                FailedFilesPerFolderCountList[j]++;
+                                if (FailedFilesNamesPerFolderList[j].Length == 0)
+                                {
+                                    FailedFilesNamesPerFolderList[j] = y;
+                                }
+                                else
+                                {
+                                    FailedFilesNamesPerFolderList[j] = FailedFilesNamesPerFolderList[j] + ConstantsDll.FourZero + y;
+                                }
                                 iCurMsgFilesCount++;
                                 iCurMsgFilesinFolderCount++;
 
