@@ -1840,7 +1840,7 @@ namespace EMLConverter
                         if (iExportType == 0)
                         {
                             int temp6 = Constants.class1Obj.Nine(temp, ref entityPst);
-                            if (temp6 == 1)
+                            if (temp6 == 0)
                             {
                                 continue;
                             }
@@ -2135,6 +2135,15 @@ namespace EMLConverter
                                 if (message != null)
                                     message.Dispose();
 
+                                FailedFilesPerFolderCountList[j]++;
+                                if (FailedFilesNamesPerFolderList[j].Length == 0)
+                                {
+                                    FailedFilesNamesPerFolderList[j] = y;
+                                }
+                                else
+                                {
+                                    FailedFilesNamesPerFolderList[j] = FailedFilesNamesPerFolderList[j] + ConstantsDll.FourZero + y;
+                                }
                                 iCurMsgFilesCount++;
                                 iCurMsgFilesinFolderCount++;
 
@@ -2206,7 +2215,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 3)
                                 {
-                                    if (Constants.class1Obj.Eighteen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
+                                    if (Constants.class1Obj.Eighteen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 1)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;

@@ -216,7 +216,7 @@ namespace EMLConverter
             {
                 while (LastInd != -1)
                 {
-                    LastInd = innerString.IndexOf('\\');
+                    LastInd = innerString.IndexOf('/');
                     if (LastInd != -1)
                     {
                         string subString12 = innerString.Substring(0, LastInd);
@@ -369,13 +369,13 @@ namespace EMLConverter
             {
                 savingpath = savingpath + ConstantsDll.Strmsgext;
                 iRetVal = 1;
-                strTmpPath = savingpath.Remove(savingpath.Length - 4);
+                strTmpPath = savingpath.Remove(savingpath.Length - ConstantsDll.Stremlext.Length - ConstantsDll.Strmsgext.Length);
                 while (File.Exists(savingpath))
                 {
-                    savingpath = strTmpPath + "_" + iRetVal.ToString() + ConstantsDll.Strmsgext;
+                    savingpath = strTmpPath + "_" + iRetVal.ToString() + ConstantsDll.Stremlext + ConstantsDll.Strmsgext;
                     iRetVal += 1;
                 }
-                strmsgpath = savingpath.Replace(ConstantsDll.Strmsgext, ConstantsDll.Stremlext);
+                strmsgpath = savingpath.Remove(savingpath.Length - ConstantsDll.Strmsgext.Length);
             }
 
             try
