@@ -28,16 +28,16 @@ namespace EMLConverter
         {
             String tempPath = Path.GetTempPath();
 
-            if (tempPath.Substring(tempPath.Length - 1, 1) != "\\")
+            if (tempPath.Substring(tempPath.Length - 1, 1) != "/")
             {
-                tempPath += "\\";
+                tempPath += "/";
             }
 
             String strProcessedFile = string.Empty;
 
             try
             {
-                tempPath += "actvtemp\\";
+                tempPath += "actvtemp/" + Guid.NewGuid().ToString("N") + "/";
 
                 if (!Directory.Exists(tempPath))
                 {
@@ -75,18 +75,18 @@ namespace EMLConverter
 
                 if (iFileFlag == 0)
                 {
-                    fname = strDestFilePath + "\\" + FileName + ".html";
+                    fname = strDestFilePath + "/" + FileName + ".html";
                 }
                 else
                 {
 
                     if (radioFlag == 1)
                     {
-                        fname = strDestFilePath + "\\" + FileName + ".html";
+                        fname = strDestFilePath + "/" + FileName + ".html";
                     }
                     else
                     {
-                        fname = strDestFilePath + "\\" + FileName + ".html";
+                        fname = strDestFilePath + "/" + FileName + ".html";
                     }
                 }
 
@@ -98,17 +98,17 @@ namespace EMLConverter
 
                     if (iFileFlag == 0)
                     {
-                        fname = strDestFilePath + @"\" + FileName + @"_" + iFileDuplicationHandlingFlagCount + @".html";
+                        fname = strDestFilePath + "/" + FileName + @"_" + iFileDuplicationHandlingFlagCount + @".html";
                     }
                     else
                     {
                         if (radioFlag == 1)
                         {
-                            fname = strDestFilePath + @"\" + FileName + @"_" + iFileDuplicationHandlingFlagCount + @".html";
+                            fname = strDestFilePath + "/" + FileName + @"_" + iFileDuplicationHandlingFlagCount + @".html";
                         }
                         else
                         {
-                            fname = strDestFilePath + @"\" + FileName + @"_" + iFileDuplicationHandlingFlagCount + @".html";
+                            fname = strDestFilePath + "/" + FileName + @"_" + iFileDuplicationHandlingFlagCount + @".html";
                         }
                     }
                     iFileDuplicationHandlingFlagCount += 15;
@@ -147,7 +147,7 @@ namespace EMLConverter
                 }
                 else
                 {
-                    fname = strDestFilePath + @"\" + FileName.ToString() + @".html";
+                    fname = strDestFilePath + "/" + FileName.ToString() + @".html";
                 }
 
 
@@ -250,7 +250,7 @@ namespace EMLConverter
                         AttachmentFileName = AttachmentFileName.Replace((char)47, (char)45);    // /
                         AttachmentFileName = AttachmentFileName.Replace((char)63, (char)95);    // ?
 
-                        string sAttachmentPath = tempPath + @"\" + AttachmentFileName;
+                        string sAttachmentPath = tempPath + AttachmentFileName;
                         string sAttachmentPathNew = sAttachmentPath;
 
                         int iAttachmentNamingHandlingCount = 1;
@@ -262,7 +262,7 @@ namespace EMLConverter
                             string sExt = fiFileAtt.Extension;
 
                             string sFileNameWithoutExtension = sFileNamewithoutExt.Remove(sFileNamewithoutExt.Length - sExt.Length, sExt.Length);
-                            sAttachmentPath = tempPath + @"\" + sFileNameWithoutExtension + @"_" + iAttachmentNamingHandlingCount + sExt;
+                            sAttachmentPath = tempPath + sFileNameWithoutExtension + @"_" + iAttachmentNamingHandlingCount + sExt;
 
                             iAttachmentNamingHandlingCount += 1;
                         }
@@ -537,17 +537,17 @@ namespace EMLConverter
 
                 if (iFileFlag == 0)
                 {
-                    strPath = strDestFilePath + @"\" + FileName + ".pdf";
+                    strPath = strDestFilePath + "/" + FileName + ".pdf";
                 }
                 else
                 {
                     if (radioFlag == 1)
                     {
-                        strPath = strDestFilePath + @"\" + FileName + ".pdf";
+                        strPath = strDestFilePath + "/" + FileName + ".pdf";
                     }
                     else
                     {
-                        strPath = strDestFilePath + @"\" + FileName + ".pdf";
+                        strPath = strDestFilePath + "/" + FileName + ".pdf";
                     }
                 }
 
@@ -559,17 +559,17 @@ namespace EMLConverter
 
                     if (iFileFlag == 0)
                     {
-                        strPath = strDestFilePath + @"\" + FileName + @"_" + iFileDuplicationHandlingCount + @".pdf";
+                        strPath = strDestFilePath + "/" + FileName + @"_" + iFileDuplicationHandlingCount + @".pdf";
                     }
                     else
                     {
                         if (radioFlag == 1)
                         {
-                            strPath = strDestFilePath + @"\" + FileName + @"_" + iFileDuplicationHandlingCount + @".pdf";
+                            strPath = strDestFilePath + "/" + FileName + @"_" + iFileDuplicationHandlingCount + @".pdf";
                         }
                         else
                         {
-                            strPath = strDestFilePath + @"\" + FileName + @"_" + iFileDuplicationHandlingCount + @".pdf";
+                            strPath = strDestFilePath + "/" + FileName + @"_" + iFileDuplicationHandlingCount + @".pdf";
                         }
                     }
                     iFileDuplicationHandlingCount += 15;
@@ -608,7 +608,7 @@ namespace EMLConverter
                 }
                 else
                 {
-                    strPath = strDestFilePath + @"\" + (iCurMsgFilesinFolderCount).ToString() + @".pdf";
+                    strPath = strDestFilePath + "/" + (iCurMsgFilesinFolderCount).ToString() + @".pdf";
                 }
 
                 MemoryStream targetStream = new MemoryStream(Encoding.UTF8.GetBytes(DTWrite));
@@ -770,7 +770,7 @@ namespace EMLConverter
                             foreach (string filename in Directory.EnumerateFiles(tempPath, "*.*", SearchOption.AllDirectories))
                             {
                                 FileInfo fiAttachment = new FileInfo(filename);
-                                string sCopyPath = strAttachmentFolder + @"\" + fiAttachment.Name;
+                                string sCopyPath = strAttachmentFolder + "/" + fiAttachment.Name;
                                 File.Copy(filename, sCopyPath);
                             }
                         }
@@ -1515,7 +1515,7 @@ namespace EMLConverter
 
                 }
 
-                if (ConstantsDll.strProdTypeG == "Evaluation")
+                if (ConstantsDll.strProdTypeG == ConstantsDll.ThreeFour)
                 {
                     try
                     {
@@ -1538,8 +1538,9 @@ namespace EMLConverter
                 {
                     File.Delete(filestodel);
                 }
+                Directory.Delete(tempPath, true);
 
-                return 1;
+                return 0;
             }
             catch (Exception ex)
             {
