@@ -2295,7 +2295,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 11)
                                 {
-                                    if (Constants.class1Obj.Thirteen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
+                                    if (Constants.class1Obj.Twelve(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
@@ -2303,7 +2303,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 12)
                                 {
-                                    if (Constants.class1Obj.Twelve(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
+                                    if (Constants.class1Obj.Thirteen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
