@@ -40,15 +40,15 @@ namespace EMLConverter
                 strSaveCheckPath = strDestFilePath;
                 if (iFileFlag == 1)
                 {
-                    strMailPath = strDestFilePath + "\\" + strGeneratedName + ".eml";
+                    strMailPath = strDestFilePath + "/" + strGeneratedName + ".eml";
                 }
                 else if (radioFlag == 2)
                 {
-                    strMailPath = strDestFilePath + "\\" + strGeneratedName + ".eml";
+                    strMailPath = strDestFilePath + "/" + strGeneratedName + ".eml";
                 }
                 else
                 {
-                    strMailPath = strDestFilePath + "\\" + strGeneratedName + ".eml";
+                    strMailPath = strDestFilePath + "/" + strGeneratedName + ".eml";
                 }
 
                 try
@@ -57,7 +57,7 @@ namespace EMLConverter
                     {
 
 
-                        strSaveCheckPath = strSaveCheckPath + "\\";
+                        strSaveCheckPath = strSaveCheckPath + "/";
                         try
                         {
                             DirectoryInfo di = Directory.CreateDirectory(strSaveCheckPath);
@@ -94,17 +94,17 @@ namespace EMLConverter
              if (iFileFlag == 1)
                     {
 
-                        strMailPath = strDestFilePath + "\\" + strGeneratedName + "-" + iMatch + ".eml";
+                        strMailPath = strDestFilePath + "/" + strGeneratedName + "-" + iMatch + ".eml";
 
                     }
                     else if (radioFlag == 2)
                     {
-                        strMailPath = strDestFilePath + "\\" + strGeneratedName + "-" + iMatch + ".eml";
+                        strMailPath = strDestFilePath + "/" + strGeneratedName + "-" + iMatch + ".eml";
                     }
                     else
                     {
 
-                        strMailPath = strDestFilePath + "\\" + strGeneratedName + "-" + iMatch + ".eml";
+                        strMailPath = strDestFilePath + "/" + strGeneratedName + "-" + iMatch + ".eml";
                     }
                     iMatch = iMatch + 1;
                   
@@ -148,12 +148,12 @@ namespace EMLConverter
                     {
                         string strLogMessageText1 = string.Format("Error in File.Delete FilePath=={0}", ex3);
                         bool fo = LogDll.WriteErrorLog(@"ParserEngine" + strLogMessageText1 + @":" + "MSG to MIME Conversion:" + "");
-                        strMailPath = strDestFilePath + "\\" + iCurMsgFilesinFolderCount + ".eml";
+                        strMailPath = strDestFilePath + "/" + iCurMsgFilesinFolderCount + ".eml";
                     }
                 }
                 else
                 {
-                    strMailPath = strDestFilePath + "\\" + iCurMsgFilesinFolderCount + ".eml";
+                    strMailPath = strDestFilePath + "/" + iCurMsgFilesinFolderCount + ".eml";
                 }
                 
                 strcurSourceHTMFilepath = strMailPath;
@@ -176,7 +176,7 @@ namespace EMLConverter
                 {
 
 
-                    dummyCurrentfilePath4 = strcurSourceHTMFilepath.Substring(strDestFilePath.Length + 1, i2 - (strDestFilePath.Length + 1));
+                    dummyCurrentfilePath4 = strcurSourceHTMFilepath.Substring(0, i2 - 4);
                     dummyCurrentfilePath4 = dummyCurrentfilePath4 + ".txt";
 
                     if (dummyCurrentfilePath4.Length > 250)
@@ -303,7 +303,7 @@ namespace EMLConverter
                                 filename1 = filename1.Replace('"', '_');
 
 
-                                string strChildMail = string.Concat(strSaveCheckPath, @"\", filename1);
+                                string strChildMail = string.Concat(strSaveCheckPath, "/", filename1);
                                 string ms1 = strChildMail;
 
 
@@ -318,7 +318,7 @@ namespace EMLConverter
                                     string name1 = f.Remove(f.Length - (ext44.Length), (ext44).Length);
 
 
-                                    strChildMail = strSaveCheckPath + @"\" + name1 + "-" + i + ext44;
+                                    strChildMail = strSaveCheckPath + "/" + name1 + "-" + i + ext44;
                                     i = i + 1;
                                 }
                                 attachment.Save(strChildMail);
@@ -565,13 +565,13 @@ namespace EMLConverter
                 try
                 {
                     string name1 = "";
-                    name1 = dummyCurrentfilePath4.Substring(168, dummyCurrentfilePath4.Length - 168);
+                    name1 = dummyCurrentfilePath4.Substring(0, dummyCurrentfilePath4.Length - 4);
                     int no = 1;
 
                     while (System.IO.File.Exists(dummyCurrentfilePath4))
                     {
 
-                        dummyCurrentfilePath4 = name1 + "-" + no + ".eml";
+                        dummyCurrentfilePath4 = name1 + "-" + no + ".txt";
                         no = no + 1;
                     }
 
@@ -582,7 +582,7 @@ namespace EMLConverter
 
                     Aspose.Words.Loading.HtmlLoadOptions loadOptions = new Aspose.Words.Loading.HtmlLoadOptions();
                     loadOptions.ResourceLoadingCallback = new HTMLCallBack();
-                    Aspose.Words.Saving.SaveOutputParameters saveResult = new Aspose.Words.Document(htmlStream, loadOptions).Save(dummyCurrentfilePath4, Aspose.Words.SaveFormat.Pdf);
+                    Aspose.Words.Saving.SaveOutputParameters saveResult = new Aspose.Words.Document(htmlStream, loadOptions).Save(dummyCurrentfilePath4, Aspose.Words.SaveFormat.Text);
 
                     if (File.Exists(strcurSourceHTMFilepath))
                     {
@@ -592,7 +592,7 @@ namespace EMLConverter
 
 
 
-                    return 1;
+                    return 0;
 
 
                 }
@@ -614,7 +614,7 @@ namespace EMLConverter
                 bool lo = LogDll.WriteErrorLog(@"ParserEngine" + strLogMessageText9 + @":" + "MSG to MIME Conversion:" + "MSG to MIME Failed");
             }
 
-            return 0;
+            return 1;
 
 
 
