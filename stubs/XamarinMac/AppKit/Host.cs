@@ -341,7 +341,7 @@ namespace AppKit
                     Wait();
                     break;
                 case "show":
-                    Show();
+                    Show(rest);
                     break;
                 case "close":
                     var window = Windows.LastOrDefault();
@@ -381,7 +381,9 @@ namespace AppKit
             return null;
         }
 
-        static void Show()
+        // Prints the front window: its title and tab, then each visible control; with a name, only that control,
+        // hidden or not (a hidden tab's pop-up lists its items all the same).
+        static void Show(string name)
         {
             var window = Windows.LastOrDefault();
             if (window == null)
@@ -389,23 +391,36 @@ namespace AppKit
                 Print("no window");
                 return;
             }
-            var views = Walk(window.ContentViewController.View).Where(v => v.Visible).ToList();
+            var all = Walk(window.ContentViewController.View).ToList();
+            if (name.Length > 0)
+            {
+                var named = all.FirstOrDefault(v => v.Outlets != null && v.Outlets.Split('/').Contains(name));
+                if (named == null)
+                    Print("no control " + name);
+                else
+                    Show(named);
+                return;
+            }
+            var views = all.Where(v => v.Visible).ToList();
             var tabs = views.OfType<NSTabView>().FirstOrDefault();
             Print($"window \"{window.Title}\"" + (tabs == null ? "" : " tab " + tabs.Selected?.Label));
             foreach (var view in views)
-            {
-                string text = Describe(view);
-                if (text != null)
-                    Print("  " + text + (view is NSControl c && !c.Enabled ? " (disabled)" : ""));
-                if (view is NSTableView table)
-                    for (int i = 0; i < table.Rows.Count; i++)
-                    {
-                        var (depth, cells) = table.Rows[i];
-                        var check = cells.SelectMany(Walk).OfType<NSButton>().FirstOrDefault();
-                        Print($"    {i}{(table.IsSelected(i) ? "*" : "")}: {new string(' ', 2 * depth)}{(check == null ? "" : "[" + State(check.State) + "] ")}"
-                            + string.Join(" | ", cells.Select(Text)));
-                    }
-            }
+                Show(view);
+        }
+
+        static void Show(NSView view)
+        {
+            string text = Describe(view);
+            if (text != null)
+                Print("  " + text + (view is NSControl c && !c.Enabled ? " (disabled)" : "") + (view.Visible ? "" : " (hidden)"));
+            if (view is NSTableView table)
+                for (int i = 0; i < table.Rows.Count; i++)
+                {
+                    var (depth, cells) = table.Rows[i];
+                    var check = cells.SelectMany(Walk).OfType<NSButton>().FirstOrDefault();
+                    Print($"    {i}{(table.IsSelected(i) ? "*" : "")}: {new string(' ', 2 * depth)}{(check == null ? "" : "[" + State(check.State) + "] ")}"
+                        + string.Join(" | ", cells.Select(Text)));
+                }
         }
 
         static string Describe(NSView view)
