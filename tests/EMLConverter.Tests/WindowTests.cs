@@ -171,7 +171,7 @@ namespace EMLConverter.Tests
             string home = Home();
 
             string output = ProgramRunner.Run(home, ToTab3(home, "pick PopupExportType PDF", "show", "pick PopupExportType IMAP", "show",
-                "pick PopupExportType Thunderbird", "show", "pick PopupExportType EML", $"choose {home}/out", "click Tab3Box2DestBrowseButton",
+                "pick PopupExportType Thunderbird", "show", "pick PopupExportType EML", "show Tab3Box2THelp", $"choose {home}/out", "click Tab3Box2DestBrowseButton",
                 "pick PopupNameCon Auto Increment", "show DestPathField", "click NextButton", "wait",
                 "click BackButton", "check Tab3Box2Radio on", "show DestPathField", "click NextButton", "wait"));
 
@@ -183,10 +183,13 @@ namespace EMLConverter.Tests
                 + "  check CheckDefault \"Upload into the default folder\" off\n", shows[2]);
             Assert.DoesNotContain("Tab3Box2", shows[2]);
             Assert.DoesNotContain("Tab3PdfAtt", shows[2]);
-            Assert.Contains("radio Tab3Box2Radio \"Save in source folder\" off (disabled)", shows[3]);
+            Assert.Contains("> pick PopupExportType Thunderbird\nalert Warning: " + ConstantsDll.TAB3_TB_HELP_TEXT + " |  | [OK] -> OK\n", output);
+            Assert.Contains("  label DestPathField \"\"\n", shows[3]);
+            Assert.Contains("radio Tab3Box2Radio \"Save in source folder\" off (disabled)\n  button Tab3Box2THelp", shows[3]);
             Assert.Contains("(disabled)\n", shows[3].Substring(shows[3].IndexOf("popup PopupNameCon")));
-            Assert.Contains($"label DestPathField \"{home}/out\"", shows[4]);
-            Assert.Contains($"label DestPathField \"{home}/in\"", shows[5]);
+            Assert.Matches("^ Tab3Box2THelp\n  button Tab3Box2THelp \"[^\n]*\" \\(hidden\\)\n", shows[4]);
+            Assert.Contains($"label DestPathField \"{home}/out\"", shows[5]);
+            Assert.Contains($"label DestPathField \"{home}/in\"", shows[6]);
             // Radio off: a dated folder under the destination, with the input's folders; Auto Increment names.
             var dated = Directory.GetDirectories(Path.Combine(home, "out")).Single();
             Assert.Equal(new[] { "in/0.eml", "in/sub/0.eml" }, Converted(dated));
