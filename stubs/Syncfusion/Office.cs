@@ -10,6 +10,7 @@ namespace Syncfusion.DocIO
 {
     public enum FormatType
     {
+        Automatic,
         Docx,
         Rtf
     }

@@ -44,6 +44,13 @@ namespace Syncfusion.Pdf
     public abstract class PdfDocumentBase
     {
         internal readonly List<PdfPage> PageList = new List<PdfPage>();
+        internal readonly List<IDisposable> Owned = new List<IDisposable>();
+
+        // obj is disposed when the document is closed (a merged source stream, read up to the save).
+        public void DisposeOnClose(IDisposable obj)
+        {
+            Owned.Add(obj);
+        }
 
         // Appends every page of the PDF read from src; its embedded files go along when dest is saved.
         public static void Merge(PdfDocumentBase dest, Stream src)
@@ -79,7 +86,12 @@ namespace Syncfusion.Pdf
             foreach (PdfPage page in PageList)
             {
                 TS.PdfReader reader = page.Source ?? page.Render();
-                copy.AddPage(copy.GetImportedPage(reader, page.SourcePage));
+                // A drawn page gives more than one where paginated text runs over.
+                int last = page.Source == null ? reader.NumberOfPages : page.SourcePage;
+                for (int i = page.SourcePage; i <= last; i++)
+                {
+                    copy.AddPage(copy.GetImportedPage(reader, i));
+                }
                 if (page.Source != null && sources.Add(page.Source))
                 {
                     CopyEmbeddedFiles(page.Source, copy);
@@ -110,7 +122,7 @@ namespace Syncfusion.Pdf
             Close(false);
         }
 
-        // Releases the pages and the merged documents they were read from.
+        // Releases the pages, the merged documents they were read from, and what DisposeOnClose was given.
         public void Close(bool completely)
         {
             foreach (PdfPage page in PageList)
@@ -118,6 +130,11 @@ namespace Syncfusion.Pdf
                 page.Source?.Close();
             }
             PageList.Clear();
+            foreach (IDisposable obj in Owned)
+            {
+                obj.Dispose();
+            }
+            Owned.Clear();
         }
     }
 
@@ -278,7 +295,8 @@ namespace Syncfusion.Pdf.Graphics
 
     public enum PdfLayoutType
     {
-        OnePage
+        OnePage,
+        Paginate
     }
 
     public enum PdfLayoutBreakType
@@ -307,7 +325,8 @@ namespace Syncfusion.Pdf.Graphics
             this.font = font;
         }
 
-        // Lays the text out in the bounds, wrapping lines; with OnePage, what does not fit is left out.
+        // Lays the text out in the bounds, wrapping lines; with OnePage, what does not fit is left out; with Paginate,
+        // it goes on in the same bounds of new pages.
         public PdfTextLayoutResult Draw(PdfPage page, RectangleF layoutRectangle, PdfLayoutFormat format)
         {
             T.Phrase phrase = new T.Phrase(text.Replace("\r\n", "\n"), new T.Font(font.BaseFont, font.Size));
@@ -315,7 +334,13 @@ namespace Syncfusion.Pdf.Graphics
             {
                 TS.ColumnText column = new TS.ColumnText(content);
                 column.SetSimpleColumn(phrase, area.Left, area.Bottom, area.Right, area.Top, font.Size * 1.2f, T.Element.ALIGN_LEFT);
-                column.Go();
+                int status = column.Go();
+                while (format.Layout == PdfLayoutType.Paginate && TS.ColumnText.HasMoreText(status))
+                {
+                    content.PdfDocument.NewPage();
+                    column.SetSimpleColumn(area.Left, area.Bottom, area.Right, area.Top);
+                    status = column.Go();
+                }
             });
             return new PdfTextLayoutResult();
         }

@@ -172,6 +172,7 @@ namespace EMLConverter
                 {
                     string strErrMsg = string.Format("Exception occured - {0}", ex);
                     bool bWrite = LogDll.WriteErrorLog(LogDll.s_RemoteHeader + strErrMsg + LogDll.s_RemoteTrailer);
+                    msg = mapiMessageObj;
                 }
 
                 string strCCAddress = string.Empty;
@@ -233,8 +234,8 @@ namespace EMLConverter
 
                         if (AttachmentFileName.Length > 0)
                         {
-                            readText += AttachmentFileName;
-                            readText += @"\n";
+                            readText += System.Net.WebUtility.HtmlEncode(AttachmentFileName);
+                            readText += "\n";
                         }
 
                         string sTTt = AttachmentFileName.Trim();
@@ -248,6 +249,7 @@ namespace EMLConverter
                         AttachmentFileName = AttachmentFileName.Replace((char)125, (char)95);   // }
                         AttachmentFileName = AttachmentFileName.Replace((char)126, (char)95);   // ~
                         AttachmentFileName = AttachmentFileName.Replace((char)47, (char)45);    // /
+                        AttachmentFileName = AttachmentFileName.Replace((char)92, (char)45);    // \
                         AttachmentFileName = AttachmentFileName.Replace((char)63, (char)95);    // ?
 
                         string sAttachmentPath = tempPath + AttachmentFileName;
@@ -267,7 +269,15 @@ namespace EMLConverter
                             iAttachmentNamingHandlingCount += 1;
                         }
 
-                        attachment.Save(sAttachmentPath);
+                        try
+                        {
+                            attachment.Save(sAttachmentPath);
+                        }
+                        catch (Exception ex)
+                        {
+                            string strErrMsg = string.Format("Exception occured - {0}", ex);
+                            LogDll.WriteErrorLog(LogDll.s_RemoteHeader + strErrMsg + LogDll.s_RemoteTrailer);
+                        }
                     }
                 }
 
@@ -422,7 +432,7 @@ namespace EMLConverter
                         DTWrite += @"<BR>";
                         DTWrite += @"<B><U>Subject:";
                         DTWrite += @"</U></B>";
-                        DTWrite += @"&nbsp;&nbsp;" + mailMessageObj.Subject.ToString();
+                        DTWrite += @"&nbsp;&nbsp;" + System.Net.WebUtility.HtmlEncode(mailMessageObj.Subject.ToString());
                         DTWrite += @"</BR>";
                         string sTemp = (mailMessageObj.Subject.ToString());
                         string sTTtt = sTemp.Trim();
@@ -617,17 +627,17 @@ namespace EMLConverter
                     NReco.PdfGenerator.HtmlToPdfConverter htmlToPdf = new NReco.PdfGenerator.HtmlToPdfConverter();
                     htmlToPdf.License.SetLicenseKey("LICENSE_OWNER", "LICENSE_KEY");
 
-                    htmlToPdf.WkHtmlToPdfExeName = @"D:\EMLConverter_Version_II_270_Test7_PDF\PdfToolsWkHtmlToPdf.exe";
+                    htmlToPdf.WkHtmlToPdfExeName = "wkhtmltopdf";
                     if (ConstantsDll.iECCheck == 0)
                     {
-                        htmlToPdf.CustomWkHtmlPageArgs = "--enable-local-file-access --javascript-delay 0 --print-media-type --enable-external-links";
+                        htmlToPdf.CustomWkHtmlPageArgs = "--disable-local-file-access --javascript-delay 0 --print-media-type --enable-external-links";
                     }
                     else
                     {
-                        htmlToPdf.CustomWkHtmlPageArgs = "--enable-local-file-access --javascript-delay 0 --print-media-type --enable-external-links";
+                        htmlToPdf.CustomWkHtmlPageArgs = "--disable-local-file-access --javascript-delay 0 --print-media-type --enable-external-links";
                     }
 
-                    htmlToPdf.PdfToolPath = @"D:\EMLConverter_Version_II_270_Test7_PDF\PdfToolsWkHtmlToPdf.exe";
+                    htmlToPdf.PdfToolPath = string.Empty;    // wkhtmltopdf is looked up on the PATH
 
                     htmlToPdf.GeneratePdfFromFile(tempFileName, null, strPath);
                 }
@@ -681,7 +691,7 @@ namespace EMLConverter
 
                             ConverterProperties converterProperties = new ConverterProperties();
 
-                            FileStream source = new FileStream(tempFileName, FileMode.Open, FileAccess.Read);
+                            using FileStream source = new FileStream(tempFileName, FileMode.Open, FileAccess.Read);
                             FileStream dest = new FileStream(strPath, FileMode.Create, FileAccess.Write);
                             HtmlConverter.ConvertToPdf(source, dest, converterProperties);
                             source.Close();
@@ -716,6 +726,7 @@ namespace EMLConverter
                                 {
                                     File.Delete(tempFileName);
                                 }
+                                Directory.Delete(tempPath, true);
                                 return 11;
                             }
                         }
@@ -796,6 +807,7 @@ namespace EMLConverter
                             PdfDocument finalpdfwith = new PdfDocument();
                             FileStream mainPdfStream = new FileStream(strPath, FileMode.Open, FileAccess.Read);
                             PdfDocumentBase.Merge(finalpdfwith, mainPdfStream);
+                            finalpdfwith.DisposeOnClose(mainPdfStream);
 
                             foreach (string strAttachmentFileName in Directory.EnumerateFiles(tempPath, "*.*", SearchOption.AllDirectories))
                             {
@@ -807,7 +819,7 @@ namespace EMLConverter
                                         {
                                             Syncfusion.DocIORenderer.DocIORenderer renderer = new Syncfusion.DocIORenderer.DocIORenderer();
                                             FileStream docStream = new FileStream(strAttachmentFileName, FileMode.Open, FileAccess.Read);
-                                            WordDocument wordDocument = new WordDocument(docStream, Syncfusion.DocIO.FormatType.Docx);
+                                            WordDocument wordDocument = new WordDocument(docStream, Syncfusion.DocIO.FormatType.Automatic);
                                             PdfDocument cpdfDocument = renderer.ConvertToPDF(wordDocument);
                                             FileStream cpdfStream = new FileStream(strAttachmentFileName + ".pdf", FileMode.Create, FileAccess.Write);
                                             cpdfDocument.Save(cpdfStream);
@@ -828,6 +840,7 @@ namespace EMLConverter
                                             {
                                                 FileStream pdfStreams = new FileStream(strAttachmentFileName + ".pdf", FileMode.Open, FileAccess.Read);
                                                 PdfDocumentBase.Merge(finalpdfwith, pdfStreams);
+                                                finalpdfwith.DisposeOnClose(pdfStreams);
                                                 File.Delete(strAttachmentFileName);
                                                 bVarAddFlag = true;
                                                 try
@@ -881,6 +894,7 @@ namespace EMLConverter
                                     {
                                         FileStream pdfStreams = new FileStream(strAttachmentFileName, FileMode.Open, FileAccess.Read);
                                         PdfDocumentBase.Merge(finalpdfwith, pdfStreams);
+                                        finalpdfwith.DisposeOnClose(pdfStreams);
                                         File.Delete(strAttachmentFileName);
                                         bVarAddFlag = true;
                                     }
@@ -906,6 +920,7 @@ namespace EMLConverter
 
                                         FileStream pdfStreams = new FileStream(strAttachmentFileName + ".pdf", FileMode.Open, FileAccess.Read);
                                         PdfDocumentBase.Merge(finalpdfwith, pdfStreams);
+                                        finalpdfwith.DisposeOnClose(pdfStreams);
 
                                         File.Delete(strAttachmentFileName);
                                         bVarAddFlag = true;
@@ -926,7 +941,7 @@ namespace EMLConverter
                                         bool bWrite = LogDll.WriteErrorLog(LogDll.s_RemoteHeader + strErrMsg + LogDll.s_RemoteTrailer);
                                     }
                                 }
-                                else if (strAttachmentFileName.EndsWith(".pptx", StringComparison.OrdinalIgnoreCase) || strAttachmentFileName.EndsWith(".pptx", StringComparison.OrdinalIgnoreCase))
+                                else if (strAttachmentFileName.EndsWith(".pptx", StringComparison.OrdinalIgnoreCase) || strAttachmentFileName.EndsWith(".ppt", StringComparison.OrdinalIgnoreCase))
                                 {
                                     try
                                     {
@@ -938,6 +953,7 @@ namespace EMLConverter
 
                                         FileStream pdfStreams = new FileStream(strAttachmentFileName + ".pdf", FileMode.Open, FileAccess.Read);
                                         PdfDocumentBase.Merge(finalpdfwith, pdfStreams);
+                                        finalpdfwith.DisposeOnClose(pdfStreams);
                                         File.Delete(strAttachmentFileName);
                                         bVarAddFlag = true;
                                         try
@@ -964,13 +980,13 @@ namespace EMLConverter
                                         PdfPage pageText = textPdf.Pages.Add();
                                         PdfGraphics graphicsText = pageText.Graphics;
 
-                                        StreamReader mywriter = new StreamReader(strAttachmentFileName, Encoding.ASCII);
+                                        StreamReader mywriter = new StreamReader(strAttachmentFileName, Encoding.UTF8);
                                         string tempstr = mywriter.ReadToEnd();
                                         mywriter.Close();
 
                                         PdfTextElement element = new PdfTextElement(tempstr, new PdfStandardFont(PdfFontFamily.Helvetica, 10));
                                         PdfLayoutFormat format = new PdfLayoutFormat();
-                                        format.Layout = PdfLayoutType.OnePage;
+                                        format.Layout = PdfLayoutType.Paginate;
                                         format.Break = PdfLayoutBreakType.FitElement;
                                         PdfTextLayoutResult result = element.Draw(pageText, new RectangleF(0, 0, pageText.GetClientSize().Width, pageText.GetClientSize().Height), format);
 
@@ -981,6 +997,7 @@ namespace EMLConverter
 
                                         FileStream pdfStreams2 = new FileStream(strAttachmentFileName + ".pdf", FileMode.Open, FileAccess.Read);
                                         PdfDocumentBase.Merge(finalpdfwith, pdfStreams2);
+                                        finalpdfwith.DisposeOnClose(pdfStreams2);
                                         File.Delete(strAttachmentFileName);
                                         bVarAddFlag = true;
                                         try
@@ -1008,17 +1025,17 @@ namespace EMLConverter
                                         {
                                             NReco.PdfGenerator.HtmlToPdfConverter htmlToPdf = new NReco.PdfGenerator.HtmlToPdfConverter();
                                             htmlToPdf.License.SetLicenseKey("LICENSE_OWNER", "LICENSE_KEY");
-                                            htmlToPdf.WkHtmlToPdfExeName = @"D:\EMLConverter_Version_II_270_Test7_PDF\PdfToolsWkHtmlToPdf.exe";
+                                            htmlToPdf.WkHtmlToPdfExeName = "wkhtmltopdf";
 
                                             if (ConstantsDll.iECCheck == 0)
                                             {
-                                                htmlToPdf.CustomWkHtmlPageArgs = "--enable-local-file-access --javascript-delay 0 --print-media-type --enable-external-links";
+                                                htmlToPdf.CustomWkHtmlPageArgs = "--disable-local-file-access --javascript-delay 0 --print-media-type --enable-external-links";
                                             }
                                             else
                                             {
-                                                htmlToPdf.CustomWkHtmlPageArgs = "--enable-local-file-access --javascript-delay 0 --print-media-type --enable-external-links";
+                                                htmlToPdf.CustomWkHtmlPageArgs = "--disable-local-file-access --javascript-delay 0 --print-media-type --enable-external-links";
                                             }
-                                            htmlToPdf.PdfToolPath = @"D:\EMLConverter_Version_II_270_Test7_PDF\PdfToolsWkHtmlToPdf.exe";
+                                            htmlToPdf.PdfToolPath = string.Empty;    // wkhtmltopdf is looked up on the PATH
                                             htmlToPdf.GeneratePdfFromFile(strAttachmentFileName, null, strAttachmentFileName + ".pdf");
                                             iaddFlagV = 0;
                                             bVarAddFlag = true;
@@ -1137,6 +1154,7 @@ namespace EMLConverter
                                         {
                                             FileStream pdfStreams1 = new FileStream(strAttachmentFileName + ".pdf", FileMode.Open, FileAccess.Read);
                                             PdfDocumentBase.Merge(finalpdfwith, pdfStreams1);
+                                            finalpdfwith.DisposeOnClose(pdfStreams1);
                                             File.Delete(strAttachmentFileName);
                                             bVarAddFlag = true;
                                             try
@@ -1174,6 +1192,7 @@ namespace EMLConverter
 
                                         FileStream pdfStreams = new FileStream(strAttachmentFileName + ".pdf", FileMode.Open, FileAccess.Read);
                                         PdfDocumentBase.Merge(finalpdfwith, pdfStreams);
+                                        finalpdfwith.DisposeOnClose(pdfStreams);
                                         File.Delete(strAttachmentFileName);
                                         bVarAddFlag = true;
                                         try
@@ -1204,8 +1223,8 @@ namespace EMLConverter
                                             PdfPage page1 = pdfDocument.Pages.Add();
                                             //Creating a PDF graphics for the page.
                                             PdfGraphics graphics1 = page1.Graphics;
-                                            //Creating a PDF bitmap with a file stream.
-                                            PdfBitmap image1 = new PdfBitmap(new FileStream(strAttachmentFileName, FileMode.Open, FileAccess.Read));
+                                            //Creating a PDF bitmap from the file's bytes.
+                                            PdfBitmap image1 = new PdfBitmap(new MemoryStream(File.ReadAllBytes(strAttachmentFileName)));
                                             //Get the bounds of the bitmap image to resize with respect to page size.
                                             SizeF clientSize = page1.GetClientSize();
                                             float width = 0;
@@ -1246,8 +1265,8 @@ namespace EMLConverter
                                                 PdfDocument pdfDocument = new PdfDocument();
                                                 //Adding a new page to the PDF document.
                                                 PdfGraphics graphics1 = pdfDocument.Pages.Add().Graphics;
-                                                //Creating a PDF bitmap with a file stream.
-                                                PdfBitmap image1 = new PdfBitmap(new FileStream(strAttachmentFileName, FileMode.Open, FileAccess.Read));
+                                                //Creating a PDF bitmap from the file's bytes.
+                                                PdfBitmap image1 = new PdfBitmap(new MemoryStream(File.ReadAllBytes(strAttachmentFileName)));
                                                 //Draw the image to PDF page.
                                                 graphics1.DrawImage(image1, 10, 150);
                                                 FileStream pdfStreams = new FileStream(strAttachmentFileName + ".pdf", FileMode.Create, FileAccess.Write);
@@ -1270,6 +1289,7 @@ namespace EMLConverter
                                         {
                                             FileStream pdfStreamso = new FileStream(strAttachmentFileName + ".pdf", FileMode.Open, FileAccess.Read);
                                             PdfDocumentBase.Merge(finalpdfwith, pdfStreamso);
+                                            finalpdfwith.DisposeOnClose(pdfStreamso);
                                             File.Delete(strAttachmentFileName);
 
                                             try
@@ -1301,8 +1321,8 @@ namespace EMLConverter
                                             PdfPage page1 = pdfDocument.Pages.Add();
                                             //Creating a PDF graphics for the page.
                                             PdfGraphics graphics1 = page1.Graphics;
-                                            //Loading the image from a file stream.
-                                            PdfImage image1 = PdfImage.FromStream(new FileStream(strAttachmentFileName, FileMode.Open, FileAccess.Read));
+                                            //Loading the image from the file's bytes.
+                                            PdfImage image1 = PdfImage.FromStream(new MemoryStream(File.ReadAllBytes(strAttachmentFileName)));
                                             //Get the bounds of the image to resize with respect to page size.
                                             SizeF clientSize = page1.GetClientSize();
                                             float width = 0;
@@ -1325,7 +1345,7 @@ namespace EMLConverter
                                             }
                                             RectangleF bounds = new RectangleF(0, 0, width, height);
                                             //Draw the image to PDF page.
-                                            graphics1.DrawImage(image1, 0, 0);
+                                            graphics1.DrawImage(image1, bounds);
                                             FileStream pdfStreams1 = new FileStream(strAttachmentFileName + ".pdf", FileMode.Create);
                                             pdfDocument.Save(pdfStreams1);
                                             pdfDocument.Close(true);
@@ -1343,8 +1363,8 @@ namespace EMLConverter
                                                 PdfDocument pdfDocument = new PdfDocument();
                                                 //Adding a new page to the PDF document.
                                                 PdfGraphics graphics1 = pdfDocument.Pages.Add().Graphics;
-                                                //Creating a PDF bitmap with a file stream.
-                                                PdfBitmap image1 = new PdfBitmap(new FileStream(strAttachmentFileName, FileMode.Open, FileAccess.Read));
+                                                //Creating a PDF bitmap from the file's bytes.
+                                                PdfBitmap image1 = new PdfBitmap(new MemoryStream(File.ReadAllBytes(strAttachmentFileName)));
                                                 //Draw the image to PDF page.
                                                 graphics1.DrawImage(image1, 10, 150);
                                                 FileStream pdfStreams = new FileStream(strAttachmentFileName + ".pdf", FileMode.Create, FileAccess.Write);
@@ -1367,6 +1387,7 @@ namespace EMLConverter
                                         {
                                             FileStream pdfStreamso = new FileStream(strAttachmentFileName + ".pdf", FileMode.Open, FileAccess.Read);
                                             PdfDocumentBase.Merge(finalpdfwith, pdfStreamso);
+                                            finalpdfwith.DisposeOnClose(pdfStreamso);
                                             File.Delete(strAttachmentFileName);
 
                                             try
@@ -1412,8 +1433,9 @@ namespace EMLConverter
                                             pdfDocument.Save(pdfStreams1);
                                             //Close the document.
                                             pdfDocument.Close(true);
-                                            //Close the file stream
+                                            //Close the file streams
                                             pdfStreams1.Close();
+                                            docStream.Close();
                                         }
                                         catch (Exception exw)
                                         {
@@ -1425,6 +1447,7 @@ namespace EMLConverter
                                         {
                                             FileStream pdfStreamso = new FileStream(strAttachmentFileName + ".pdf", FileMode.Open, FileAccess.Read);
                                             PdfDocumentBase.Merge(finalpdfwith, pdfStreamso);
+                                            finalpdfwith.DisposeOnClose(pdfStreamso);
                                             File.Delete(strAttachmentFileName);
                                             bVarAddFlag = true;
 
@@ -1493,6 +1516,7 @@ namespace EMLConverter
                             }
                             else
                             {
+                                finalpdfwith.Close();
                                 if (File.Exists(strMergedPdfPath))
                                 {
                                     try
@@ -1550,6 +1574,10 @@ namespace EMLConverter
                 if (File.Exists(strProcessedFile))
                 {
                     File.Delete(strProcessedFile);
+                }
+                if (Directory.Exists(tempPath))
+                {
+                    Directory.Delete(tempPath, true);
                 }
 
                 return 11;
