@@ -214,6 +214,7 @@ namespace EMLConverter
                 {
                     string strLogMessageText7 = string.Format("Error In Line 348=={0}", ex);
                     LogDll.WriteErrorLog(@"ParserEngine" + strLogMessageText7 + @":" + "MSG to MIME Conversion:" + "");
+                    mapi = mapiMessageObj;
 
                 }
 
@@ -321,7 +322,15 @@ namespace EMLConverter
                                     strChildMail = strSaveCheckPath + "/" + name1 + "-" + i + ext44;
                                     i = i + 1;
                                 }
-                                attachment.Save(strChildMail);
+                                try
+                                {
+                                    attachment.Save(strChildMail);
+                                }
+                                catch (Exception eb)
+                                {
+                                    string strLogMessageText7 = string.Format("Error in Line 391=={0}", eb);
+                                    LogDll.WriteErrorLog(@"ParserEngine" + strLogMessageText7 + @":" + "MSG to MIME Conversion:" + "");
+                                }
                             }
                         }
                     }
@@ -554,9 +563,10 @@ namespace EMLConverter
                     emlsource = System.Text.Encoding.Convert(bodysplEnco, System.Text.Encoding.UTF8, emlsource);
 
                 }
-                catch
+                catch (Exception exEnc)
                 {
-
+                    string strLogMessageText8 = string.Format("Error in body encoding conversion=={0}", exEnc);
+                    LogDll.WriteErrorLog(@"ParserEngine" + strLogMessageText8 + @":" + "MSG to MIME Conversion:" + "");
                 }
                 s_Head = s_Head + System.Text.Encoding.UTF8.GetString(emlsource);
                 s_Head = s_Head + @"</body></HTML>";
@@ -579,6 +589,7 @@ namespace EMLConverter
                     StreamWriter htmlWriter = new StreamWriter(htmlStream);
                     htmlWriter.Write(s_Head);
                     htmlWriter.Flush();
+                    htmlStream.Position = 0;
 
                     Aspose.Words.Loading.HtmlLoadOptions loadOptions = new Aspose.Words.Loading.HtmlLoadOptions();
                     loadOptions.ResourceLoadingCallback = new HTMLCallBack();

@@ -175,6 +175,7 @@ namespace EMLConverter
                 {
                     string strErrorMsg = string.Format("Message:{0}", ex);
                     bool blReturn = LogDll.WriteErrorLog(MethodBase.GetCurrentMethod().DeclaringType.FullName + " --> " + strErrorMsg + " Line3475");
+                    aa = mapiMessageObj;
                 }
                 string attachmentNames = string.Empty;
                 try
@@ -222,13 +223,13 @@ namespace EMLConverter
                                 {
                                     strAttchName = attachment.FileName;
                                 }
-                                if (attachment.MimeTag == "appliation/octet-stream")
+                                if (attachment.MimeTag == "application/octet-stream")
                                 {
                                     strAttchName += ".dat";
                                 }
                                 if (strAttchName.Length > 0)
                                 {
-                                    strattachments += strAttchName;
+                                    strattachments += System.Net.WebUtility.HtmlEncode(strAttchName);
                                     strattachments += ClassConstants.strAngleSign;
                                 }
 
@@ -261,7 +262,15 @@ namespace EMLConverter
 
 
                                 }
-                                attachment.Save(constrPath);
+                                try
+                                {
+                                    attachment.Save(constrPath);
+                                }
+                                catch (Exception ex)
+                                {
+                                    string strErrorMsg = string.Format("Message:{0}", ex);
+                                    bool blReturn = LogDll.WriteErrorLog(MethodBase.GetCurrentMethod().DeclaringType.FullName + " --> " + strErrorMsg + " Line3566");
+                                }
                             }
                         }
                     }
@@ -395,7 +404,7 @@ namespace EMLConverter
 
                     if (mailMessageObj.Subject.ToString().Length > 0)
                     {
-                        createdDate = createdDate + ClassConstants.strSubjectEye + mailMessageObj.Subject.ToString() + ClassConstants.strbreakpoint;
+                        createdDate = createdDate + ClassConstants.strSubjectEye + System.Net.WebUtility.HtmlEncode(mailMessageObj.Subject.ToString()) + ClassConstants.strbreakpoint;
                         string banner = mailMessageObj.Subject.ToString();
 
 

@@ -255,6 +255,7 @@ namespace EMLConverter
                     {
                         string strMsg = string.Format("EMLConverterDLL : While reading the mails from MailMEssage(msg) : The exception is  {0}\n", ex);
                         LogDll.WriteErrorLog(LogDll.sStandardErrorMsg + strMsg);
+                        msg = mapiMessageObj;
                     }
                     string attchmentNames = string.Empty;
 
@@ -323,7 +324,15 @@ namespace EMLConverter
                                         saveAttchmentsPath = destinationPath + @"/" + tempFile + "_" + z + ext;
                                         z = z + 1;
                                     }
-                                    attachment.Save(saveAttchmentsPath);
+                                    try
+                                    {
+                                        attachment.Save(saveAttchmentsPath);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        string strMsg = string.Format("EMLConverterDLL : 7871 : The exception is  {0}\n", ex);
+                                        LogDll.WriteErrorLog(LogDll.sStandardErrorMsg + strMsg);
+                                    }
                                 }
                             }
 
