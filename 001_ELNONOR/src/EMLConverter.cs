@@ -97,6 +97,12 @@ namespace EMLConverter
                 else
                     strDestFileName2 = strDestFilePath + "/" + iCurMsgFilesinFolderCount.ToString() + ".oft";
 
+                // The intermediate file takes the checked name of the template, and a name no file has yet
+                string originalFileSavingPath = strDestFileName2.Remove(strDestFileName2.Length - 4) + "-" + ".eml";
+                while (File.Exists(originalFileSavingPath))
+                {
+                    originalFileSavingPath = originalFileSavingPath.Remove(originalFileSavingPath.Length - 4) + "-" + ".eml";
+                }
                 try
                 {
                     // Saving MSG file, else it is always saved as EML file. Need them as MSG file only
@@ -105,7 +111,6 @@ namespace EMLConverter
                         PreserveOriginalDates = true,
                     };
 
-                    string originalFileSavingPath = strDestFilePath + "/" + strDestFileName + "-" + ".eml";
                     mailMessageObj.Save(originalFileSavingPath, Aspose.Email.SaveOptions.DefaultMsg);
 
                     Aspose.Email.MailMessage.Load(originalFileSavingPath).Save(strDestFileName2, opts);
@@ -120,6 +125,10 @@ namespace EMLConverter
                 {
                     string strError = string.Format("An exception occurred: {0}", ex);
                     LogDll.WriteErrorLog("Error is: " + strError + "EML Converter");
+                    if (File.Exists(originalFileSavingPath))
+                    {
+                        File.Delete(originalFileSavingPath);
+                    }
                     return (int)EMLFileFlags.MSGORPDFFILENAQMEEXISTERROR;
                 }
 
