@@ -2296,7 +2296,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 10)
                                 {
-                                    if (Constants.class1Obj.Forteen(message, objMailBeeDest, strDestFilePath, IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref MailBeeDelimeterDest) == 0)
+                                    if (Constants.class1Obj.Forteen(message, ref objMailBeeDest, strDestFilePath, IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref MailBeeDelimeterDest) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;

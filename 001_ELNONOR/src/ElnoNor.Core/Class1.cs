@@ -413,10 +413,10 @@
           public int Three(string IMAPEmail, string IMAPPass, string IMAPHost, string IMAPPort, ref MailBee.ImapMail.Imap objMailBeeDest, ref string MailBeeDelimeterDest)
           {
               int Imap4SSLPort = 0;
-              Imap4SSLPort = int.Parse(IMAPPort);
 
               try
               {
+                  Imap4SSLPort = int.Parse(IMAPPort);
                   objMailBeeDest = new MailBee.ImapMail.Imap();
                   if (objMailBeeDest.Connect(IMAPHost, Imap4SSLPort))
                   {

@@ -41,7 +41,7 @@ namespace EMLConverter
     {
         #region Store files as MBOX text file format to disk. 
         //to upload EML file in IMAP server
-        public int Forteen(Aspose.Email.MailMessage mailMessageObj, Imap objMailBeeDest, string strDestFilePath, string IMAPEmail, string IMAPPass, string IMAPHost, string IMAPPort, ref string MailBeeDelimeterDest)
+        public int Forteen(Aspose.Email.MailMessage mailMessageObj, ref Imap objMailBeeDest, string strDestFilePath, string IMAPEmail, string IMAPPass, string IMAPHost, string IMAPPort, ref string MailBeeDelimeterDest)
         {
             try
             {
@@ -66,6 +66,7 @@ namespace EMLConverter
                     {
                         string strErrMessage = String.Format("Message: {0}", ex);
                         LogDll.WriteErrorLog(" ==> " + strErrMessage + "\r\n");
+                        return 1;
                     }
 
                     try
@@ -88,6 +89,7 @@ namespace EMLConverter
 
                             try
                             {
+                                objMailBeeDest.Disconnect();
                                 objMailBeeDest = new Imap();
 
                                 if (objMailBeeDest.Connect(IMAPHost, intPort))
@@ -121,6 +123,10 @@ namespace EMLConverter
 
                             string strMessageFlags = MailBee.ImapMail.MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen);
                             bool blnUpload = objMailBeeDest.UploadMessage(objMimeMessage, strDestFilePath, strMessageFlags, objMimeMessage.Date);
+                        }
+                        else
+                        {
+                            return 1;
                         }
 
                     }
