@@ -61,6 +61,12 @@ namespace EMLConverter
                             iLoopCnt += 1;
                         }
                     }
+                    string strBasePath = strPath.Remove(strPath.Length - ConstantsDll.SixTwo.Length);
+                    while (File.Exists(strPath))
+                    {
+                        strPath = strBasePath + "_" + iLoopCnt.ToString() + ConstantsDll.SixTwo;
+                        iLoopCnt += 1;
+                    }
                     File.Create(strPath).Close();
                     if (File.Exists(strPath))
                         File.Delete(strPath);

@@ -159,13 +159,13 @@ namespace EMLConverter
                         if (strCsvFileName_temp.Length > 259)
                         {
                             string strTemp = null;
-                            strTemp = strCsvFileName_temp.Remove(0, strCsvFileName_temp.Length - 203);
+                            strTemp = strCsvFileName_temp.Remove(strCsvFileName_temp.LastIndexOf("/", StringComparison.Ordinal));
                             strCsvFileName_temp = strTemp;
                             strCsvFileName_temp += "/temp.mbox";
                             int intLoopIncrement = 0;
                             while (File.Exists(strCsvFileName_temp))
                             {
-                                strCsvFileName_temp = strTemp + @"_" + intLoopIncrement + "/temp.mbox";
+                                strCsvFileName_temp = strTemp + "/temp_" + intLoopIncrement + ".mbox";
                                 intLoopIncrement += 1;
                             }
                         }
