@@ -90,7 +90,7 @@ namespace EMLConverter
                     if (text2.Length > 245)
                     {
                         string value2 = "";
-                        value2 = text2.Remove(241, text2.Length - 245);
+                        value2 = text2.Remove(241, text2.Length - 241);
                         text2 = value2;
                         text2 += ".msg";
                         int num2 = 1;
@@ -223,7 +223,7 @@ namespace EMLConverter
                     Arguments = "/c systeminfo",
                     RedirectStandardOutput = true
                 };
-                Process process = Process.Start(startInfo);
+                using Process process = Process.Start(startInfo);
                 string text = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 Dictionary<string, string> dictionary = new Dictionary<string, string>();
@@ -234,7 +234,7 @@ namespace EMLConverter
                 for (int i = 0; i < array.Length; i++)
                 {
                     string text2 = array[i];
-                    if (text2.Contains("OS Name:"))
+                    if (text2.Contains(":"))
                     {
                         string[] array2 = text2.Split(new char[]
                         {
@@ -273,7 +273,7 @@ namespace EMLConverter
                     UseShellExecute = false,
                     CreateNoWindow = true
                 };
-                Process process = new Process
+                using Process process = new Process
                 {
                     StartInfo = startInfo
                 };

@@ -49,11 +49,11 @@
                   pathToTB3 = string.Empty;
 
                   bool directPathFound = false;
-                  if (Directory.Exists(folderPath + @"TBVersion" + TBVersion))
+                  if (Directory.Exists(folderPath + @"\" + TBVersion))
                   {
                       if (TBVersion.Length > 2)
                       {
-                          pathToTB3 = folderPath + @"TBVersion" + TBVersion;
+                          pathToTB3 = folderPath + @"\" + TBVersion;
                           directPathFound = true; //We found a direct path to folder.
                       }
                   }
