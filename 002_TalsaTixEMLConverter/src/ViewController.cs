@@ -1330,7 +1330,7 @@ namespace EMLConverter
                     explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.ThreeNine + ConstantsDll.FiveSix;
                     try
                     {
-                        Process.Start("xdg-open", explPath);
+                        Process.Start(Constants.strOpener, explPath);
                     }
                     catch (Exception ex)
                     {
@@ -1341,7 +1341,7 @@ namespace EMLConverter
 
                 if (iExportType != 10)
                 {
-                    Process.Start("xdg-open", strDestFilePathForDisplay);
+                    Process.Start(Constants.strOpener, strDestFilePathForDisplay);
                 }
 
             }
@@ -1393,7 +1393,7 @@ namespace EMLConverter
                     explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.ThreeNine + ConstantsDll.FiveSix;
                     try
                     {
-                        Process.Start("xdg-open", explPath);
+                        Process.Start(Constants.strOpener, explPath);
                     }
                     catch (Exception ex)
                     {
@@ -1404,8 +1404,8 @@ namespace EMLConverter
 
                 if (iExportType != 10)
                 {
-                    Process.Start("xdg-open", strDestFilePathForDisplay);
-                    Process.Start("xdg-open", strDestFilePathTab3);
+                    Process.Start(Constants.strOpener, strDestFilePathForDisplay);
+                    Process.Start(Constants.strOpener, strDestFilePathTab3);
                 }
 
             }
@@ -1622,7 +1622,7 @@ namespace EMLConverter
                 string strfilepathNow = dt[15];
                 FolderInfo entityPst = null;
                 FolderInfo tmpFolder = null;
-                PersonalStorage storage;
+                PersonalStorage storage = null;
                 MboxrdStorageWriter writerTB, writerIn;
                 FileStream oStreamIn;
 
@@ -1801,6 +1801,11 @@ namespace EMLConverter
 
 
                     ExportedStatusList.Insert(j, "in progress");
+                    iCurMsgFilesinFolderCount = 0;
+                    iCurConvertedMsgFilesPerFolder = 0;
+                    CurConvertedFilesPerFolderCountList.Insert(j, iCurConvertedMsgFilesPerFolder);
+                    FailedFilesPerFolderCountList.Insert(j, 0);
+                    FailedFilesNamesPerFolderList.Insert(j, "");
 
                     try
                     {
@@ -1835,6 +1840,7 @@ namespace EMLConverter
                         {
                             String s = String.Format("{0} exception caught", ex);
                             Log.WriteErrorLog(" " + s + " in VC.Thread04");
+                            j++;
                             continue;
                         }
                         if (iExportType == 0)
@@ -1842,6 +1848,7 @@ namespace EMLConverter
                             int temp6 = Constants.class1Obj.Nine(temp, ref entityPst);
                             if (temp6 == 0)
                             {
+                                j++;
                                 continue;
                             }
                         }
@@ -1931,6 +1938,7 @@ namespace EMLConverter
                             if (temp3 == -1)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
+                                j++;
                                 continue;
                             }
                         }
@@ -1986,6 +1994,7 @@ namespace EMLConverter
                             {
                                 String s = String.Format("{0} exception caught", ex);
                                 Log.WriteErrorLog(" " + s + " in VC.Thread12");
+                                j++;
                                 continue;
                             }
                         }
@@ -2009,6 +2018,7 @@ namespace EMLConverter
                             if (temp3 == 0)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
+                                j++;
                                 continue;
                             }
                         }
@@ -2034,9 +2044,6 @@ namespace EMLConverter
                     }
 
 
-                    iCurMsgFilesinFolderCount = 0;
-                    iCurConvertedMsgFilesPerFolder = 0;
-                    CurConvertedFilesPerFolderCountList.Insert(j, iCurConvertedMsgFilesPerFolder);
                     int temp_folderCnt;
 
                     if (TotFilesPerFolderCountList[j] <= 0)
@@ -2049,8 +2056,6 @@ namespace EMLConverter
                     }
 
                     IntermediateProgressValue = ProgressValue / temp_folderCnt;
-                    FailedFilesPerFolderCountList.Insert(j, 0);
-                    FailedFilesNamesPerFolderList.Insert(j, "");
 
                     foreach (var y in fileEntries)
                     {
@@ -2239,6 +2244,10 @@ namespace EMLConverter
                                     }
                                     else if (temp_code == 0)
                                     {
+                                        if (mmessage != null)
+                                            mmessage.Dispose();
+                                        if (message != null)
+                                            message.Dispose();
                                         iCurMsgFilesCount++;
                                         iCurMsgFilesinFolderCount++;
                                         continue;
@@ -2432,6 +2441,10 @@ namespace EMLConverter
                     {
                         iCurFoldersCount++;
                     }
+                    if (writer != null)
+                    {
+                        writer.Dispose();
+                    }
 
                     if (iExportType == 8)
                     {
@@ -2485,6 +2498,14 @@ namespace EMLConverter
                             writerIn.Dispose();
                         }
                     }
+                }
+                if (storage != null)
+                {
+                    storage.Dispose();
+                }
+                if (writerTB != null)
+                {
+                    writerTB.Dispose();
                 }
                 Log.WriteLog(ConstantsDll.TwelveThree + strtemppath);
                 Log.WriteLog(ConstantsDll.TenTen);
@@ -2674,7 +2695,7 @@ namespace EMLConverter
         {
             try
             {
-                Process.Start("xdg-open", ConstantsDll.BUYURL);
+                Process.Start(Constants.strOpener, ConstantsDll.BUYURL);
             }
             catch (Exception ex)
             {
@@ -2699,7 +2720,7 @@ namespace EMLConverter
         {
             try
             {
-                Process.Start("xdg-open", ConstantsDll.HELPURL);
+                Process.Start(Constants.strOpener, ConstantsDll.HELPURL);
             }
             catch (Exception ex)
             {
@@ -3184,7 +3205,7 @@ namespace EMLConverter
                 {
                     string explPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                     explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.ThreeNine + ConstantsDll.FiveSix;
-                    Process.Start("xdg-open", explPath);
+                    Process.Start(Constants.strOpener, explPath);
                 }
             }
             catch (Exception ex)
@@ -3198,7 +3219,7 @@ namespace EMLConverter
         {
             try
             {
-                Process.Start("xdg-open", ConstantsDll.SUPPORTURL);
+                Process.Start(Constants.strOpener, ConstantsDll.SUPPORTURL);
             }
             catch (Exception ex)
             {

@@ -1,7 +1,8 @@
 // Stand-in for Aspose.Email.Storage (PST, MBOX) and Aspose.Email.Clients: not Aspose's code.
 // No served package writes Outlook's PST format, so the .pst written here is NOT an Outlook PST: it is a plain
 // ZIP container at the .pst path holding the folder tree, each message as an .eml entry in its folder, and the
-// store's display name in DisplayName.txt. MboxrdStorageWriter writes real mboxrd through MimeKit.
+// store's display name in DisplayName.txt; the container is written out when the storage is disposed, as a PST is
+// finished then. MboxrdStorageWriter writes real mboxrd through MimeKit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,33 +22,37 @@ namespace Aspose.Email.Storage.Pst
         Unicode
     }
 
-    public class PersonalStorage
+    public class PersonalStorage : IDisposable
     {
         internal const string Comment = "Not Outlook's PST format: a ZIP container of .eml messages in folders, written by the Aspose.Email stand-in.";
 
+        readonly ZipArchive zip;
+
         PersonalStorage(string path)
         {
-            Path = path;
+            zip = ZipFile.Open(path, ZipArchiveMode.Update);
+            zip.Comment = Comment;
             RootFolder = new FolderInfo(this, "");
             Store = new MessageStore(this);
         }
 
-        internal string Path { get; }
         public FolderInfo RootFolder { get; }
         public MessageStore Store { get; }
 
         public static PersonalStorage Create(string path, FileFormatVersion version)
         {
-            using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
-                zip.Comment = Comment;
             return new PersonalStorage(path);
         }
 
-        // Each change is written at once: the callers never close the storage.
         internal void Update(Action<ZipArchive> change)
         {
-            using (var zip = ZipFile.Open(Path, ZipArchiveMode.Update))
-                change(zip);
+            change(zip);
+        }
+
+        // Writes the container out and closes its file.
+        public void Dispose()
+        {
+            zip.Dispose();
         }
     }
 

@@ -75,7 +75,7 @@ namespace EMLConverter
         {
             try
             {
-                System.Diagnostics.Process.Start("xdg-open", ConstantsDll.WEBSITE);
+                System.Diagnostics.Process.Start(Constants.strOpener, ConstantsDll.WEBSITE);
             }
             catch (Exception E)
             {
@@ -88,7 +88,7 @@ namespace EMLConverter
         {
             try
             {
-                System.Diagnostics.Process.Start("xdg-open", ConstantsDll.BUYURL);
+                System.Diagnostics.Process.Start(Constants.strOpener, ConstantsDll.BUYURL);
             }
             catch (Exception E)
             {
@@ -101,7 +101,7 @@ namespace EMLConverter
 		{
 			try
 			{
-				System.Diagnostics.Process.Start("xdg-open", ConstantsDll.SUPPORTURL);
+				System.Diagnostics.Process.Start(Constants.strOpener, ConstantsDll.SUPPORTURL);
 			}
 			catch (Exception E)
 			{
