@@ -37,7 +37,8 @@ namespace EMLConverter
                         node.State = 3;
                     }
 
-                    if (node.Parent == null && node.HasChildren)
+                    // The root, and a folder with no files of its own, is off when none of its children is on
+                    if ((node.Parent == null || node.fileCount == 0) && node.HasChildren)
                     {
                         int check = 0;
                         foreach (Node NodeObj in node.leaf)
