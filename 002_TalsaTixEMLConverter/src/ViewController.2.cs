@@ -1124,7 +1124,7 @@ namespace MacMBoxExport
                     using (StreamReader Read = new StreamReader(path))
                     {
                         Read.ReadLine();        //Bypassing first line
-                        ProfilePath = Read.ReadLine();
+                        ProfilePath = Read.ReadLine() ?? string.Empty;
                         ProfilePath = ProfilePath.Replace("Default=Profiles/", "");
                     }
                 }

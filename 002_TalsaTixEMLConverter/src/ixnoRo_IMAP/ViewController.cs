@@ -47,6 +47,7 @@ namespace MacMBoxExport
 
 				Aspose.Email.Storage.Pst.FolderInfo rootFolderInfo = null;
 				Aspose.Email.Storage.Pst.FolderInfo folderInfo = null;
+				PersonalStorage personalStorage = null;
 
 				if (iExportType == 0)
 				{
@@ -62,7 +63,7 @@ namespace MacMBoxExport
 
 					try
 					{
-						PersonalStorage personalStorage = PersonalStorage.Create(strPSTPath, FileFormatVersion.Unicode);
+						personalStorage = PersonalStorage.Create(strPSTPath, FileFormatVersion.Unicode);
 						rootFolderInfo = personalStorage.RootFolder;
 						folderInfo = rootFolderInfo;
 						personalStorage.Store.ChangeDisplayName(strPSTFileName + "_TalsaTix");
@@ -362,6 +363,7 @@ namespace MacMBoxExport
 						{
 							string strX = string.Format("{0} exception caught", eX);
 							Log.WriteErrorLog(" " + strX + " in VC.Thread04");
+							iCurInputListFin += 1;
 							continue;
 						}
 
@@ -1183,7 +1185,7 @@ namespace MacMBoxExport
 
 								try
 								{
-									curMessage.Save(strFileNameToSave, SaveOptions.DefaultEml);
+									curMessage.Save(strFileNameToSave, iExportType == 2 ? SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat) : SaveOptions.DefaultEml);
 
 									iTotConvertedMsgFiles++;
 									iCurConvertedMsgFilesPerFolder++;
@@ -1628,7 +1630,7 @@ namespace MacMBoxExport
 													EmailAttachments += ";";
 												}
 
-												string attchFilePath = filePath + "/" + attchFileName;
+												string attchFilePath = filePath + "/" + Path.GetFileName(attchFileName);
 												attach.Save(attchFilePath);
 											}
 										}
@@ -3532,6 +3534,10 @@ namespace MacMBoxExport
 							curMboxWriter.Dispose();
 						}
 					}
+				}
+				if (personalStorage != null)
+				{
+					personalStorage.Dispose();
 				}
 
 				Log.WriteLog("Destination Path :" + strDestFilePath);
