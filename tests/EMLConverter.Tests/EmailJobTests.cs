@@ -101,6 +101,8 @@ namespace EMLConverter.Tests
         public void MsgAndOftOpenWithTheSubjectAndBodyOfTheirSource()
         {
             string root = MakeInput(Root());
+            string longSubject = string.Concat(Enumerable.Repeat("Long subject ", 20)).Trim();
+            File.WriteAllText(Path.Combine(root, "in", "long.eml"), Eml("Ann <ann@example.com>", longSubject, "09", "Long"));
             foreach (var type in new[] { "MSG", "OFT" })
             {
                 Convert(root, type, None, None);
@@ -112,6 +114,9 @@ namespace EMLConverter.Tests
                 }
                 using (var msg = new MsgReader.Outlook.Storage.Message(Path.Combine(Dated(root), "in", "With attachment 03.03.2025." + type.ToLower())))
                     Assert.Equal("r.txt", ((MsgReader.Outlook.Storage.Attachment)msg.Attachments.Single()).FileName);
+                if (type == "OFT")
+                    using (var msg = new MsgReader.Outlook.Storage.Message(Directory.GetFiles(Path.Combine(Dated(root), "in"), "Long subject*.oft").Single()))
+                        Assert.Equal(longSubject, msg.Subject);
                 Directory.Delete(Path.Combine(root, "out"), true);
             }
             Directory.Delete(root, true);
@@ -121,12 +126,16 @@ namespace EMLConverter.Tests
         public void HtmlAndMhtShowTheHeadersAndBody()
         {
             string root = MakeInput(Root());
+            File.WriteAllText(Path.Combine(root, "in", "u.eml"), Eml("Dan <dan@example.com>", "Unnamed first", "09",
+                "--B\nContent-Type: application/octet-stream\nContent-Disposition: attachment\n\nno name\n--B\nContent-Type: text/plain; name=u.txt\nContent-Disposition: attachment; filename=u.txt\n\nnamed\n--B--",
+                "multipart/mixed; boundary=B"));
             Convert(root, "HTML", None, None);
             string html = File.ReadAllText(Path.Combine(Dated(root), "in", "Html only 04.03.2025.html"));
             Assert.Contains("<b>From:</b>&nbsp;\"Dan\" dan@example.com", html);
             Assert.Contains("<b>Subject: </b>Html only", html);
             Assert.Contains("<p>Hello <b>bold</b></p>", html);
             Assert.Equal("report", File.ReadAllText(Path.Combine(Dated(root), "in", "r.txt")).Trim());
+            Assert.Equal("named", File.ReadAllText(Path.Combine(Dated(root), "in", "u.txt")).Trim());
 
             Directory.Delete(Path.Combine(root, "out"), true);
             Convert(root, "MHT", None, None);

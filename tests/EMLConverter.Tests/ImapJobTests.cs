@@ -144,9 +144,12 @@ namespace EMLConverter.Tests
         [Fact]
         public void Job4Tab4AndSavingLogReportTheUploadedCounts()
         {
+            // A message the server refuses (over its 1 MB limit) is not counted as uploaded.
+            File.WriteAllText(Path.Combine(dir, "in", "big.eml"), "From: a@example.com\r\nSubject: Big mail\r\n\r\n" +
+                string.Concat(Enumerable.Repeat(new string('x', 76) + "\r\n", 20000)));
             string output = Convert(Password, port);
 
-            Assert.Contains("\n    0: in | 3 | 3 | 0 |", output);
+            Assert.Contains("\n    0: in | 4 | 3 | 0 |", output);
             Assert.Contains("\n    1: " + Path.Combine(dir, "one.eml") + " | 1 | 1 | 0 |", output);
             string log = File.ReadAllText(Path.Combine(home, "Desktop", "Fendatix", "EMLConverter", "SavingLog.txt"));
             Assert.Contains("Saving Type : IMAP", log);

@@ -39,10 +39,12 @@ namespace EMLConverter.Tests
             return root;
         }
 
-        // Adds the folder and the two files, picks the type, browses to root/out and converts.
+        // Adds the folder (and root/other/in where there is one) and the two files, picks the type, browses to
+        // root/out and converts.
         static string Run(string root, string type, params string[] beforeBrowse)
         {
-            var events = new List<string> { "choose " + root + "/in", "click Tab1AddFolder",
+            string folders = root + "/in" + (Directory.Exists(root + "/other/in") ? " " + root + "/other/in" : "");
+            var events = new List<string> { "choose " + folders, "click Tab1AddFolder",
                 "choose " + root + "/single/five.eml " + root + "/single/six.eml", "click Tab1AddFiles",
                 "click NextButton", "wait", "click NextButton", "pick PopupExportType " + type };
             events.AddRange(beforeBrowse);
@@ -92,14 +94,25 @@ namespace EMLConverter.Tests
         public void MboxWritesOneMailboxPerSourceFolder()
         {
             string root = Input();
+            Directory.CreateDirectory(root + "/other/in");
+            File.WriteAllText(root + "/other/in/seven.eml", Eml("Seven"));
             string output = Run(root, "MBOX");
 
             string dated = Directory.GetDirectories(root + "/out").Single();
             Assert.Equal(new[] { "One", "Three", "Two" }, Subjects(dated + "/in/in.mbox"));
+            Assert.Equal(new[] { "Seven" }, Subjects(dated + "/in/in_1.mbox"));
             Assert.Equal(new[] { "Four" }, Subjects(dated + "/in/sub/sub.mbox"));
             Assert.Equal(new[] { "Five", "Six" }, Subjects(dated + "/single/Fendatix.mbox"));
             Assert.Contains("\n>From the start of a line.", File.ReadAllText(dated + "/in/sub/sub.mbox"));
             Assert.Contains("in/sub | 1 | 1 | 0", output);
+
+            // A destination whose mailbox paths pass 259 characters: the single files still land in their folder.
+            string deep = root + "/out/" + string.Join("/", Enumerable.Repeat(new string('d', 60), 4));
+            Directory.CreateDirectory(deep);
+            ProgramRunner.Run(root + "/home", "choose " + root + "/single/five.eml " + root + "/single/six.eml", "click Tab1AddFiles",
+                "click NextButton", "wait", "click NextButton", "pick PopupExportType MBOX", "choose " + deep, "click Tab3Box2DestBrowseButton", "click NextButton", "wait");
+            string single = Directory.GetDirectories(deep).Single() + "/single";
+            Assert.Equal(new[] { "Five", "Six" }, Directory.GetFiles(single, "temp*.mbox").SelectMany(Subjects).OrderBy(s => s));
             Directory.Delete(root, true);
         }
 
@@ -133,6 +146,9 @@ namespace EMLConverter.Tests
             Assert.Empty(Directory.GetFileSystemEntries(dated + "/in/in.mbox"));
             Assert.Equal(new[] { "Four" }, Subjects(dated + "/in/sub/sub.mbox"));
             Assert.Equal(new[] { "Five", "Six" }, Subjects(dated + "/single/Fendatix.mbox"));
+            // The skipped folder's row counts nothing, and each item after it has its own row.
+            Assert.Contains("\n    0: in | 3 | 0 | 0 |", output);
+            Assert.Contains("\n    3: " + root + "/single/six.eml | 1 | 1 | 0 | Complete\n", output);
             Directory.Delete(root, true);
         }
     }

@@ -11,10 +11,12 @@ using Xunit;
 
 namespace EMLConverter.Tests
 {
-    // The PDF, DOC and TXT jobs, run from the window on a folder of three messages: a plain one, an HTML one
-    // with a table, and one with a .txt, a .pdf and a .png attachment.
+    // The PDF, DOC and TXT jobs, run from the window on a folder of three messages: a plain one with markup in its
+    // subject, an HTML one with a table, and one with an attachment that has no name, then a .txt longer than a page,
+    // a .pdf and a .png.
     public class PdfJobTests
     {
+        private static readonly string Notes = "Notes attachment text line." + string.Concat(Enumerable.Range(1, 80).Select(i => "\r\nNotes line " + i));
         private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAGCAIAAABxZ0isAAAAEklEQVR4nGP4z8CAFWEXpZMEADMoL9HswQX5AAAAAElFTkSuQmCC");
 
         private static byte[] AttachedPdf()
@@ -34,14 +36,15 @@ namespace EMLConverter.Tests
             Directory.CreateDirectory(input);
             Directory.CreateDirectory(output);
             const string head = "MIME-Version: 1.0\r\nMessage-ID: <{0}@example.com>\r\nFrom: {1}\r\nTo: Bob <bob@example.com>\r\nSubject: {2}\r\nDate: {3} Mar 2025 10:15:00 +0000\r\n";
-            File.WriteAllText(Path.Combine(input, "plain.eml"), string.Format(head, "p", "Alice Sender <alice@example.com>", "Plain hello", "Tue, 04") +
+            File.WriteAllText(Path.Combine(input, "plain.eml"), string.Format(head, "p", "Alice Sender <alice@example.com>", "Plain hello <team>", "Tue, 04") +
                 "Content-Type: text/plain; charset=utf-8\r\n\r\nHello Bob, the plain body line.\r\n");
             File.WriteAllText(Path.Combine(input, "table.eml"), string.Format(head, "t", "Carol <carol@example.com>", "Quarterly table", "Wed, 05") +
                 "Content-Type: text/html; charset=utf-8\r\n\r\n<html><body><h1>Report heading</h1><table border=\"1\"><tr><th>Region</th><th>Sales</th></tr>" +
                 "<tr><td>North</td><td>1200</td></tr></table></body></html>\r\n");
             File.WriteAllText(Path.Combine(input, "attach.eml"), string.Format(head, "a", "Eve <eve@example.com>", "Files attached", "Thu, 06") +
                 "Content-Type: multipart/mixed; boundary=\"B\"\r\n\r\n--B\r\nContent-Type: text/plain\r\n\r\nBody with three attachments.\r\n" +
-                "--B\r\nContent-Type: text/plain; name=\"notes.txt\"\r\nContent-Disposition: attachment; filename=\"notes.txt\"\r\n\r\nNotes attachment text line.\r\n" +
+                "--B\r\nContent-Type: application/octet-stream\r\nContent-Disposition: attachment\r\n\r\nno name\r\n" +
+                "--B\r\nContent-Type: text/plain; name=\"notes.txt\"\r\nContent-Disposition: attachment; filename=\"notes.txt\"\r\n\r\n" + Notes + "\r\n" +
                 "--B\r\nContent-Type: application/pdf\r\nContent-Disposition: attachment; filename=\"report.pdf\"\r\nContent-Transfer-Encoding: base64\r\n\r\n" +
                 Convert.ToBase64String(AttachedPdf(), Base64FormattingOptions.InsertLineBreaks) + "\r\n" +
                 "--B\r\nContent-Type: image/png\r\nContent-Disposition: attachment; filename=\"pic.png\"\r\nContent-Transfer-Encoding: base64\r\n\r\n" +
@@ -51,6 +54,9 @@ namespace EMLConverter.Tests
             string shown = ProgramRunner.Run(home, events);
             return (Path.Combine(Directory.GetDirectories(output).Single(), "in"), shown, home);
         }
+
+        // The words of a page, one space apart.
+        private static string Text(Page page) => string.Join(" ", page.GetWords().Select(w => w.Text));
 
         private static void AssertCounted(string shown, string home)
         {
@@ -66,18 +72,19 @@ namespace EMLConverter.Tests
             var (dir, shown, home) = Export("PDF");
             AssertCounted(shown, home);
             Assert.Equal(3, Directory.GetFiles(dir, "*.pdf").Length);
-            using (var pdf = PdfDocument.Open(Path.Combine(dir, "Plain hello 04.03.2025.pdf")))
+            using (var pdf = PdfDocument.Open(Path.Combine(dir, "Plain hello  team  04.03.2025.pdf")))
             {
-                string text = pdf.GetPage(1).Text;
-                Assert.Contains("Plain hello", text);
+                Assert.Equal("wkhtmltopdf 0.12.6", pdf.Information.Creator);
+                string text = Text(pdf.GetPage(1));
+                Assert.Contains("Subject: Plain hello <team>", text);
                 Assert.Contains("alice@example.com", text);
                 Assert.Contains("the plain body line", text);
-                Assert.Contains("EML Converter Demo - Evaluation Version", text);
+                Assert.Contains("EML Converter Demo - Evaluation Version", pdf.GetPage(1).Text);
             }
             using (var pdf = PdfDocument.Open(Path.Combine(dir, "Quarterly table 05.03.2025.pdf")))
             {
-                Assert.Contains("Report heading", pdf.GetPage(1).Text);
-                Assert.Contains("North", pdf.GetPage(1).Text);
+                Assert.Contains("Report heading", Text(pdf.GetPage(1)));
+                Assert.Contains("North", Text(pdf.GetPage(1)));
             }
             using (var pdf = PdfDocument.Open(Path.Combine(dir, "Files attached 06.03.2025.pdf")))
             {
@@ -95,17 +102,18 @@ namespace EMLConverter.Tests
             AssertCounted(shown, home);
             using (var pdf = PdfDocument.Open(Path.Combine(dir, "Files attached 06.03.2025.pdf")))
             {
-                Assert.Equal(4, pdf.NumberOfPages);
-                string[] texts = pdf.GetPages().Select(p => p.Text).ToArray();
+                Assert.Equal(5, pdf.NumberOfPages);
+                string[] texts = pdf.GetPages().Select(Text).ToArray();
                 Assert.Contains(texts, t => t.Contains("Attached PDF page text"));
                 Assert.Contains(texts, t => t.Contains("Notes attachment text line."));
+                Assert.Contains(texts, t => t.Contains("Notes line 80"));
                 Assert.Contains(pdf.GetPages(), p => p.GetImages().Any());
                 Assert.True(pdf.Advanced.TryGetEmbeddedFiles(out var files) && files.Count == 3);
             }
             string beside = Path.Combine(dir, "Files attached 06.03.2025");
             Assert.Equal(new[] { "notes.txt", "pic.png", "report.pdf" }, Directory.GetFiles(beside).Select(Path.GetFileName).OrderBy(n => n));
             Assert.Equal(Png, File.ReadAllBytes(Path.Combine(beside, "pic.png")));
-            Assert.Equal(1, PdfDocument.Open(Path.Combine(dir, "Plain hello 04.03.2025.pdf")).NumberOfPages);
+            Assert.Equal(1, PdfDocument.Open(Path.Combine(dir, "Plain hello  team  04.03.2025.pdf")).NumberOfPages);
         }
 
         [Fact]
@@ -122,6 +130,9 @@ namespace EMLConverter.Tests
                 Assert.Contains("Report heading", text);
                 Assert.Contains("1200", text);
             }
+            using (var word = WordprocessingDocument.Open(Path.Combine(dir, "Plain hello  team  04.03.2025.docx"), false))
+                Assert.Contains("Subject: Plain hello <team>", word.MainDocumentPart.Document.Body.InnerText);
+            Assert.Equal(Notes, File.ReadAllText(Path.Combine(dir, "notes.txt")));
         }
 
         [Fact]
@@ -135,7 +146,7 @@ namespace EMLConverter.Tests
             Assert.Contains("From : \"Eve\" eve@example.com", text);
             Assert.Contains("Attachments: notes.txt; report.pdf; pic.png", text);
             Assert.Contains("Body with three attachments.", text);
-            Assert.Equal("Notes attachment text line.", File.ReadAllText(Path.Combine(dir, "notes.txt")).Trim());
+            Assert.Equal(Notes, File.ReadAllText(Path.Combine(dir, "notes.txt")));
         }
     }
 }

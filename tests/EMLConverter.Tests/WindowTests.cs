@@ -146,6 +146,10 @@ namespace EMLConverter.Tests
 
             // A checked folder with subfolders goes to mixed: its own files only; its subfolders and the parents follow.
             Assert.Contains($"    0: [mixed] Root\n    1:   [mixed] {home}/in (1)\n    2:     [off] sub (1)\n    3:   [off] {x}\n", output);
+            // A folder with no files of its own is off once its only subfolder is.
+            Eml(Path.Combine(home, "top", "deep", "c.eml"), "c");
+            string top = ProgramRunner.Run(home, $"choose {home}/top", "click Tab1AddFolder", "click NextButton", "wait", "toggle Tab2OutlineView 2", "show Tab2OutlineView");
+            Assert.Contains($"    0: [off] Root\n    1:   [off] {home}/top (0)\n    2:     [off] deep (1)\n", top);
             var converted = Converted(Path.Combine(home, "out"));
             Assert.Single(converted);
             Assert.EndsWith("/in/Mail a 02.03.2026.eml", converted[0]);

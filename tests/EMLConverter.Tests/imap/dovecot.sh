@@ -1,6 +1,6 @@
 #!/bin/bash
 # Test IMAP server: Debian's dovecot-imapd on 127.0.0.1, plain login without TLS, one user from a passwd-file,
-# Maildir under DIR, its own config in DIR (never /etc/dovecot).
+# Maildir under DIR, its own config in DIR (never /etc/dovecot). A message over 1 MB is refused.
 #   dovecot.sh start DIR [PORT] [USER] [PASSWORD]   prints the port once the server answers (PORT 0 or none: a free one)
 #   dovecot.sh stop DIR
 set -e
@@ -54,6 +54,11 @@ default_internal_group = $igroup
 first_valid_uid = 1
 first_valid_gid = 1
 mail_location = maildir:~/Maildir
+mail_plugins = quota
+plugin {
+  quota = maildir:User quota
+  quota_max_mail_size = 1M
+}
 passdb {
   driver = passwd-file
   args = $dir/users
