@@ -46,25 +46,19 @@ namespace EMLConverter
                 try
                 {
                     int iLoopCnt = 1;
+                    string strNewPath = strPath.Remove(strPath.Length - ConstantsDll.SixTwo.Length);
                     if (strPath.Length > 219)
                     {
-                        string strNewPath = "";
                         strNewPath = strPath.Remove(150, strPath.Length - 150);
                         strPath = strNewPath;
                         strPath += ConstantsDll.SixTwo;
 
                         iLoopCnt = 0;
-
-                        while (File.Exists(strPath))
-                        {
-                            strPath = strNewPath + "_" + iLoopCnt.ToString() + ConstantsDll.SixTwo;
-                            iLoopCnt += 1;
-                        }
                     }
-                    string strBasePath = strPath.Remove(strPath.Length - ConstantsDll.SixTwo.Length);
+
                     while (File.Exists(strPath))
                     {
-                        strPath = strBasePath + "_" + iLoopCnt.ToString() + ConstantsDll.SixTwo;
+                        strPath = strNewPath + "_" + iLoopCnt.ToString() + ConstantsDll.SixTwo;
                         iLoopCnt += 1;
                     }
                     File.Create(strPath).Close();
