@@ -226,7 +226,7 @@ namespace Aspose.Words.Saving
 
 namespace Aspose.Words.Tables
 {
-    // Placeholder: the namespace is imported (2028.cs) but none of its types is used.
+    // Placeholder: the namespace is imported (MailConverter.WatermarkCsvHelpers.cs) but none of its types is used.
     internal static class Placeholder
     {
     }
@@ -234,7 +234,7 @@ namespace Aspose.Words.Tables
 
 namespace Aspose.Words.Layout
 {
-    // Placeholder: the namespace is imported (MBOX.cs) but none of its types is used.
+    // Placeholder: the namespace is imported (MailConverter.ImapMbox.cs) but none of its types is used.
     internal static class Placeholder
     {
     }

@@ -80,7 +80,7 @@ namespace Syncfusion.XlsIORenderer
 
 namespace Syncfusion.XlsIO
 {
-    // Placeholder: the namespace is imported (MBOX.cs) but none of its types is used.
+    // Placeholder: the namespace is imported (MailConverter.ImapMbox.cs) but none of its types is used.
     internal static class Placeholder
     {
     }

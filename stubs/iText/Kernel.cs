@@ -332,7 +332,7 @@ namespace iText.Kernel.Font
 
 namespace iText.Kernel.Utils
 {
-    // Placeholder: the namespace is imported (MBOX.cs) but none of its types is used.
+    // Placeholder: the namespace is imported (MailConverter.ImapMbox.cs) but none of its types is used.
     internal static class Placeholder
     {
     }

@@ -38,7 +38,7 @@ namespace EMLConverter
         public const string strdivimgfooter = "</body></html>";
     }
 
-    // CSV fields and the evaluation watermark (2028.cs).
+    // CSV fields and the evaluation watermark (MailConverter.WatermarkCsvHelpers.cs).
     public class ConstValue
     {
         public const string strSpecialStr = "\"";
