@@ -1,6 +1,6 @@
 namespace EMLConverter
 {
-    // Header block and path pieces of the DOC export (Twelve); the same HTML that Sixteen writes with literals.
+    // Header block and path pieces of the DOC export (SaveDocFile); the same HTML that SavePdfFile writes with literals.
     public class ClassConstants
     {
         public const string strbackslash = "/";

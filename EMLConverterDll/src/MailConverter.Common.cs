@@ -297,7 +297,7 @@
           /// <param name="imapClient"></param>
           /// <param name="MailBeeDelimeterDest"></param>
           /// <returns></returns>
-          public int Twenty(ref string dir, MailBee.ImapMail.Imap imapClient, string MailBeeDelimeterDest)
+          public int CreateImapFolders(ref string dir, MailBee.ImapMail.Imap imapClient, string MailBeeDelimeterDest)
           {
               int index = 0;
               string name = dir;
@@ -410,7 +410,7 @@
           /// <param name="objMailBeeDest"></param>
           /// <param name="MailBeeDelimeterDest"></param>
           /// <returns></returns>
-          public int Three(string IMAPEmail, string IMAPPass, string IMAPHost, string IMAPPort, ref MailBee.ImapMail.Imap objMailBeeDest, ref string MailBeeDelimeterDest)
+          public int ConnectImap(string IMAPEmail, string IMAPPass, string IMAPHost, string IMAPPort, ref MailBee.ImapMail.Imap objMailBeeDest, ref string MailBeeDelimeterDest)
           {
               int Imap4SSLPort = 0;
 

@@ -9,7 +9,7 @@ namespace EMLConverter
 {
     public partial class MailConverter
     {
-        public int Four(string strNewItem, ref string strCsvFileName, string strDestFilePath, ref string strCsvAttDir)
+        public int CreateCsvFileForFile(string strNewItem, ref string strCsvFileName, string strDestFilePath, ref string strCsvAttDir)
         {
             try
             {
@@ -91,7 +91,7 @@ namespace EMLConverter
             return 0;
         }
 
-        public int Six(string strNewItem, string strDestFilePath, ref string strCsvFileName, ref string strCsvAttDir)
+        public int CreateCsvFileForFolder(string strNewItem, string strDestFilePath, ref string strCsvFileName, ref string strCsvAttDir)
         {
             string strDirName = strNewItem.TrimEnd('/');
             try
@@ -111,7 +111,7 @@ namespace EMLConverter
             return 0;
         }
 
-        public int Five(string strNewItem, string strDestFilePath, ref string strCsvFileName, 
+        public int CreateMboxFileForFile(string strNewItem, string strDestFilePath, ref string strCsvFileName, 
                         ref string strCsvAttDir, ref FileStream writeStream, ref MboxrdStorageWriter mboxrdStorageWriter)
         {
             string strCsvFileName_temp = string.Empty;

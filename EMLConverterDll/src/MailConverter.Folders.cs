@@ -11,7 +11,7 @@ namespace EMLConverter
 {
     public partial class MailConverter
     {
-        public int Seven(string strNewItem, string strDestFilePath, ref string strCsvFileName, ref string strCsvAttDir, ref FileStream writeStream, ref MboxrdStorageWriter mboxrdStorageWriter, List<int> TotFilesPerFolderCountList, int iForIndex)
+        public int CreateMboxFileForFolder(string strNewItem, string strDestFilePath, ref string strCsvFileName, ref string strCsvAttDir, ref FileStream writeStream, ref MboxrdStorageWriter mboxrdStorageWriter, List<int> TotFilesPerFolderCountList, int iForIndex)
         {
             string strPath = string.Empty;
             try
@@ -97,7 +97,7 @@ namespace EMLConverter
         }
 
         //TB folders
-        public int Eight(int flag12, string strDestFilePath, string TBProfilePath, List<string> inputListFinRoot, int iForIndex, string strNewItem, 
+        public int CreateThunderbirdFolder(int flag12, string strDestFilePath, string TBProfilePath, List<string> inputListFinRoot, int iForIndex, string strNewItem, 
             ref FileStream writeStreamTB, ref MboxrdStorageWriter mboxrdStorageWriterTB)
         {
             string strParentPath = "";
@@ -207,7 +207,7 @@ namespace EMLConverter
         
 
         //PST
-        public int Nine(string strNewItem, ref FolderInfo folderInfo_Write)
+        public int AddPstFolders(string strNewItem, ref FolderInfo folderInfo_Write)
         {
             int LastInd = 0;
             string innerString = strNewItem;

@@ -10,7 +10,7 @@ namespace EMLConverter
 {
     public partial class MailConverter
     {
-        public int Seventeen(MapiMessage mapiMessageObj, MailMessage mailMessageObj, int iCurMsgFilesinFolderCount, string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag, int iExportType)
+        public int SaveHtmlOrMhtFile(MapiMessage mapiMessageObj, MailMessage mailMessageObj, int iCurMsgFilesinFolderCount, string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag, int iExportType)
         {
             int iExportFlag = 0;
             if (iExportType == (int)ConstantsDll.ExportType.EML)

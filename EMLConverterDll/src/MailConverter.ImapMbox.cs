@@ -41,7 +41,7 @@ namespace EMLConverter
     {
         #region Store files as MBOX text file format to disk. 
         //to upload EML file in IMAP server
-        public int Forteen(Aspose.Email.MailMessage mailMessageObj, ref Imap objMailBeeDest, string strDestFilePath, string IMAPEmail, string IMAPPass, string IMAPHost, string IMAPPort, ref string MailBeeDelimeterDest)
+        public int UploadToImap(Aspose.Email.MailMessage mailMessageObj, ref Imap objMailBeeDest, string strDestFilePath, string IMAPEmail, string IMAPPass, string IMAPHost, string IMAPPort, ref string MailBeeDelimeterDest)
         {
             try
             {
@@ -151,7 +151,7 @@ namespace EMLConverter
 
 
         //to write the message to an MBOX file
-        public int Fifteen(int iFileFlag, Aspose.Email.MailMessage mailMessageObj, ref MboxrdStorageWriter mboxrdStorageWriterTB, ref MboxrdStorageWriter mboxrdStorageWriterFile)
+        public int WriteMboxMessage(int iFileFlag, Aspose.Email.MailMessage mailMessageObj, ref MboxrdStorageWriter mboxrdStorageWriterTB, ref MboxrdStorageWriter mboxrdStorageWriterFile)
         {
             try
             {

@@ -14,7 +14,7 @@ namespace EMLConverter
 {
     public partial class MailConverter
     {
-        public int Eighteen(MapiMessage mapiMessageObj, MailMessage mailMessageObj, int iCurMsgFilesinFolderCount, string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag)
+        public int SaveMsgFile(MapiMessage mapiMessageObj, MailMessage mailMessageObj, int iCurMsgFilesinFolderCount, string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag)
         {
             int result;
             try
@@ -157,7 +157,7 @@ namespace EMLConverter
             return result;
         }
 
-        public int Nineteen(MapiMessage mapiMessageObj, MailMessage mailMessageObj, string strCsvFileName, string strCsvAttDir)
+        public int AppendCsvRow(MapiMessage mapiMessageObj, MailMessage mailMessageObj, string strCsvFileName, string strCsvAttDir)
         {
             try
             {

@@ -9,7 +9,7 @@ namespace EMLConverter
     {
         public partial class MailConverter
         {
-            public int Eveven(Aspose.Email.Mapi.MapiMessage mapiMessageObj, Aspose.Email.MailMessage mailMessageObj, int iCurMsgFilesinFolderCount,
+            public int SaveOftFile(Aspose.Email.Mapi.MapiMessage mapiMessageObj, Aspose.Email.MailMessage mailMessageObj, int iCurMsgFilesinFolderCount,
             string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag)
             {
 

@@ -24,7 +24,7 @@ namespace EMLConverter
 {
     public partial class MailConverter
     {
-        public int Sixteen(MapiMessage mapiMessageObj, MailMessage mailMessageObj, int iCurMsgFilesinFolderCount, string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag, bool bTab3PdfAttSaveFlag, bool bTab3PdfAttFlag)
+        public int SavePdfFile(MapiMessage mapiMessageObj, MailMessage mailMessageObj, int iCurMsgFilesinFolderCount, string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag, bool bTab3PdfAttSaveFlag, bool bTab3PdfAttFlag)
         {
             String tempPath = Path.GetTempPath();
 

@@ -9,7 +9,7 @@ namespace EMLConverter
     public partial class MailConverter
     {
 
-        public int Thirteen(MapiMessage mapiMessageObj, Aspose.Email.MailMessage mailMessageObj, int iCurMsgFilesinFolderCount, string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag)
+        public int SaveTxtFile(MapiMessage mapiMessageObj, Aspose.Email.MailMessage mailMessageObj, int iCurMsgFilesinFolderCount, string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag)
         {
             try
             {

@@ -1656,7 +1656,7 @@ namespace EMLConverter
 
                     if (inputListFin.Count > 0)
                     {
-                        int temp6 = Constants.class1Obj.Three(IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref objMailBeeDest, ref MailBeeDelimeterDest);
+                        int temp6 = Constants.class1Obj.ConnectImap(IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref objMailBeeDest, ref MailBeeDelimeterDest);
                         if (temp6 != 0)
                         {
                             if (temp6 == 1)
@@ -1691,7 +1691,7 @@ namespace EMLConverter
                     {
                         try
                         {
-                            Constants.class1Obj.Twenty(ref strDestFilePath, objMailBeeDest, MailBeeDelimeterDest);
+                            Constants.class1Obj.CreateImapFolders(ref strDestFilePath, objMailBeeDest, MailBeeDelimeterDest);
                         }
                         catch (Exception ex)
                         {
@@ -1845,7 +1845,7 @@ namespace EMLConverter
                         }
                         if (iExportType == 0)
                         {
-                            int temp6 = Constants.class1Obj.Nine(temp, ref entityPst);
+                            int temp6 = Constants.class1Obj.AddPstFolders(temp, ref entityPst);
                             if (temp6 == 0)
                             {
                                 j++;
@@ -1856,7 +1856,7 @@ namespace EMLConverter
                         {
                             if (iExportType == 9)
                             {
-                                int temp3 = Constants.class1Obj.Eight(flag12, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
+                                int temp3 = Constants.class1Obj.CreateThunderbirdFolder(flag12, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
                                 if (temp3 == -2)
                                 {
                                     BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
@@ -1904,7 +1904,7 @@ namespace EMLConverter
                                 }
                                 try
                                 {
-                                    Constants.class1Obj.Twenty(ref strTmpDest, objMailBeeDest, MailBeeDelimeterDest);
+                                    Constants.class1Obj.CreateImapFolders(ref strTmpDest, objMailBeeDest, MailBeeDelimeterDest);
                                     strDestFilePath = strTmpDest;
                                 }
                                 catch (Exception ex)
@@ -1934,7 +1934,7 @@ namespace EMLConverter
                         }
                         if (iExportType == 8)
                         {
-                            int temp3 = Constants.class1Obj.Seven(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn, TotFilesPerFolderCountList, j);
+                            int temp3 = Constants.class1Obj.CreateMboxFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn, TotFilesPerFolderCountList, j);
                             if (temp3 == -1)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
@@ -1944,7 +1944,7 @@ namespace EMLConverter
                         }
                         if (iExportType == 6)
                         {
-                            var temp3 = Constants.class1Obj.Six(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST);
+                            var temp3 = Constants.class1Obj.CreateCsvFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST);
                         }
                     }
                     else
@@ -2003,7 +2003,7 @@ namespace EMLConverter
                         {
                             try
                             {
-                                Constants.class1Obj.Four(temp, ref strFolderNameToBeAdded, strDestFilePath, ref strFolderInPST);
+                                Constants.class1Obj.CreateCsvFileForFile(temp, ref strFolderNameToBeAdded, strDestFilePath, ref strFolderInPST);
                             }
                             catch (Exception ex)
                             {
@@ -2014,7 +2014,7 @@ namespace EMLConverter
 
                         if (iExportType == 8)
                         {
-                            int temp3 = Constants.class1Obj.Five(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn);
+                            int temp3 = Constants.class1Obj.CreateMboxFileForFile(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn);
                             if (temp3 == 0)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
@@ -2033,7 +2033,7 @@ namespace EMLConverter
                             }
                             try
                             {
-                                Constants.class1Obj.Twenty(ref strDestFilePath, objMailBeeDest, MailBeeDelimeterDest);
+                                Constants.class1Obj.CreateImapFolders(ref strDestFilePath, objMailBeeDest, MailBeeDelimeterDest);
                             }
                             catch (Exception ex)
                             {
@@ -2220,7 +2220,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 3)
                                 {
-                                    if (Constants.class1Obj.Eighteen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 1)
+                                    if (Constants.class1Obj.SaveMsgFile(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 1)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
@@ -2228,7 +2228,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 4 || iExportType == 5)
                                 {
-                                    if (Constants.class1Obj.Seventeen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag, iExportType) == 0)
+                                    if (Constants.class1Obj.SaveHtmlOrMhtFile(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag, iExportType) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
@@ -2236,7 +2236,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 6)
                                 {
-                                    int temp_code = Constants.class1Obj.Nineteen(mmessage, message, strFolderNameToBeAdded, strFolderInPST);
+                                    int temp_code = Constants.class1Obj.AppendCsvRow(mmessage, message, strFolderNameToBeAdded, strFolderInPST);
                                     if (temp_code == 1)
                                     {
                                         iTotConvertedMsgFiles++;
@@ -2256,7 +2256,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 7)
                                 {
-                                    if (Constants.class1Obj.Sixteen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag, bTab3PdfAttSaveFlag, bTab3PdfAttFlag) == 0)
+                                    if (Constants.class1Obj.SavePdfFile(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag, bTab3PdfAttSaveFlag, bTab3PdfAttFlag) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
@@ -2297,7 +2297,7 @@ namespace EMLConverter
   
                                 else if (iExportType == 9)
                                 {
-                                    if (Constants.class1Obj.Fifteen(flag, message, ref writer, ref writerTB) == 0)
+                                    if (Constants.class1Obj.WriteMboxMessage(flag, message, ref writer, ref writerTB) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
@@ -2305,7 +2305,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 10)
                                 {
-                                    if (Constants.class1Obj.Forteen(message, ref objMailBeeDest, strDestFilePath, IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref MailBeeDelimeterDest) == 0)
+                                    if (Constants.class1Obj.UploadToImap(message, ref objMailBeeDest, strDestFilePath, IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref MailBeeDelimeterDest) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
@@ -2313,7 +2313,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 11)
                                 {
-                                    if (Constants.class1Obj.Twelve(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
+                                    if (Constants.class1Obj.SaveDocFile(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
@@ -2321,7 +2321,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 12)
                                 {
-                                    if (Constants.class1Obj.Thirteen(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
+                                    if (Constants.class1Obj.SaveTxtFile(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
@@ -2329,7 +2329,7 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 13)
                                 {
-                                    if (Constants.class1Obj.Eveven(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
+                                    if (Constants.class1Obj.SaveOftFile(mmessage, message, iCurMsgFilesinFolderCount, strFolderNameOfIncomingFileToBeAdded, SelectedNamingCon, flag, strDestFilePath, radioFlag) == 0)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
