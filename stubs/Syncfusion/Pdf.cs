@@ -407,7 +407,7 @@ namespace Syncfusion.Pdf.Graphics
 
 namespace Syncfusion.Pdf.Parsing
 {
-    // Placeholder: the namespace is imported (EMLConverterDLL/MailConverter.cs) but none of its types is used.
+    // Placeholder: the namespace is imported (MailConverter.Pdf.cs) but none of its types is used.
     internal static class Placeholder
     {
     }
