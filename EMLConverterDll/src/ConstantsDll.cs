@@ -49,7 +49,7 @@ namespace EMLConverter
             "installation of application\nSupport Architecture: All Intel based " +
             "processor systems\nOperating System Supported:\n" +
             "32 & 64-Bit Windows 10, 8, 8.1 & Earlier";
-        public static string TENTHREEEIGHTFOUR = @"Save Type: Convert Selected EML Files / Convert All EML Files
+        public static string PstModeHelp = @"Save Type: Convert Selected EML Files / Convert All EML Files
 Mode Type: MS Outlook(PST)
 Other options:
     1. Select MS Outlook version from drop-down list",
@@ -60,132 +60,132 @@ Mode Type: EML, HTML and MBOX
 Other options:
     1. Save Original Date
     2. Save Format Type - (for EML only) Outlook Convert/Clone Sync Compatible",
-                    TwoNine = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
+                    MsgModeHelp = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
 
 Mode Type: MSG Format
 
 No Other Options",
-                    TwoEight = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
+                    PdfModeHelp = @"Save Type: Convert Selected EML Files, All EML Files, EML Files Based On Date
 
 Mode Type: Adobe PDF
 
 Other options:
     1. Layout (Portrait, Landscape)
     2. Page Setting (Size - A3, A4, A5, Buttons)",
-                    ThreeOne = "NSAppearanceNameDarkAqua",
-                    ThreeTwo = "NSAppearanceNameAqua",
+                    DarkAquaAppearance = "NSAppearanceNameDarkAqua",
+                    AquaAppearance = "NSAppearanceNameAqua",
                     ConfigThreeThree = "Email?",
                     ThreeFour = "1",
                     ThreeFive = "Standard",
                     ThreeSix = "Professional",
                     ThreeSeven = "PDF",
                     ThreeEight = "IMAP",
-                    ThreeNine = "/";
-        public static string FourZero = "Fendatix";
-        public static string FourOne = "993";
-        public static string FourTwo = "Root";
-        public static string FourThree = "\"";
-        public static string FourFour = "PST";
-        public static string FourFive = "CSV";
-        public static string FourSix = "MBOX";
-        public static string FourSeven = "Thunderbird";
-        public static string FourEight = "DOC";
-        public static string FourNine = "TXT";
-        public static string FiveZero = "Not Found";
-        public static string FiveOne = "eml";
-        public static string FiveTwo = @": Close Scanning/Conversion Process, This action closes the converter tool. Also, displays a message box asking for permission.";
-        public static string FiveThree = "Next";
-        public static string FiveFour = "Export";
-        public static string FiveFive = "Stop";
-        public static string FiveSix = "SavingLog.txt";
-        public static string FiveSeven = "_D";
-        public static string FiveEight = ".";
-        public static string FiveNine = ".sbd";
-        public static string SixOne = "*.eml";
-        public static string SixTwo = ".mbox";
-        public static string SixThree = ".csv";
-        public static string SixFour = "Attachments";
-        public static string SixFive = "Inbox";
+                    Slash = "/";
+        public static string VendorName = "Fendatix";
+        public static string ImapSslPort = "993";
+        public static string RootNode = "Root";
+        public static string DoubleQuote = "\"";
+        public static string ExportPst = "PST";
+        public static string ExportCsv = "CSV";
+        public static string ExportMbox = "MBOX";
+        public static string ExportThunderbird = "Thunderbird";
+        public static string ExportDoc = "DOC";
+        public static string ExportTxt = "TXT";
+        public static string PathNotFound = "Not Found";
+        public static string EmlFileType = "eml";
+        public static string CloseToolHelp = @": Close Scanning/Conversion Process, This action closes the converter tool. Also, displays a message box asking for permission.";
+        public static string NextButtonTitle = "Next";
+        public static string ExportButtonTitle = "Export";
+        public static string StopButtonTitle = "Stop";
+        public static string SavingLogFile = "SavingLog.txt";
+        public static string FolderMarker = "_D";
+        public static string Dot = ".";
+        public static string SbdExt = ".sbd";
+        public static string EmlPattern = "*.eml";
+        public static string MboxExt = ".mbox";
+        public static string CsvExt = ".csv";
+        public static string AttachmentsDir = "Attachments";
+        public static string InboxFolder = "Inbox";
         public const string LicModalSegue = "LicModalSegue";
-        public const string SixSeven = "AbtModalSegue";
-        public static string SixEight = ".pst";
-        public static string SixNine = "_";
-        public static string SevenZero = "Aborted";
-        public static string SevenOne = "Complete";
-        public const string SevenTwo = "ProdCell";
-        public const string SevenThree = "Files/ Folders";
-        public const string SevenFour = "Total Counts";
-        public const string SevenFive = "Converted Counts";
-        public const string SevenSix = "Failed Counts";
+        public const string AbtModalSegue = "AbtModalSegue";
+        public static string PstExt = ".pst";
+        public static string Underscore = "_";
+        public static string StatusAborted = "Aborted";
+        public static string StatusComplete = "Complete";
+        public const string ProdCellId = "ProdCell";
+        public const string FilesFoldersColumn = "Files/ Folders";
+        public const string TotalCountsColumn = "Total Counts";
+        public const string ConvertedCountsColumn = "Converted Counts";
+        public const string FailedCountsColumn = "Failed Counts";
         public const string StatusColumn = "Status";
-        public static string SevenEight = "About";
-        public static string SevenNine = "Help::";
-        public static string EightZero = "::Buy Now::";
-        public static string EightOne = "Support::";
-        public static string EightTwo = "Main Toolbar : This toolbar has the basic and most used features that will help you in configuring overall tool accordingly.\r\n\r\n\r\nToobar Button\r\n";
-        public static string EightThree = "Buttons Only\r\nText Only\r\nText Alongside the Buttons\r\nText under the Buttons";
-        public static string EightFour = @": You can select files/folders for conversion of EML file into various file formats.
+        public static string AboutIcon = "About";
+        public static string HelpIcon = "Help::";
+        public static string BuyNowIcon = "::Buy Now::";
+        public static string SupportIcon = "Support::";
+        public static string MainToolbarHelp = "Main Toolbar : This toolbar has the basic and most used features that will help you in configuring overall tool accordingly.\r\n\r\n\r\nToobar Button\r\n";
+        public static string ToolbarStylesHelp = "Buttons Only\r\nText Only\r\nText Alongside the Buttons\r\nText under the Buttons";
+        public static string AddFilesHelp = @": You can select files/folders for conversion of EML file into various file formats.
 For Example: Click on Add File to select single EML file and for folders click on Add Folder button and software will display complete directory of the system. After Selecting required folder click on OK button.";
-        public static string EightFive = "\u00A0with";
-        public static string EightSix = "\u00A0Converter";
-        public static string EightSeven = "\u00A0tool";
-        public static string EightEight = "\u00A0converts";
-        public static string EightNine = "\u00A0EML";
-        public static string NineZero = "\u00A0email";
-        public static string NineOne = "\u00A0files";
-        public static string NineTwo = "\u00A0into";
-        public static string NineThree = "\r\n\r\nStep 1: Download EML Converter From The Official Site.";
-        public static string NineFour = "Step 2:\r\nSelect An Option To Scan Required EML File(Add File Or Add Folder).";
-        public static string NineFive = "Step 4:\r\nNow, Select The Destination Path To Save The Resultant File Using ";
-        public static string NineSix = "Step 3:\r\nHere, Preview Your EML Files Further Checkbox The EML File.";
-        public static string NineSeven = "Step 5:\r\nSelect Save Type And Mode Type By Clicking Option Button.";
-        public static string NineEight = "Step 6:\r\nAt Last Click On Start Conversion Button To Convert EML Data Into Other File Format";
-        public static string NineNine = "=separate.toolbar";
-        public static string TenZero = "#toolbar|";
-        public const string TenOne = "EML Files";
+        public static string NbspWith = "\u00A0with";
+        public static string NbspConverter = "\u00A0Converter";
+        public static string NbspTool = "\u00A0tool";
+        public static string NbspConverts = "\u00A0converts";
+        public static string NbspEml = "\u00A0EML";
+        public static string NbspEmail = "\u00A0email";
+        public static string NbspFiles = "\u00A0files";
+        public static string NbspInto = "\u00A0into";
+        public static string HelpStep1 = "\r\n\r\nStep 1: Download EML Converter From The Official Site.";
+        public static string HelpStep2 = "Step 2:\r\nSelect An Option To Scan Required EML File(Add File Or Add Folder).";
+        public static string HelpStep4 = "Step 4:\r\nNow, Select The Destination Path To Save The Resultant File Using ";
+        public static string HelpStep3 = "Step 3:\r\nHere, Preview Your EML Files Further Checkbox The EML File.";
+        public static string HelpStep5 = "Step 5:\r\nSelect Save Type And Mode Type By Clicking Option Button.";
+        public static string HelpStep6 = "Step 6:\r\nAt Last Click On Start Conversion Button To Convert EML Data Into Other File Format";
+        public static string SeparateToolbarTag = "=separate.toolbar";
+        public static string ToolbarTag = "#toolbar|";
+        public const string EmlFilesColumn = "EML Files";
         public const string TenThree = "Files1";
         public static string TenFour = "%200-";
         public static string TenFive = "no.of.cloud";
         public static string TenSix = "_tools";
         public static string TenSeven = "";
         public static string TenEight = "";
-        public static string TenNine = @"mailto:support@converter-vendor.example?subject=Support Required for ";
+        public static string SupportMailto = @"mailto:support@converter-vendor.example?subject=Support Required for ";
         public static int TBInstallFlag = ConstantsDll.newKeyChar - 10;
         public static int SixZero = 100;
         public static bool _quitConfirmed = false;
-        public static string ElevenZero = "EML";
-        public static string ElevenOne = "HTML";
+        public static string EmlLabel = "EML";
+        public static string ExportHtml = "HTML";
         public static bool MIDFlag = false;
         public static string strDContents = "\"Display Name\",\"Email Address\"";
         public static char szQuotes = (char)34;
         public static char szSep = ',';
-        public static string TenTen = "\n";
-        public static string ElevenTwo = "Folder: ";
-        public static string ElevenThree = "Total ";
-        public static string ElevenFour = " Files: ";
-        public static string ElevenFive = "Converted Contacts Count: ";
-        public static string ElevenSix = "Converted Messages Count: ";
-        public static string ElevenSeven = "Failed Messages Count: ";
-        public static string ElevenEight = "Failed Files:";
-        public static string ElevenNine = "Converted Contacts Count: ";
-        public static string ElevenTen = "Conversion Status: Failed";
-        public static string TwelveOne = "Conversion Status: Success";
-        public static string TwelveTwo = "File: ";
-        public static string TwelveThree = "Destination Path :";
-        public static string TwelveFour = "Total Folders Processed :";
-        public static string TwelveFive = "Total Files Processed :";
-        public static string TwelveSix = "Total Contacts Converted : ";
-        public static string TwelveSeven = "Total Messages Converted : ";
-        public static string TwelveEight = "Total Messages Failed : ";
-        public static string TwelveNine = "Conversion aborted.";
-        public static string TwelveTen = "Conversion completed successfully";
+        public static string LineFeed = "\n";
+        public static string ReportFolder = "Folder: ";
+        public static string ReportTotal = "Total ";
+        public static string ReportFiles = " Files: ";
+        public static string ReportFolderContacts = "Converted Contacts Count: ";
+        public static string ReportFolderConverted = "Converted Messages Count: ";
+        public static string ReportFolderFailed = "Failed Messages Count: ";
+        public static string ReportFailedFiles = "Failed Files:";
+        public static string ReportFileContacts = "Converted Contacts Count: ";
+        public static string ReportFileFailed = "Conversion Status: Failed";
+        public static string ReportFileSuccess = "Conversion Status: Success";
+        public static string ReportFile = "File: ";
+        public static string ReportDestination = "Destination Path :";
+        public static string ReportTotalFolders = "Total Folders Processed :";
+        public static string ReportTotalFiles = "Total Files Processed :";
+        public static string ReportTotalContacts = "Total Contacts Converted : ";
+        public static string ReportTotalConverted = "Total Messages Converted : ";
+        public static string ReportTotalFailed = "Total Messages Failed : ";
+        public static string ConversionAborted = "Conversion aborted.";
+        public static string ConversionCompleted = "Conversion completed successfully";
         public static string ThirteenOne = "This will convert first 25 items in trial edition. Purchase licensed edition for converting all data.";
         public static string ThirteenTwo = "This will convert first 5 contacts of each distribution list in trial edition. Purchase licensed edition for converting all data.";
         public static string ThirteenThree = "Trial version";
-        public static string ThirteenFour = "Show Report";
-        public static string ThirteenFive = " file conversion aborted. Please check destination folder ";
-        public static string ThirteenSix = " file conversion completed successfully. Please check destination folder ";
-        public static string ThirteenSeven = "Conversion Complete";
+        public static string ShowReportTitle = "Show Report";
+        public static string AbortedCheckDestination = " file conversion aborted. Please check destination folder ";
+        public static string CompletedCheckDestination = " file conversion completed successfully. Please check destination folder ";
+        public static string ConversionCompleteTitle = "Conversion Complete";
         public static int ThirteenEight = ConstantsDll.FILEEXT.Length + ConstantsDll.CONFIGFILE.Length + 16;
         public static string ThirteenNine = "";
         public static int iMaxFilePathLength = 255;

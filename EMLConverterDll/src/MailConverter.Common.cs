@@ -16,7 +16,7 @@
           /// <returns></returns>
           public string FindThunderbirdPath()
           {
-              string pathTB = ConstantsDll.FiveZero;
+              string pathTB = ConstantsDll.PathNotFound;
               ConstantsDll.TBInstallFlag = 1;
 
               try
@@ -171,7 +171,7 @@
           public int getMsgFileCountInDir(string dir)
           {
               int count = 0;
-              foreach (string file in Directory.EnumerateFiles(dir, ConstantsDll.SixOne, SearchOption.TopDirectoryOnly))
+              foreach (string file in Directory.EnumerateFiles(dir, ConstantsDll.EmlPattern, SearchOption.TopDirectoryOnly))
               {
                   count++;
               }

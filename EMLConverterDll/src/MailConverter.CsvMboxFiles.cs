@@ -23,9 +23,9 @@ namespace EMLConverter
 
                         strDirName = strDirName.Substring(intIndex + 1, strDirName.Length - intIndex - 1);
                     }
-                    strCsvFileName = strDestFilePath + "/" + strDirName + "/" + ConstantsDll.FourZero +
-                                     ConstantsDll.SixThree;
-                    strCsvAttDir = strDestFilePath + "/" + strDirName + "/" + ConstantsDll.SixFour;
+                    strCsvFileName = strDestFilePath + "/" + strDirName + "/" + ConstantsDll.VendorName +
+                                     ConstantsDll.CsvExt;
+                    strCsvAttDir = strDestFilePath + "/" + strDirName + "/" + ConstantsDll.AttachmentsDir;
                     try
                     {
                         Directory.CreateDirectory(strCsvAttDir);
@@ -36,15 +36,15 @@ namespace EMLConverter
                         bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError +
                                                            "\r\n...system use 'Inbox' " +
                                                            "instead\r\n");
-                        strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                        strCsvFileName = strDestFilePath + "/" + ConstantsDll.VendorName + ConstantsDll.CsvExt;
                         if (!File.Exists(strCsvFileName))
                         {
                             int intVar = 1;
                             while (File.Exists(strCsvFileName))
                             {
-                                strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + @"_" +
+                                strCsvFileName = strDestFilePath + "/" + ConstantsDll.VendorName + @"_" +
                                                  intVar.ToString() +
-                                                 ConstantsDll.SixThree;
+                                                 ConstantsDll.CsvExt;
                                 intVar += 1;
                             }
                         }
@@ -53,16 +53,16 @@ namespace EMLConverter
                 }
                 else
                 {
-                    strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                    strCsvFileName = strDestFilePath + "/" + ConstantsDll.VendorName + ConstantsDll.CsvExt;
                     strCsvAttDir = strDestFilePath;
                     if (!File.Exists(strCsvFileName))
                     {
                         int intVar = 1;
                         while (File.Exists(strCsvFileName))
                         {
-                            strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + @"_" +
+                            strCsvFileName = strDestFilePath + "/" + ConstantsDll.VendorName + @"_" +
                                              intVar.ToString() +
-                                             ConstantsDll.SixThree;
+                                             ConstantsDll.CsvExt;
                             intVar += 1;
                         }
                     }
@@ -75,15 +75,15 @@ namespace EMLConverter
                 bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError +
                                                   "\r\n...system use 'Inbox' " +
                                                   "instead\r\n");
-                strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                strCsvFileName = strDestFilePath + "/" + ConstantsDll.VendorName + ConstantsDll.CsvExt;
                 strCsvAttDir = strDestFilePath;
                 if (!File.Exists(strCsvFileName))
                 {
                     int intVar = 1;
                     while (File.Exists(strCsvFileName))
                     {
-                        strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + @"_" + intVar.ToString() +
-                                         ConstantsDll.SixThree;
+                        strCsvFileName = strDestFilePath + "/" + ConstantsDll.VendorName + @"_" + intVar.ToString() +
+                                         ConstantsDll.CsvExt;
                         intVar += 1;
                     }
                 }
@@ -97,8 +97,8 @@ namespace EMLConverter
             try
             {
                 strDirName = strDirName.Substring(strDirName.LastIndexOf("/", StringComparison.Ordinal) + 1);
-                strCsvFileName = strDestFilePath + "/" + strDirName + ConstantsDll.SixThree;
-                strCsvAttDir = strDestFilePath + "/" + ConstantsDll.SixFour;
+                strCsvFileName = strDestFilePath + "/" + strDirName + ConstantsDll.CsvExt;
+                strCsvAttDir = strDestFilePath + "/" + ConstantsDll.AttachmentsDir;
                 Directory.CreateDirectory(strCsvAttDir);
             }
             catch (Exception ex)
@@ -129,7 +129,7 @@ namespace EMLConverter
                         strDirName = strDirName.Substring(intIndex + 1, strDirName.Length - intIndex - 1);
                     }
                     strCsvFileName_temp = strDestFilePath + "/" + strDirName + "/"
-                                        + ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                                        + ConstantsDll.VendorName + ConstantsDll.MboxExt;
                     try
                     {
                         DirectoryInfo fileInfo = Directory.CreateDirectory(strDestFilePath + "/" + strDirName);
@@ -142,14 +142,14 @@ namespace EMLConverter
                                                             "\r\n...system use 'Inbox' " + 
                                                             "instead\r\n");
                         strCsvFileName_temp = strDestFilePath + "/" + 
-                                              ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                                              ConstantsDll.VendorName + ConstantsDll.MboxExt;
                         if (!File.Exists(strCsvFileName_temp))
                         {
                             int intVar = 1;
                             while (File.Exists(strCsvFileName_temp))
                             {
                                 strCsvFileName_temp = strDestFilePath + "/" 
-                                                    + ConstantsDll.FourZero + @"_" + intVar.ToString() + ConstantsDll.SixTwo;
+                                                    + ConstantsDll.VendorName + @"_" + intVar.ToString() + ConstantsDll.MboxExt;
                                 intVar += 1;
                             }
                         }
@@ -196,7 +196,7 @@ namespace EMLConverter
                 }
                 else
                 {
-                    strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                    strCsvFileName = strDestFilePath + "/" + ConstantsDll.VendorName + ConstantsDll.MboxExt;
                     strCsvAttDir = strDestFilePath;
                 }
 
@@ -208,7 +208,7 @@ namespace EMLConverter
                 bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError + 
                                                   "\r\n...system use 'Inbox' " + 
                                                   "instead\r\n");
-                strCsvFileName = strDestFilePath + "/" + ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                strCsvFileName = strDestFilePath + "/" + ConstantsDll.VendorName + ConstantsDll.MboxExt;
                 strCsvAttDir = strDestFilePath;
             }
             return 1;
@@ -220,24 +220,24 @@ namespace EMLConverter
         {
             try
             {
-                if (strNewItem.Substring(strNewItem.Length - 1, 1) == ConstantsDll.ThreeNine)
+                if (strNewItem.Substring(strNewItem.Length - 1, 1) == ConstantsDll.Slash)
                 {
                     strNewItem = strNewItem.Remove(strNewItem.Length - 1, 1);
                 }
-                int intIndex = strNewItem.LastIndexOf(ConstantsDll.ThreeNine, StringComparison.Ordinal);
+                int intIndex = strNewItem.LastIndexOf(ConstantsDll.Slash, StringComparison.Ordinal);
                 if (intIndex != -1)
                 {
                     string strDirName = strNewItem.Substring(intIndex + 1, strNewItem.Length - intIndex - 1);
-                    strCsvFileName = strDestFilePath + ConstantsDll.ThreeNine + strDirName + ConstantsDll.SixThree;
+                    strCsvFileName = strDestFilePath + ConstantsDll.Slash + strDirName + ConstantsDll.CsvExt;
                 }
                 else
                 {
-                    strCsvFileName = strDestFilePath + ConstantsDll.ThreeNine + strNewItem + ConstantsDll.SixThree;
+                    strCsvFileName = strDestFilePath + ConstantsDll.Slash + strNewItem + ConstantsDll.CsvExt;
                 }
                
                 try
                 {
-                    strCsvAttDir = (strDestFilePath + ConstantsDll.ThreeNine + ConstantsDll.SixFour);
+                    strCsvAttDir = (strDestFilePath + ConstantsDll.Slash + ConstantsDll.AttachmentsDir);
                     DirectoryInfo fileInfo = Directory.CreateDirectory(strCsvAttDir);
                 }
                 catch (Exception ex)
@@ -255,9 +255,9 @@ namespace EMLConverter
                 bool status = LogDll.WriteErrorLog("[msstr.Class1.cs]: " + strError +
                                                   "\r\n...system use 'Inbox' " + 
                                                   "instead\r\n");
-                strCsvAttDir = strDestFilePath + ConstantsDll.ThreeNine + strNewItem;
-                strCsvFileName = strDestFilePath + ConstantsDll.ThreeNine + strNewItem +
-                                 ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.SixThree;
+                strCsvAttDir = strDestFilePath + ConstantsDll.Slash + strNewItem;
+                strCsvFileName = strDestFilePath + ConstantsDll.Slash + strNewItem +
+                                 ConstantsDll.Slash + ConstantsDll.VendorName + ConstantsDll.CsvExt;
             }
             return 1;
         }

@@ -16,18 +16,18 @@ namespace EMLConverter
             string strPath = string.Empty;
             try
             {
-                if (strNewItem.Substring(strNewItem.Length - 1, 1) == ConstantsDll.ThreeNine)
+                if (strNewItem.Substring(strNewItem.Length - 1, 1) == ConstantsDll.Slash)
                     strNewItem = strNewItem.Remove(strNewItem.Length - 1, 1);
 
-                int ind = strNewItem.LastIndexOf(ConstantsDll.ThreeNine, StringComparison.Ordinal);
+                int ind = strNewItem.LastIndexOf(ConstantsDll.Slash, StringComparison.Ordinal);
 
                 if (ind != -1)
                 {
                     string subString = strNewItem.Substring(ind + 1, strNewItem.Length - ind - 1);
-                    strPath = strDestFilePath + ConstantsDll.ThreeNine + subString + ConstantsDll.SixTwo;
+                    strPath = strDestFilePath + ConstantsDll.Slash + subString + ConstantsDll.MboxExt;
                 }
                 else
-                    strPath = strDestFilePath + ConstantsDll.ThreeNine + strNewItem + ConstantsDll.SixTwo;
+                    strPath = strDestFilePath + ConstantsDll.Slash + strNewItem + ConstantsDll.MboxExt;
             }
             catch (Exception ex)
             {
@@ -35,8 +35,8 @@ namespace EMLConverter
                 bool Flag = LogDll.WriteErrorLog("EMLConverter Class1.cs Seven" + stringToWrite +
                                                    " Writing with name created with folder items, can duplicate some name so in the end the number may abruptly finish");
 
-                strPath = strDestFilePath + ConstantsDll.ThreeNine + strNewItem + ConstantsDll.ThreeNine +
-                                    ConstantsDll.FourZero + ConstantsDll.SixTwo;
+                strPath = strDestFilePath + ConstantsDll.Slash + strNewItem + ConstantsDll.Slash +
+                                    ConstantsDll.VendorName + ConstantsDll.MboxExt;
             }
 
             //Generate the file name which does not exist in destination
@@ -46,19 +46,19 @@ namespace EMLConverter
                 try
                 {
                     int iLoopCnt = 1;
-                    string strNewPath = strPath.Remove(strPath.Length - ConstantsDll.SixTwo.Length);
+                    string strNewPath = strPath.Remove(strPath.Length - ConstantsDll.MboxExt.Length);
                     if (strPath.Length > 219)
                     {
                         strNewPath = strPath.Remove(150, strPath.Length - 150);
                         strPath = strNewPath;
-                        strPath += ConstantsDll.SixTwo;
+                        strPath += ConstantsDll.MboxExt;
 
                         iLoopCnt = 0;
                     }
 
                     while (File.Exists(strPath))
                     {
-                        strPath = strNewPath + "_" + iLoopCnt.ToString() + ConstantsDll.SixTwo;
+                        strPath = strNewPath + "_" + iLoopCnt.ToString() + ConstantsDll.MboxExt;
                         iLoopCnt += 1;
                     }
                     File.Create(strPath).Close();
@@ -124,7 +124,7 @@ namespace EMLConverter
                         string dir234 = dirs123[i];
 
                         tmp1 = tmp;
-                        tmp = tmp + ConstantsDll.ThreeNine + dir234 + ConstantsDll.FiveNine;
+                        tmp = tmp + ConstantsDll.Slash + dir234 + ConstantsDll.SbdExt;
 
                         if (!Directory.Exists(tmp))
                         {
@@ -134,7 +134,7 @@ namespace EMLConverter
                         {
                             try
                             {
-                                string ftmp = tmp1 + ConstantsDll.ThreeNine + dir234;
+                                string ftmp = tmp1 + ConstantsDll.Slash + dir234;
                                 if (!File.Exists(ftmp))
                                 {
                                     if (i == (dirs123.Length) - 1)

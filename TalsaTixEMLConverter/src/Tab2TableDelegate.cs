@@ -217,47 +217,47 @@ namespace EMLConverter
 
                 view.AddSubview(view.ImageView);
 
-                string icon = ConstantsDll.SevenEight;
+                string icon = ConstantsDll.AboutIcon;
 
                 if (tableColumn.Title == "EML Files")
                 {
-                    if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.TenZero) ||
-                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineNine) ||
-                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineEight) ||
-                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineSeven) ||
-                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineSix) ||
-                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineFive))
+                    if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.ToolbarTag) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.SeparateToolbarTag) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.HelpStep6) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.HelpStep5) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.HelpStep3) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.HelpStep4))
                     {
-                        icon = ConstantsDll.SevenNine;
+                        icon = ConstantsDll.HelpIcon;
                     }
-                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineFour) ||
-                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineThree))
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.HelpStep2) ||
+                        NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.HelpStep1))
                     {
-                        icon = ConstantsDll.EightZero;
+                        icon = ConstantsDll.BuyNowIcon;
                     }
-                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineTwo))
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NbspInto))
                     {
-                        icon = ConstantsDll.EightOne;
+                        icon = ConstantsDll.SupportIcon;
                     }
-                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineOne))
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NbspFiles))
                     {
-                        icon = ConstantsDll.EightTwo;
+                        icon = ConstantsDll.MainToolbarHelp;
                     }
-                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NineZero))
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NbspEmail))
                     {
-                        icon = ConstantsDll.EightThree;
+                        icon = ConstantsDll.ToolbarStylesHelp;
                     }
-                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.EightNine))
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NbspEml))
                     {
-                        icon = ConstantsDll.EightFour;
+                        icon = ConstantsDll.AddFilesHelp;
                     }
-                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.EightEight))
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NbspConverts))
                     {
-                        icon = ConstantsDll.EightFive;
+                        icon = ConstantsDll.NbspWith;
                     }
-                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.EightSeven))
+                    else if (NodeObj.Name.ToLower().Trim().Contains(ConstantsDll.NbspTool))
                     {
-                        icon = ConstantsDll.EightSix;
+                        icon = ConstantsDll.NbspConverter;
                     }
 
                     view.ImageView.Image = NSImage.ImageNamed(icon);

@@ -98,12 +98,12 @@ namespace EMLConverter
             try
             {
                 var myAppearance = View.GetEffectiveAppearance();
-                if (myAppearance.Name == ConstantsDll.ThreeOne)
+                if (myAppearance.Name == ConstantsDll.DarkAquaAppearance)
                 {
                     iBKMode = 2;
                     ConstantsDll.iBKModeG = 2;
                 }
-                if (myAppearance.Name == ConstantsDll.ThreeTwo)
+                if (myAppearance.Name == ConstantsDll.AquaAppearance)
                 {
                     iBKMode = 1;
                     ConstantsDll.iBKModeG = 1;
@@ -353,7 +353,7 @@ namespace EMLConverter
                 try
                 {
                     String explPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                    explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR;
+                    explPath = explPath + ConstantsDll.Slash + ConstantsDll.VendorName + ConstantsDll.Slash + ConstantsDll.PRODUCTNAMEDIR;
                     if (!(System.IO.Directory.Exists(explPath)))
                     {
                         System.IO.Directory.CreateDirectory(explPath);
@@ -395,7 +395,7 @@ namespace EMLConverter
                     Tab3Box4EditHost.Hidden = true;
                     Tab3Box4TextPort.Hidden = true;
                     Tab3Box4EditPort.Hidden = true;
-                    Tab3Box4EditPort.StringValue = ConstantsDll.FourOne;
+                    Tab3Box4EditPort.StringValue = ConstantsDll.ImapSslPort;
                     ComboExportType.Hidden = true;
                     IMAPEmail = "";
                     IMAPPass = "";
@@ -655,7 +655,7 @@ namespace EMLConverter
         {
             try
             {
-                nodeTree = new Node(ConstantsDll.FourTwo, ConstantsDll.FourTwo, ConstantsDll.FourTwo, 101, 0, 0, 0, 0, ConstantsDll.FourTwo);
+                nodeTree = new Node(ConstantsDll.RootNode, ConstantsDll.RootNode, ConstantsDll.RootNode, 101, 0, 0, 0, 0, ConstantsDll.RootNode);
                 nodeTreeRoot = nodeTree;
                 nodeTree.Parent = null;
                 nodeTree.State = 2;
@@ -705,7 +705,7 @@ namespace EMLConverter
         }
         public void ShowAlertNoValidInput()
         {
-            new NSAlert() { AlertStyle = NSAlertStyle.Critical, Icon = NSImage.ImageNamed(NSImageName.Caution), MessageText = "No valid " + ConstantsDll.FiveOne + " file found." }.RunModal();
+            new NSAlert() { AlertStyle = NSAlertStyle.Critical, Icon = NSImage.ImageNamed(NSImageName.Caution), MessageText = "No valid " + ConstantsDll.EmlFileType + " file found." }.RunModal();
         }
 
         private void bkThreadTab1Next_DoWork(object sender, DoWorkEventArgs e)
@@ -778,19 +778,19 @@ namespace EMLConverter
                     if (Tab2StopFlag == 1)
                         break;
 
-                    if (x.EndsWith(ConstantsDll.FiveSeven, StringComparison.Ordinal))
+                    if (x.EndsWith(ConstantsDll.FolderMarker, StringComparison.Ordinal))
                     {
                         string tname = "";
                         string troot = "";
                         string path = x;
                         int len = x.Length;
                         path = path.Remove(len - 2);
-                        int i = path.LastIndexOf(ConstantsDll.ThreeNine, StringComparison.CurrentCulture);
+                        int i = path.LastIndexOf(ConstantsDll.Slash, StringComparison.CurrentCulture);
                         len = path.Length;
                         if (i == (len - 1))
                         {
                             path = path.Remove(i, 1);
-                            i = path.LastIndexOf(ConstantsDll.ThreeNine, StringComparison.CurrentCulture);
+                            i = path.LastIndexOf(ConstantsDll.Slash, StringComparison.CurrentCulture);
                         }
                         if (i != -1)
                         {
@@ -896,7 +896,7 @@ namespace EMLConverter
                     DirectoryInfo dirInfo = new DirectoryInfo(y);
                     Pid = Pid + 1;
                     string message = dirInfo.Name + " (" + TotMsgCnt.ToString() + ")";
-                    string path = root + ConstantsDll.ThreeNine + dirInfo.Name;
+                    string path = root + ConstantsDll.Slash + dirInfo.Name;
                     Node C = new Node(message, path, superRoot, Pid, parentID, 1, 0, TotMsgCnt, dirInfo.Name);
                     if (C == null)
                     {
@@ -929,11 +929,11 @@ namespace EMLConverter
             {
                 if (Tab2StopFlag == 1)
                 {
-                    Tab2WaitMessage2.StringValue = ConstantsDll.ElevenZero + " Files scanning is aborted";
+                    Tab2WaitMessage2.StringValue = ConstantsDll.EmlLabel + " Files scanning is aborted";
                 }
                 else
                 {
-                    Tab2WaitMessage2.StringValue = ConstantsDll.ElevenZero + " Files scanning is complete";
+                    Tab2WaitMessage2.StringValue = ConstantsDll.EmlLabel + " Files scanning is complete";
                 }
 
                 Tab2StopButton.Enabled = false;
@@ -1104,7 +1104,7 @@ namespace EMLConverter
         {
             try
             {
-                if (node.Name == ConstantsDll.FourTwo)
+                if (node.Name == ConstantsDll.RootNode)
                 {
                     if (node.State == 1)
                     {
@@ -1132,11 +1132,11 @@ namespace EMLConverter
                         TotFilesPerFolderCountList.Add(node.fileCount);
                         if (node.itemFlag == 1)
                         {
-                            inputListDir.Add(node.root + ConstantsDll.ThreeNine + node.FullName);
+                            inputListDir.Add(node.root + ConstantsDll.Slash + node.FullName);
                         }
                         else
                         {
-                            int index = node.FullName.LastIndexOf(ConstantsDll.ThreeNine);
+                            int index = node.FullName.LastIndexOf(ConstantsDll.Slash);
                             if (index != -1)
                             {
                                 String s1 = node.FullName.Remove(index, node.FullName.Length - index);
@@ -1159,11 +1159,11 @@ namespace EMLConverter
                         TotFilesPerFolderCountList.Add(node.fileCount);
                         if (node.itemFlag == 1)
                         {
-                            inputListDir.Add(node.root + ConstantsDll.ThreeNine + node.FullName);
+                            inputListDir.Add(node.root + ConstantsDll.Slash + node.FullName);
                         }
                         else
                         {
-                            int index = node.FullName.LastIndexOf(ConstantsDll.ThreeNine);
+                            int index = node.FullName.LastIndexOf(ConstantsDll.Slash);
                             if (index != -1)
                             {
                                 String s1 = node.FullName.Remove(index, node.FullName.Length - index);
@@ -1282,7 +1282,7 @@ namespace EMLConverter
             {
                 ShowXButton();
                 BackButton.Enabled = true;
-                StopButton.Title = ConstantsDll.ThirteenFour;
+                StopButton.Title = ConstantsDll.ShowReportTitle;
                 Tab4ProgressBar.DoubleValue = 100;
                 NSAlert AlertBox;
                 if (StopFlag)
@@ -1290,9 +1290,9 @@ namespace EMLConverter
                     AlertBox = new NSAlert()
                     {
                         AlertStyle = NSAlertStyle.Informational,
-                        InformativeText = ConstantsDll.ElevenZero + ConstantsDll.ThirteenFive + strDestFilePath,
+                        InformativeText = ConstantsDll.EmlLabel + ConstantsDll.AbortedCheckDestination + strDestFilePath,
                         Icon = NSImage.ImageNamed(NSImageName.Caution),
-                        MessageText = ConstantsDll.TwelveNine
+                        MessageText = ConstantsDll.ConversionAborted
                     };
                 }
                 else
@@ -1300,9 +1300,9 @@ namespace EMLConverter
                     AlertBox = new NSAlert()
                     {
                         AlertStyle = NSAlertStyle.Informational,
-                        InformativeText = ConstantsDll.ElevenZero + ConstantsDll.ThirteenSix + strDestFilePath,
+                        InformativeText = ConstantsDll.EmlLabel + ConstantsDll.CompletedCheckDestination + strDestFilePath,
                         Icon = NSImage.ImageNamed(NSImageName.StatusAvailable),
-                        MessageText = ConstantsDll.ThirteenSeven
+                        MessageText = ConstantsDll.ConversionCompleteTitle
                     };
                 }
                 AlertBox.AddButton("Ok");
@@ -1327,7 +1327,7 @@ namespace EMLConverter
                 if (res == 1000)
                 {
                     string explPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                    explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.ThreeNine + ConstantsDll.FiveSix;
+                    explPath = explPath + ConstantsDll.Slash + ConstantsDll.VendorName + ConstantsDll.Slash + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.Slash + ConstantsDll.SavingLogFile;
                     try
                     {
                         Process.Start(Constants.strOpener, explPath);
@@ -1359,12 +1359,12 @@ namespace EMLConverter
             {
                 ShowXButton();
                 BackButton.Enabled = true;
-                StopButton.Title = ConstantsDll.ThirteenFour;
+                StopButton.Title = ConstantsDll.ShowReportTitle;
                 Tab4ProgressBar.DoubleValue = 100;
                 NSAlert AlertBox = new NSAlert()
                 {
                     AlertStyle = NSAlertStyle.Informational,
-                    InformativeText = ConstantsDll.ElevenZero + " file conversion is not complete due to some error. Please check destination folder " + strDestFilePath,
+                    InformativeText = ConstantsDll.EmlLabel + " file conversion is not complete due to some error. Please check destination folder " + strDestFilePath,
                     Icon = NSImage.ImageNamed(NSImageName.Caution),
                     MessageText = "Aborted"
                 };
@@ -1390,7 +1390,7 @@ namespace EMLConverter
                 if (res == 1000)
                 {
                     string explPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                    explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.ThreeNine + ConstantsDll.FiveSix;
+                    explPath = explPath + ConstantsDll.Slash + ConstantsDll.VendorName + ConstantsDll.Slash + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.Slash + ConstantsDll.SavingLogFile;
                     try
                     {
                         Process.Start(Constants.strOpener, explPath);
@@ -1628,11 +1628,11 @@ namespace EMLConverter
 
                 if (iExportType == 0)
                 {
-                    string strPath = strDestFilePath + ConstantsDll.ThreeNine + strfilepathNow + ConstantsDll.SixNine + ConstantsDll.FourZero + ConstantsDll.SixEight;
+                    string strPath = strDestFilePath + ConstantsDll.Slash + strfilepathNow + ConstantsDll.Underscore + ConstantsDll.VendorName + ConstantsDll.PstExt;
                     int i = 1;
                     while (File.Exists(strPath))
                     {
-                        strPath = strDestFilePath + ConstantsDll.ThreeNine + strfilepathNow + ConstantsDll.SixNine + ConstantsDll.FourZero + ConstantsDll.SixNine + i.ToString() + ConstantsDll.SixEight;
+                        strPath = strDestFilePath + ConstantsDll.Slash + strfilepathNow + ConstantsDll.Underscore + ConstantsDll.VendorName + ConstantsDll.Underscore + i.ToString() + ConstantsDll.PstExt;
                         i++;
                     }
                     try
@@ -1640,7 +1640,7 @@ namespace EMLConverter
                         storage = PersonalStorage.Create(strPath, FileFormatVersion.Unicode);
                         entityPst = storage.RootFolder;
                         tmpFolder = entityPst;
-                        storage.Store.ChangeDisplayName(strfilepathNow + ConstantsDll.SixNine + ConstantsDll.FourZero);
+                        storage.Store.ChangeDisplayName(strfilepathNow + ConstantsDll.Underscore + ConstantsDll.VendorName);
                     }
                     catch (Exception ex)
                     {
@@ -1680,11 +1680,11 @@ namespace EMLConverter
                     }
 
                     String strfilepathNow1 = dt[15];
-                    strDestFilePath = ConstantsDll.FourZero + ConstantsDll.SixNine + strfilepathNow1;
+                    strDestFilePath = ConstantsDll.VendorName + ConstantsDll.Underscore + strfilepathNow1;
 
-                    if (MailBeeDelimeterDest == ConstantsDll.FiveEight)
+                    if (MailBeeDelimeterDest == ConstantsDll.Dot)
                     {
-                        strDestFilePath = strDestFilePath.Replace(ConstantsDll.FiveEight, ConstantsDll.SixNine);
+                        strDestFilePath = strDestFilePath.Replace(ConstantsDll.Dot, ConstantsDll.Underscore);
                     }
 
                     if (!bDefaultFolder)
@@ -1718,7 +1718,7 @@ namespace EMLConverter
                             {
                                 String strfilepathNow1 = dt[15];
                                 String sTBProfilePath1 = TBProfilePath;
-                                TBProfilePath = TBProfilePath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.SixNine + strfilepathNow1 + ConstantsDll.FiveNine;
+                                TBProfilePath = TBProfilePath + ConstantsDll.Slash + ConstantsDll.VendorName + ConstantsDll.Underscore + strfilepathNow1 + ConstantsDll.SbdExt;
                                 strDestFilePathForDisplay = TBProfilePath;
                                 strDestFilePath = TBProfilePath;
                                 String dbg = strDestFilePath;
@@ -1735,7 +1735,7 @@ namespace EMLConverter
                                 {
                                     try
                                     {
-                                        string strTemp = sTBProfilePath1 + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.SixNine + strfilepathNow1;
+                                        string strTemp = sTBProfilePath1 + ConstantsDll.Slash + ConstantsDll.VendorName + ConstantsDll.Underscore + strfilepathNow1;
                                         try
                                         {
                                             writerTB = new MboxrdStorageWriter(new FileStream(strTemp, FileMode.Create, FileAccess.Write), false);
@@ -1796,8 +1796,8 @@ namespace EMLConverter
 
                     strDestFilePath = strtemppath;
                     iFileCountForDispaly++;
-                    Tab4FolderCountStatusUpdateStr = iCurFoldersCount.ToString() + ConstantsDll.ThreeNine + iTotFoldersCount.ToString();
-                    Tab4FilesCountStatusUpdateStr = iCurMsgFilesCount.ToString() + ConstantsDll.ThreeNine + iTotMsgFilesCount.ToString();
+                    Tab4FolderCountStatusUpdateStr = iCurFoldersCount.ToString() + ConstantsDll.Slash + iTotFoldersCount.ToString();
+                    Tab4FilesCountStatusUpdateStr = iCurMsgFilesCount.ToString() + ConstantsDll.Slash + iTotMsgFilesCount.ToString();
 
 
                     ExportedStatusList.Insert(j, "in progress");
@@ -1833,8 +1833,8 @@ namespace EMLConverter
 
                         try
                         {
-                            path = inputListFinRoot[j] + ConstantsDll.ThreeNine + temp;
-                            fileEntries = Directory.GetFiles(path, ConstantsDll.SixOne, SearchOption.TopDirectoryOnly);
+                            path = inputListFinRoot[j] + ConstantsDll.Slash + temp;
+                            fileEntries = Directory.GetFiles(path, ConstantsDll.EmlPattern, SearchOption.TopDirectoryOnly);
                         }
                         catch (Exception ex)
                         {
@@ -1882,23 +1882,23 @@ namespace EMLConverter
                                 string strTmpDest = strDestFilePath;
                                 if (bDefaultFolder)
                                 {
-                                    if (MailBeeDelimeterDest == ConstantsDll.FiveEight)
+                                    if (MailBeeDelimeterDest == ConstantsDll.Dot)
                                     {
-                                        temp = temp.Replace(ConstantsDll.FiveEight, ConstantsDll.SixNine);
-                                        temp = temp.Replace(ConstantsDll.ThreeNine, ConstantsDll.FiveEight);
+                                        temp = temp.Replace(ConstantsDll.Dot, ConstantsDll.Underscore);
+                                        temp = temp.Replace(ConstantsDll.Slash, ConstantsDll.Dot);
                                     }
                                     strTmpDest = inputListFolder[j];
                                 }
                                 else
                                 {
-                                    if (MailBeeDelimeterDest == ConstantsDll.FiveEight)
+                                    if (MailBeeDelimeterDest == ConstantsDll.Dot)
                                     {
-                                        temp = temp.Replace(ConstantsDll.FiveEight, ConstantsDll.SixNine);
-                                        temp = temp.Replace(ConstantsDll.ThreeNine, ConstantsDll.FiveEight);
+                                        temp = temp.Replace(ConstantsDll.Dot, ConstantsDll.Underscore);
+                                        temp = temp.Replace(ConstantsDll.Slash, ConstantsDll.Dot);
                                     }
-                                    if (MailBeeDelimeterDest == ConstantsDll.FiveEight)
+                                    if (MailBeeDelimeterDest == ConstantsDll.Dot)
                                     {
-                                        strTmpDest = strTmpDest.Replace(ConstantsDll.ThreeNine, ConstantsDll.FiveEight);
+                                        strTmpDest = strTmpDest.Replace(ConstantsDll.Slash, ConstantsDll.Dot);
                                     }
                                     strTmpDest = strTmpDest + MailBeeDelimeterDest + temp;
                                 }
@@ -1918,7 +1918,7 @@ namespace EMLConverter
                                 if (radioFlag == 0)
                                 {
                                     string strTemp = strDestFilePath;
-                                    strTemp = strTemp + ConstantsDll.ThreeNine + temp;
+                                    strTemp = strTemp + ConstantsDll.Slash + temp;
                                     try
                                     {
                                         Directory.CreateDirectory(strTemp);
@@ -1957,11 +1957,11 @@ namespace EMLConverter
                         {
                             try
                             {
-                                int i = temp.LastIndexOf(ConstantsDll.ThreeNine, StringComparison.CurrentCulture);
+                                int i = temp.LastIndexOf(ConstantsDll.Slash, StringComparison.CurrentCulture);
                                 if (i != -1)
                                 {
                                     String s = temp.Remove(i, temp.Length - i);
-                                    i = s.LastIndexOf(ConstantsDll.ThreeNine, StringComparison.CurrentCulture);
+                                    i = s.LastIndexOf(ConstantsDll.Slash, StringComparison.CurrentCulture);
                                     if (i != -1)
                                     {
                                         s = s.Substring(i + 1, s.Length - i - 1);
@@ -1979,10 +1979,10 @@ namespace EMLConverter
                                 }
                                 else
                                 {
-                                    var tempFolder = entityPst.GetSubFolder(ConstantsDll.SixFive, true);
+                                    var tempFolder = entityPst.GetSubFolder(ConstantsDll.InboxFolder, true);
                                     if (tempFolder == null)
                                     {
-                                        entityPst = entityPst.AddSubFolder(ConstantsDll.SixFive);
+                                        entityPst = entityPst.AddSubFolder(ConstantsDll.InboxFolder);
                                     }
                                     else
                                     {
@@ -2026,10 +2026,10 @@ namespace EMLConverter
                         int iExportTypeTmp = iExportType;
                         if (iExportType == 10 && bDefaultFolder == true)
                         {
-                            if (MailBeeDelimeterDest == ConstantsDll.FiveEight)
+                            if (MailBeeDelimeterDest == ConstantsDll.Dot)
                             {
-                                strDestFilePath = strDestFilePath.Replace(ConstantsDll.FiveEight, ConstantsDll.SixNine);
-                                strDestFilePath = strDestFilePath.Replace(ConstantsDll.ThreeNine, ConstantsDll.FiveEight);
+                                strDestFilePath = strDestFilePath.Replace(ConstantsDll.Dot, ConstantsDll.Underscore);
+                                strDestFilePath = strDestFilePath.Replace(ConstantsDll.Slash, ConstantsDll.Dot);
                             }
                             try
                             {
@@ -2061,7 +2061,7 @@ namespace EMLConverter
                     {
                         var ttemp = iCurMsgFilesinFolderCount;
 
-                        if (y.ToLower().EndsWith(ConstantsDll.FiveOne, StringComparison.CurrentCulture))
+                        if (y.ToLower().EndsWith(ConstantsDll.EmlFileType, StringComparison.CurrentCulture))
                         {
                             if (StopFlag == true)
                             {
@@ -2093,10 +2093,10 @@ namespace EMLConverter
                             }
                             else
                             {
-                                Tab4FolderStatusUpdateStr = ConstantsDll.FourTwo;
+                                Tab4FolderStatusUpdateStr = ConstantsDll.RootNode;
                             }
-                            Tab4FolderCountStatusUpdateStr = iCurFoldersCount.ToString() + ConstantsDll.ThreeNine + iTotFoldersCount.ToString();
-                            Tab4FilesCountStatusUpdateStr = iCurMsgFilesCount.ToString() + ConstantsDll.ThreeNine + iTotMsgFilesCount.ToString();
+                            Tab4FolderCountStatusUpdateStr = iCurFoldersCount.ToString() + ConstantsDll.Slash + iTotFoldersCount.ToString();
+                            Tab4FilesCountStatusUpdateStr = iCurMsgFilesCount.ToString() + ConstantsDll.Slash + iTotMsgFilesCount.ToString();
 
                             MailMessage message = null;
                             MapiMessage mmessage = null;
@@ -2147,7 +2147,7 @@ namespace EMLConverter
                                 }
                                 else
                                 {
-                                    FailedFilesNamesPerFolderList[j] = FailedFilesNamesPerFolderList[j] + ConstantsDll.FourZero + y;
+                                    FailedFilesNamesPerFolderList[j] = FailedFilesNamesPerFolderList[j] + ConstantsDll.VendorName + y;
                                 }
                                 iCurMsgFilesCount++;
                                 iCurMsgFilesinFolderCount++;
@@ -2166,18 +2166,18 @@ namespace EMLConverter
                                 if (dl != null)
                                 {
                                     string strDListName = GetDListFileName(mmessage.DisplayName);
-                                    string strDListPath = strDestFilePath + "/" + strDListName + ConstantsDll.SixThree;
+                                    string strDListPath = strDestFilePath + "/" + strDListName + ConstantsDll.CsvExt;
                                     int sti = 1;
 
                                     while (System.IO.File.Exists(strDListPath))
                                     {
                                         if (sti > 500)
                                             break;
-                                        strDListPath = strDestFilePath + "/" + strDListName + "_" + sti.ToString() + ConstantsDll.SixThree;
+                                        strDListPath = strDestFilePath + "/" + strDListName + "_" + sti.ToString() + ConstantsDll.CsvExt;
                                         sti++;
                                     }
                                     System.IO.File.WriteAllText(strDListPath, ConstantsDll.strDContents, System.Text.Encoding.UTF8);
-                                    System.IO.File.AppendAllText(strDListPath, ConstantsDll.TenTen);
+                                    System.IO.File.AppendAllText(strDListPath, ConstantsDll.LineFeed);
                                     foreach (var member in dl.Members)
                                     {
                                         if (strProductType == ConstantsDll.ThreeFour && cError >= 5)
@@ -2186,7 +2186,7 @@ namespace EMLConverter
                                         }
                                         string strTemp = ConstantsDll.szQuotes.ToString() + member.DisplayName + ConstantsDll.szQuotes.ToString() + ConstantsDll.szSep.ToString() + ConstantsDll.szQuotes.ToString() + member.EmailAddress + ConstantsDll.szQuotes.ToString();
                                         System.IO.File.AppendAllText(strDListPath, strTemp);
-                                        System.IO.File.AppendAllText(strDListPath, ConstantsDll.TenTen);
+                                        System.IO.File.AppendAllText(strDListPath, ConstantsDll.LineFeed);
                                         cError++;
                                         totFileCount++;
                                     }
@@ -2270,7 +2270,7 @@ namespace EMLConverter
                                         }
                                         else
                                         {
-                                            FailedFilesNamesPerFolderList[j] = FailedFilesNamesPerFolderList[j] + ConstantsDll.FourZero + y;
+                                            FailedFilesNamesPerFolderList[j] = FailedFilesNamesPerFolderList[j] + ConstantsDll.VendorName + y;
                                         }
                                     }
                                 }
@@ -2341,18 +2341,18 @@ namespace EMLConverter
                                     if (dl != null)
                                     {
                                         string strDListName = GetDListFileName(mmessage.DisplayName);
-                                        string strDListPath = strDestFilePath + "/" + strDListName + ConstantsDll.SixThree;
+                                        string strDListPath = strDestFilePath + "/" + strDListName + ConstantsDll.CsvExt;
                                         int sti = 1;
 
                                         while (System.IO.File.Exists(strDListPath))
                                         {
                                             if (sti > 500)
                                                 break;
-                                            strDListPath = strDestFilePath + "/" + strDListName + "_" + sti.ToString() + ConstantsDll.SixThree;
+                                            strDListPath = strDestFilePath + "/" + strDListName + "_" + sti.ToString() + ConstantsDll.CsvExt;
                                             sti++;
                                         }
                                         System.IO.File.WriteAllText(strDListPath, ConstantsDll.strDContents, System.Text.Encoding.UTF8);
-                                        System.IO.File.AppendAllText(strDListPath, ConstantsDll.TenTen);
+                                        System.IO.File.AppendAllText(strDListPath, ConstantsDll.LineFeed);
                                         foreach (var member in dl.Members)
                                         {
                                             if (strProductType == ConstantsDll.ThreeFour && cError >= 5)
@@ -2361,7 +2361,7 @@ namespace EMLConverter
                                             }
                                             string strTemp = ConstantsDll.szQuotes.ToString() + member.DisplayName + ConstantsDll.szQuotes.ToString() + ConstantsDll.szSep.ToString() + ConstantsDll.szQuotes.ToString() + member.EmailAddress + ConstantsDll.szQuotes.ToString();
                                             System.IO.File.AppendAllText(strDListPath, strTemp);
-                                            System.IO.File.AppendAllText(strDListPath, ConstantsDll.TenTen);
+                                            System.IO.File.AppendAllText(strDListPath, ConstantsDll.LineFeed);
                                             cError++;
                                             totFileCount++;
                                         }
@@ -2387,30 +2387,30 @@ namespace EMLConverter
 
                     if (StopFlag)
                     {
-                        ExportedStatusList[j] = ConstantsDll.SevenZero;
+                        ExportedStatusList[j] = ConstantsDll.StatusAborted;
                     }
                     else
                     {
-                        ExportedStatusList[j] = ConstantsDll.SevenOne;
+                        ExportedStatusList[j] = ConstantsDll.StatusComplete;
                     }
 
                     if (flag == 1)
                     {
-                        Log.WriteLog(ConstantsDll.ElevenTwo + path);
-                        Log.WriteLog(ConstantsDll.ElevenThree + ConstantsDll.ElevenZero + ConstantsDll.ElevenFour + TotFilesPerFolderCountList[j].ToString());
+                        Log.WriteLog(ConstantsDll.ReportFolder + path);
+                        Log.WriteLog(ConstantsDll.ReportTotal + ConstantsDll.EmlLabel + ConstantsDll.ReportFiles + TotFilesPerFolderCountList[j].ToString());
                         if (bIsDistributionListFlag == true || iExportType == ConstantsDll.ThirteenEight)
                         {
-                            Log.WriteLog(ConstantsDll.ElevenFive + totFileCount.ToString());
+                            Log.WriteLog(ConstantsDll.ReportFolderContacts + totFileCount.ToString());
                         }
                         else
                         {
-                            Log.WriteLog(ConstantsDll.ElevenSix + iCurConvertedMsgFilesPerFolder.ToString());
+                            Log.WriteLog(ConstantsDll.ReportFolderConverted + iCurConvertedMsgFilesPerFolder.ToString());
                         }
-                        Log.WriteLog(ConstantsDll.ElevenSeven + FailedFilesPerFolderCountList[j].ToString());
+                        Log.WriteLog(ConstantsDll.ReportFolderFailed + FailedFilesPerFolderCountList[j].ToString());
                         if (FailedFilesPerFolderCountList[j] > 0)
                         {
-                            string[] words = FailedFilesNamesPerFolderList[j].Split(new string[] { ConstantsDll.FourZero }, StringSplitOptions.None);
-                            Log.WriteLog(ConstantsDll.ElevenEight);
+                            string[] words = FailedFilesNamesPerFolderList[j].Split(new string[] { ConstantsDll.VendorName }, StringSplitOptions.None);
+                            Log.WriteLog(ConstantsDll.ReportFailedFiles);
                             int count = 1;
                             foreach (string aWord in words)
                             {
@@ -2422,18 +2422,18 @@ namespace EMLConverter
                     }
                     else
                     {
-                        Log.WriteLog(ConstantsDll.TwelveTwo + inputListFin[j].Remove(0, 1));
+                        Log.WriteLog(ConstantsDll.ReportFile + inputListFin[j].Remove(0, 1));
                         if (bIsDistributionListFlag == true || iExportType == ConstantsDll.ThirteenEight)
                         {
-                            Log.WriteLog(ConstantsDll.ElevenNine + cError.ToString());
+                            Log.WriteLog(ConstantsDll.ReportFileContacts + cError.ToString());
                         }
                         if (TotFilesPerFolderCountList[j] > CurConvertedFilesPerFolderCountList[j])
                         {
-                            Log.WriteLog(ConstantsDll.ElevenTen);
+                            Log.WriteLog(ConstantsDll.ReportFileFailed);
                         }
                         else
                         {
-                            Log.WriteLog(ConstantsDll.TwelveOne);
+                            Log.WriteLog(ConstantsDll.ReportFileSuccess);
                         }
                     }
                     j++;
@@ -2507,29 +2507,29 @@ namespace EMLConverter
                 {
                     writerTB.Dispose();
                 }
-                Log.WriteLog(ConstantsDll.TwelveThree + strtemppath);
-                Log.WriteLog(ConstantsDll.TenTen);
-                Log.WriteLog(ConstantsDll.TwelveFour + iCurFoldersCount.ToString() + "/" + iTotFoldersCount.ToString());
-                Log.WriteLog(ConstantsDll.TwelveFive + iCurMsgFilesCount.ToString() + "/" + iTotMsgFilesCount.ToString());
+                Log.WriteLog(ConstantsDll.ReportDestination + strtemppath);
+                Log.WriteLog(ConstantsDll.LineFeed);
+                Log.WriteLog(ConstantsDll.ReportTotalFolders + iCurFoldersCount.ToString() + "/" + iTotFoldersCount.ToString());
+                Log.WriteLog(ConstantsDll.ReportTotalFiles + iCurMsgFilesCount.ToString() + "/" + iTotMsgFilesCount.ToString());
 
                 if (bIsDistributionListFlag == true || iExportType == ConstantsDll.ThirteenEight)
                 {
-                    Log.WriteLog(ConstantsDll.TwelveSix + totFileCount.ToString());
+                    Log.WriteLog(ConstantsDll.ReportTotalContacts + totFileCount.ToString());
                 }
                 else
                 {
-                    Log.WriteLog(ConstantsDll.TwelveSeven + iCurConvertedMailOverall.ToString() + "/" + iTotMsgFilesCount.ToString());
-                    Log.WriteLog(ConstantsDll.TwelveEight + iCurFailedMailOverall.ToString() + "/" + iTotMsgFilesCount.ToString());
+                    Log.WriteLog(ConstantsDll.ReportTotalConverted + iCurConvertedMailOverall.ToString() + "/" + iTotMsgFilesCount.ToString());
+                    Log.WriteLog(ConstantsDll.ReportTotalFailed + iCurFailedMailOverall.ToString() + "/" + iTotMsgFilesCount.ToString());
                 }
-                Log.WriteLog(ConstantsDll.TenTen);
+                Log.WriteLog(ConstantsDll.LineFeed);
 
                 if (StopFlag)
                 {
-                    Log.WriteLog(ConstantsDll.TwelveNine);
+                    Log.WriteLog(ConstantsDll.ConversionAborted);
                 }
                 else
                 {
-                    Log.WriteLog(ConstantsDll.TwelveTen);
+                    Log.WriteLog(ConstantsDll.ConversionCompleted);
                 }
 
                 Log.WriteLog("----------------------------------------------");
@@ -2582,7 +2582,7 @@ namespace EMLConverter
                     StopButton.Hidden = true;
                     NextButton.Enabled = true;
                     NextButton.Hidden = false;
-                    NextButton.Title = ConstantsDll.FiveThree;
+                    NextButton.Title = ConstantsDll.NextButtonTitle;
                     Tab2StopButton.Enabled = true;
 
                     Tab2StopFlag = 0;
@@ -2615,7 +2615,7 @@ namespace EMLConverter
                     StopButton.Hidden = true;
                     NextButton.Enabled = true;
                     NextButton.Hidden = false;
-                    NextButton.Title = ConstantsDll.FiveThree;
+                    NextButton.Title = ConstantsDll.NextButtonTitle;
                     return;
                 }
             }
@@ -2638,11 +2638,11 @@ namespace EMLConverter
                 {
                     NSTabViewItem item = TabView.Item(2);
                     TabView.Select(item);
-                    NextButton.Title = ConstantsDll.FiveFour;
+                    NextButton.Title = ConstantsDll.ExportButtonTitle;
                     BackButton.Enabled = true;
                     BackButton.Hidden = false;
                     StopButton.Hidden = true;
-                    StopButton.Title = ConstantsDll.FiveFive;
+                    StopButton.Title = ConstantsDll.StopButtonTitle;
                     NextButton.Enabled = true;
                     NextButton.Hidden = false;
                     return;
@@ -2759,7 +2759,7 @@ namespace EMLConverter
                     StopButton.Hidden = true;
                     NextButton.Enabled = false;
                     NextButton.Hidden = false;
-                    NextButton.Title = ConstantsDll.FiveThree;
+                    NextButton.Title = ConstantsDll.NextButtonTitle;
 
                     BackgroundWorker bkGround = new BackgroundWorker();
                     bkGround.DoWork += new DoWorkEventHandler(bkThreadTab1Next_DoWork);
@@ -2810,7 +2810,7 @@ namespace EMLConverter
                     StopButton.Hidden = true;
                     NextButton.Enabled = true;
                     NextButton.Hidden = false;
-                    NextButton.Title = ConstantsDll.FiveFour;
+                    NextButton.Title = ConstantsDll.ExportButtonTitle;
 
                     return;
                 }
@@ -2966,7 +2966,7 @@ namespace EMLConverter
                     {
                         if (Tab3Box2Radio.State == 0)
                         {
-                            strDestFilePath = strDestFilePathTab3 + ConstantsDll.ThreeNine + strfilepathNow;
+                            strDestFilePath = strDestFilePathTab3 + ConstantsDll.Slash + strfilepathNow;
                             radioFlag = 0;
                         }
                         else
@@ -2978,9 +2978,9 @@ namespace EMLConverter
                     else
                     {
                         radioFlag = 0;
-                        if (PopupExportType.SelectedItem.Title == ConstantsDll.FourFour || PopupExportType.SelectedItem.Title == ConstantsDll.FourSix || PopupExportType.SelectedItem.Title == ConstantsDll.FourFive || PopupExportType.SelectedItem.Title == ConstantsDll.TenNine)
+                        if (PopupExportType.SelectedItem.Title == ConstantsDll.ExportPst || PopupExportType.SelectedItem.Title == ConstantsDll.ExportMbox || PopupExportType.SelectedItem.Title == ConstantsDll.ExportCsv || PopupExportType.SelectedItem.Title == ConstantsDll.SupportMailto)
                         {
-                            strDestFilePath = strDestFilePathTab3 + ConstantsDll.ThreeNine + strfilepathNow;
+                            strDestFilePath = strDestFilePathTab3 + ConstantsDll.Slash + strfilepathNow;
                         }
                         else
                         {
@@ -2990,7 +2990,7 @@ namespace EMLConverter
 
 
 
-                    if (PopupExportType.SelectedItem.Title != ConstantsDll.ThreeEight && PopupExportType.SelectedItem.Title != ConstantsDll.FourSeven)
+                    if (PopupExportType.SelectedItem.Title != ConstantsDll.ThreeEight && PopupExportType.SelectedItem.Title != ConstantsDll.ExportThunderbird)
                     {
                         try
                         {
@@ -3071,19 +3071,19 @@ namespace EMLConverter
                 Tab3PdfMID.Hidden = true;
 
 
-                if (PopupExportType.SelectedItem.Title == ConstantsDll.FourFour)
+                if (PopupExportType.SelectedItem.Title == ConstantsDll.ExportPst)
                 {
                     PopupNameCon.Enabled = false;
                     Tab3Box2Radio.Enabled = false;
 
                 }
-                else if (PopupExportType.SelectedItem.Title == ConstantsDll.FourFive || PopupExportType.SelectedItem.Title == ConstantsDll.FourSix)
+                else if (PopupExportType.SelectedItem.Title == ConstantsDll.ExportCsv || PopupExportType.SelectedItem.Title == ConstantsDll.ExportMbox)
                 {
                     PopupNameCon.Enabled = false;
                     Tab3Box2Radio.Enabled = false;
 
                 }
-                else if (PopupExportType.SelectedItem.Title == ConstantsDll.FourSeven)
+                else if (PopupExportType.SelectedItem.Title == ConstantsDll.ExportThunderbird)
                 {
                     PopupNameCon.Enabled = false;
                     Tab3Box2Radio.Enabled = false;
@@ -3113,7 +3113,7 @@ namespace EMLConverter
                     Tab3Box4EditPort.Hidden = false;
                     CheckDefault.Hidden = false;
                 }
-                else if (PopupExportType.SelectedItem.Title == ConstantsDll.ThreeSeven || PopupExportType.SelectedItem.Title == ConstantsDll.FourEight || PopupExportType.SelectedItem.Title == ConstantsDll.FourNine)
+                else if (PopupExportType.SelectedItem.Title == ConstantsDll.ThreeSeven || PopupExportType.SelectedItem.Title == ConstantsDll.ExportDoc || PopupExportType.SelectedItem.Title == ConstantsDll.ExportTxt)
                 {
                     ECCheck.Hidden = false;
                     ECCheckLabel.Hidden = false;
@@ -3123,10 +3123,10 @@ namespace EMLConverter
                 {
                     PopupNameCon.Enabled = true;
                 }
-                if (PopupExportType.SelectedItem.Title == ConstantsDll.FourSeven)
+                if (PopupExportType.SelectedItem.Title == ConstantsDll.ExportThunderbird)
                 {
                     String strTemp = Constants.class1Obj.FindThunderbirdPath();
-                    if (strTemp != ConstantsDll.FiveZero)
+                    if (strTemp != ConstantsDll.PathNotFound)
                     {
                         strDestFilePathTab3 = strTemp;
                         DestPathField.StringValue = strTemp;
@@ -3161,12 +3161,12 @@ namespace EMLConverter
                     Tab3PdfMID.Hidden = false;
                 }
 
-                if (PopupExportType.SelectedItem.Title == ConstantsDll.FourEight || PopupExportType.SelectedItem.Title == ConstantsDll.FourNine || PopupExportType.SelectedItem.Title == ConstantsDll.ElevenOne)
+                if (PopupExportType.SelectedItem.Title == ConstantsDll.ExportDoc || PopupExportType.SelectedItem.Title == ConstantsDll.ExportTxt || PopupExportType.SelectedItem.Title == ConstantsDll.ExportHtml)
                 {
                     Tab3PdfMID.Hidden = false;
                 }
 
-                if (PopupExportType.SelectedItem.Title == ConstantsDll.TenNine)
+                if (PopupExportType.SelectedItem.Title == ConstantsDll.SupportMailto)
                 {
                     PopupNameCon.Enabled = false;
                     Tab3Box2Radio.Enabled = false;
@@ -3184,7 +3184,7 @@ namespace EMLConverter
         {
             try
             {
-                if (StopButton.Title == ConstantsDll.FiveFive)
+                if (StopButton.Title == ConstantsDll.StopButtonTitle)
                 {
                     var AlertBox = new NSAlert()
                     {
@@ -3204,7 +3204,7 @@ namespace EMLConverter
                 else if (StopButton.Title == "Show Report")
                 {
                     string explPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                    explPath = explPath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.ThreeNine + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.ThreeNine + ConstantsDll.FiveSix;
+                    explPath = explPath + ConstantsDll.Slash + ConstantsDll.VendorName + ConstantsDll.Slash + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.Slash + ConstantsDll.SavingLogFile;
                     Process.Start(Constants.strOpener, explPath);
                 }
             }
@@ -3239,7 +3239,7 @@ namespace EMLConverter
                 dlg.CanChooseFiles = true;
                 dlg.AllowsMultipleSelection = true;
                 dlg.CanChooseDirectories = false;
-                dlg.AllowedFileTypes = new string[] { ConstantsDll.FiveOne };
+                dlg.AllowedFileTypes = new string[] { ConstantsDll.EmlFileType };
                 if (dlg.RunModal() == 1)
                 {
                     var urls = dlg.Urls;
@@ -3260,7 +3260,7 @@ namespace EMLConverter
                         {
                             AlertStyle = NSAlertStyle.Warning,
                             Icon = NSImage.ImageNamed(NSImageName.Caution),
-                            MessageText = ConstantsDll.FiveTwo
+                            MessageText = ConstantsDll.CloseToolHelp
                         }.RunModal();
                     }
                     this.Tab1Table.DataSource = Tab1DataSourceObj;
@@ -3319,7 +3319,7 @@ namespace EMLConverter
                     {
                         var path = x.Path;
                         var orgpath = path;
-                        path = path + ConstantsDll.FiveSeven;
+                        path = path + ConstantsDll.FolderMarker;
                         if (Constants.class1Obj.FindFileInInputList(path, inputList) == false)
                         {
                             inputList.Add(path);

@@ -153,9 +153,9 @@ namespace EMLConverter.Tests
             Assert.Contains("\n    1: " + Path.Combine(dir, "one.eml") + " | 1 | 1 | 0 |", output);
             string log = File.ReadAllText(Path.Combine(home, "Desktop", "Fendatix", "EMLConverter", "SavingLog.txt"));
             Assert.Contains("Saving Type : IMAP", log);
-            Assert.Contains(ConstantsDll.ElevenSix + "3\n", log);
+            Assert.Contains(ConstantsDll.ReportFolderConverted + "3\n", log);
             // The overall converted and failed lines (their labels are ConstantsDll's).
-            Assert.Matches("\n" + Regex.Escape(ConstantsDll.TwelveSeven + "4/") + "\\d+\n" + Regex.Escape(ConstantsDll.TwelveEight + "0/"), log);
+            Assert.Matches("\n" + Regex.Escape(ConstantsDll.ReportTotalConverted + "4/") + "\\d+\n" + Regex.Escape(ConstantsDll.ReportTotalFailed + "0/"), log);
         }
     }
 }

@@ -98,7 +98,7 @@ namespace EMLConverter.Tests
 
             Assert.Contains($"  outline Tab2OutlineView/Tab2Table [EML Files]\n    0: [on] Root\n    1:   [on] {home}/in (1)\n"
                 + $"    2:     [on] sub (1)\n    3:   [on] {x}\n", output);
-            Assert.Contains("label Tab2WaitMessage2 \"" + ConstantsDll.ElevenZero + " Files scanning is complete\"", output);
+            Assert.Contains("label Tab2WaitMessage2 \"" + ConstantsDll.EmlLabel + " Files scanning is complete\"", output);
             Assert.Contains("button Tab2StopButton \"Stop\" (disabled)", output);
             Directory.Delete(home, true);
         }
@@ -129,7 +129,7 @@ namespace EMLConverter.Tests
                 "click Tab2StopButton", "wait", "show Tab2WaitMessage2");
 
             Assert.Contains("alert Informational: Aborted | Are you sure, you want to stop ? | [Ok, Cancel] -> Ok", output);
-            Assert.Contains("label Tab2WaitMessage2 \"" + ConstantsDll.ElevenZero + " Files scanning is aborted\"", output);
+            Assert.Contains("label Tab2WaitMessage2 \"" + ConstantsDll.EmlLabel + " Files scanning is aborted\"", output);
             Assert.DoesNotContain(home + "/later", output.Substring(output.IndexOf("> click Tab2StopButton")));
             Directory.Delete(home, true);
         }
