@@ -3,9 +3,9 @@ namespace EMLConverter
     // Header block and path pieces of the DOC export (SaveDocFile); the same HTML that SavePdfFile writes with literals.
     public class ClassConstants
     {
-        public const string strbackslash = "/";
-        public const string strDoubleBackSlash = "/";
-        public const string strAngleSign = "; ";
+        public const string strPathSeparator = "/";
+        public const string strTrailingSlash = "/";
+        public const string strAttachSeparator = "; ";
         public const string strBackSlashinString = "\\";
         public const string strForwardSlashinString = "/";
         public const string strColoninString = ":";
@@ -17,33 +17,33 @@ namespace EMLConverter
         public const string strCirucflexinString = "^";
         public const string strUnderscore = "_";
         public const string strdotinString = ".";
-        public const string strtrippleeye = "<";
-        public const string strangleEye = ">";
-        public const string strEyeinsidetag = "[";
-        public const string strGreaterinsidetag = "]";
+        public const string strOpenAngle = "<";
+        public const string strCloseAngle = ">";
+        public const string strOpenBracket = "[";
+        public const string strCloseBracket = "]";
         public const string strdivstarted = "<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"></head><body><div><font size=\"";
         public const string strfontsize2 = "2";
-        public const string strfontEye1 = "\">";
-        public const string strbreakpoint = "</BR>";
-        public const string strDbrEye = "<BR><B><U>DateTime:</U></B>&nbsp;&nbsp;";
-        public const string strFromEye = "<BR><B><U>From:</U></B>&nbsp;&nbsp;";
-        public const string strToEye = "<BR><B><U>To:</U></B>&nbsp;&nbsp;";
-        public const string strCCEye = "<BR><B><U>CC:</U></B>&nbsp;&nbsp;";
-        public const string strBCCEye = "<BR><B><U>Bcc:</U></B>&nbsp;&nbsp;";
-        public const string strSubjectEye = "<BR><B><U>Subject:</U></B>&nbsp;&nbsp;";
-        public const string strMID1 = "<BR><B><U>Message ID:</U></B>&nbsp;&nbsp;";
+        public const string strFontTagEnd = "\">";
+        public const string strLineBreak = "</BR>";
+        public const string strDateLabel = "<BR><B><U>DateTime:</U></B>&nbsp;&nbsp;";
+        public const string strFromLabel = "<BR><B><U>From:</U></B>&nbsp;&nbsp;";
+        public const string strToLabel = "<BR><B><U>To:</U></B>&nbsp;&nbsp;";
+        public const string strCcLabel = "<BR><B><U>CC:</U></B>&nbsp;&nbsp;";
+        public const string strBccLabel = "<BR><B><U>Bcc:</U></B>&nbsp;&nbsp;";
+        public const string strSubjectLabel = "<BR><B><U>Subject:</U></B>&nbsp;&nbsp;";
+        public const string strMessageIdLabel = "<BR><B><U>Message ID:</U></B>&nbsp;&nbsp;";
         public const string strMID2 = "";
-        public const string strattachmentEye = "<BR><B><U>Attachments:</U></B>&nbsp;&nbsp;";
+        public const string strAttachmentsLabel = "<BR><B><U>Attachments:</U></B>&nbsp;&nbsp;";
         public const string strdivcloser = "</font></div><hr>";
-        public const string strdivimgfooter = "</body></html>";
+        public const string strHtmlFooter = "</body></html>";
     }
 
     // CSV fields and the evaluation watermark (MailConverter.WatermarkCsvHelpers.cs).
     public class ConstValue
     {
-        public const string strSpecialStr = "\"";
-        public const string strMysqlAttachSplit = ";";
-        public const string strReverseZhou = "/";
+        public const string strDoubleQuote = "\"";
+        public const string strListSeparator = ";";
+        public const string strSlash = "/";
         public const string strWaterFontPath = "Helvetica";
         public const string strWateContent = "EML Converter Demo - Evaluation Version";
     }

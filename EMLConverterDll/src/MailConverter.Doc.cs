@@ -30,20 +30,20 @@ namespace EMLConverter
                 string MailAttachmentFolderPath = strDestFilePath;
                 if (iFileFlag == 0)
                 {
-                    strPath = strDestFilePath + ClassConstants.strbackslash + strFileName + ".pdf";
+                    strPath = strDestFilePath + ClassConstants.strPathSeparator + strFileName + ".pdf";
                 }
                 else if (radioFlag == 4)
                 {
-                    strPath = strDestFilePath + ClassConstants.strbackslash + strFileName + ".pdf";
+                    strPath = strDestFilePath + ClassConstants.strPathSeparator + strFileName + ".pdf";
                 }
                 else
-                    strPath = strDestFilePath + ClassConstants.strbackslash + strFileName + ".pdf";
+                    strPath = strDestFilePath + ClassConstants.strPathSeparator + strFileName + ".pdf";
 
                 try
                 {
                     if (Directory.Exists(MailAttachmentFolderPath))
                     {
-                        MailAttachmentFolderPath = MailAttachmentFolderPath + ClassConstants.strDoubleBackSlash;
+                        MailAttachmentFolderPath = MailAttachmentFolderPath + ClassConstants.strTrailingSlash;
                         try
                         {
                             DirectoryInfo dInfo = Directory.CreateDirectory(MailAttachmentFolderPath);
@@ -73,14 +73,14 @@ namespace EMLConverter
                     strPath = string.Empty;
                     if (iFileFlag == 0)
                     {
-                        strPath = strDestFilePath + ClassConstants.strbackslash + strFileName + "_" + count + ".pdf";
+                        strPath = strDestFilePath + ClassConstants.strPathSeparator + strFileName + "_" + count + ".pdf";
                     }
                     else if (radioFlag == 4)
                     {
-                        strPath = strDestFilePath + ClassConstants.strbackslash + strFileName + "_" + count + ".pdf";
+                        strPath = strDestFilePath + ClassConstants.strPathSeparator + strFileName + "_" + count + ".pdf";
                     }
                     else
-                        strPath = strDestFilePath + ClassConstants.strbackslash + strFileName + "_" + count + ".pdf";
+                        strPath = strDestFilePath + ClassConstants.strPathSeparator + strFileName + "_" + count + ".pdf";
                     {
                         count++;
                     }
@@ -118,12 +118,12 @@ namespace EMLConverter
                     {
                         string strErrorMsg = string.Format("Message:{0}", ex);
                         bool blReturn = LogDll.WriteErrorLog(MethodBase.GetCurrentMethod().DeclaringType.FullName + " --> " + strErrorMsg);
-                        strPath = strDestFilePath + ClassConstants.strbackslash + iCurMsgFilesinFolderCount + ".pdf";
+                        strPath = strDestFilePath + ClassConstants.strPathSeparator + iCurMsgFilesinFolderCount + ".pdf";
                     }
                 }
                 else
                 {
-                    strPath = strDestFilePath + ClassConstants.strbackslash + iCurMsgFilesinFolderCount + ".pdf";
+                    strPath = strDestFilePath + ClassConstants.strPathSeparator + iCurMsgFilesinFolderCount + ".pdf";
                 }
 
 
@@ -230,7 +230,7 @@ namespace EMLConverter
                                 if (strAttchName.Length > 0)
                                 {
                                     strattachments += System.Net.WebUtility.HtmlEncode(strAttchName);
-                                    strattachments += ClassConstants.strAngleSign;
+                                    strattachments += ClassConstants.strAttachSeparator;
                                 }
 
                                 string strAttchName1 = strAttchName.Trim();
@@ -244,7 +244,7 @@ namespace EMLConverter
                                 strAttchName = strAttchName.Replace(ClassConstants.strAsteriskinString, ClassConstants.strUnderscore);
                                 strAttchName = strAttchName.Replace(ClassConstants.strCirucflexinString, ClassConstants.strUnderscore);
 
-                                string constrPath = MailAttachmentFolderPath + ClassConstants.strbackslash + strAttchName;
+                                string constrPath = MailAttachmentFolderPath + ClassConstants.strPathSeparator + strAttchName;
 
 
                                 string constrPathfinal = constrPath;
@@ -257,7 +257,7 @@ namespace EMLConverter
                                     string fnameext = fq.Extension;
 
                                     string justfname = fnameonly.Remove(fnameonly.Length - fnameext.Length, fnameext.Length);
-                                    constrPath = MailAttachmentFolderPath + ClassConstants.strbackslash + justfname + "_" + count1 + fnameext;
+                                    constrPath = MailAttachmentFolderPath + ClassConstants.strPathSeparator + justfname + "_" + count1 + fnameext;
                                     count1++;
 
 
@@ -297,7 +297,7 @@ namespace EMLConverter
 
                 }
 
-                createdDate = ClassConstants.strdivstarted + fontSize + ClassConstants.strfontEye1;
+                createdDate = ClassConstants.strdivstarted + fontSize + ClassConstants.strFontTagEnd;
                 try
                 {
 
@@ -318,12 +318,12 @@ namespace EMLConverter
                     }
                     if (mapiMessageObj.DeliveryTime.ToString().Length > 0)
                     {
-                        createdDate = createdDate + ClassConstants.strDbrEye + strhtmlformat + ClassConstants.strbreakpoint;
+                        createdDate = createdDate + ClassConstants.strDateLabel + strhtmlformat + ClassConstants.strLineBreak;
                     }
                     else
                     {
                         if (mailMessageObj.Date.ToString().Length > 0)
-                            createdDate = createdDate + ClassConstants.strDbrEye + strhtmlformat + ClassConstants.strbreakpoint;
+                            createdDate = createdDate + ClassConstants.strDateLabel + strhtmlformat + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -337,9 +337,9 @@ namespace EMLConverter
                     if (mailMessageObj.From.ToString().Length > 0)
                     {
                         string fromFullInfo = mailMessageObj.From.ToString();
-                        fromFullInfo = fromFullInfo.Replace(ClassConstants.strtrippleeye, "");
-                        fromFullInfo = fromFullInfo.Replace(ClassConstants.strangleEye, "");
-                        createdDate = createdDate + ClassConstants.strFromEye + fromFullInfo + ClassConstants.strbreakpoint;
+                        fromFullInfo = fromFullInfo.Replace(ClassConstants.strOpenAngle, "");
+                        fromFullInfo = fromFullInfo.Replace(ClassConstants.strCloseAngle, "");
+                        createdDate = createdDate + ClassConstants.strFromLabel + fromFullInfo + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -354,9 +354,9 @@ namespace EMLConverter
                     if (mailMessageObj.To.ToString().Length > 0)
                     {
                         string toFullInfo = mailMessageObj.To.ToString();
-                        toFullInfo = toFullInfo.Replace(ClassConstants.strtrippleeye, "");
-                        toFullInfo = toFullInfo.Replace(ClassConstants.strangleEye, "");
-                        createdDate = createdDate + ClassConstants.strToEye + toFullInfo + ClassConstants.strbreakpoint;
+                        toFullInfo = toFullInfo.Replace(ClassConstants.strOpenAngle, "");
+                        toFullInfo = toFullInfo.Replace(ClassConstants.strCloseAngle, "");
+                        createdDate = createdDate + ClassConstants.strToLabel + toFullInfo + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -371,9 +371,9 @@ namespace EMLConverter
                     if (mailMessageObj.CC.Count > 0)
                     {
                         string ccFullInfo = ((MailAddressCollection)mailMessageObj.CC).ToString();
-                        ccFullInfo = ccFullInfo.Replace(ClassConstants.strtrippleeye, "");
-                        ccFullInfo = ccFullInfo.Replace(ClassConstants.strangleEye, "");
-                        createdDate = createdDate + ClassConstants.strCCEye + ccFullInfo + ClassConstants.strbreakpoint;
+                        ccFullInfo = ccFullInfo.Replace(ClassConstants.strOpenAngle, "");
+                        ccFullInfo = ccFullInfo.Replace(ClassConstants.strCloseAngle, "");
+                        createdDate = createdDate + ClassConstants.strCcLabel + ccFullInfo + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -388,9 +388,9 @@ namespace EMLConverter
                     if (mailMessageObj.Bcc.Count > 0)
                     {
                         string bccFullInfo = ((MailAddressCollection)mailMessageObj.Bcc).ToString();
-                        bccFullInfo = bccFullInfo.Replace(ClassConstants.strtrippleeye, "");
-                        bccFullInfo = bccFullInfo.Replace(ClassConstants.strangleEye, "");
-                        createdDate = createdDate + ClassConstants.strBCCEye + bccFullInfo + ClassConstants.strbreakpoint;
+                        bccFullInfo = bccFullInfo.Replace(ClassConstants.strOpenAngle, "");
+                        bccFullInfo = bccFullInfo.Replace(ClassConstants.strCloseAngle, "");
+                        createdDate = createdDate + ClassConstants.strBccLabel + bccFullInfo + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -404,7 +404,7 @@ namespace EMLConverter
 
                     if (mailMessageObj.Subject.ToString().Length > 0)
                     {
-                        createdDate = createdDate + ClassConstants.strSubjectEye + System.Net.WebUtility.HtmlEncode(mailMessageObj.Subject.ToString()) + ClassConstants.strbreakpoint;
+                        createdDate = createdDate + ClassConstants.strSubjectLabel + System.Net.WebUtility.HtmlEncode(mailMessageObj.Subject.ToString()) + ClassConstants.strLineBreak;
                         string banner = mailMessageObj.Subject.ToString();
 
 
@@ -426,29 +426,29 @@ namespace EMLConverter
                     {
                         if (string.IsNullOrEmpty(mapiMessageObj.InternetMessageId))
                         {
-                            createdDate = createdDate + ClassConstants.strMID1 + ClassConstants.strMID2 + ClassConstants.strbreakpoint;
+                            createdDate = createdDate + ClassConstants.strMessageIdLabel + ClassConstants.strMID2 + ClassConstants.strLineBreak;
                         }
                         else
                         {
                             string mid = mapiMessageObj.InternetMessageId;
-                            mid = mid.Replace(ClassConstants.strtrippleeye, ClassConstants.strEyeinsidetag);
-                            mid = mid.Replace(ClassConstants.strangleEye, ClassConstants.strGreaterinsidetag);
-                            createdDate = createdDate + ClassConstants.strMID1 + mid + ClassConstants.strMID2 + ClassConstants.strbreakpoint;
+                            mid = mid.Replace(ClassConstants.strOpenAngle, ClassConstants.strOpenBracket);
+                            mid = mid.Replace(ClassConstants.strCloseAngle, ClassConstants.strCloseBracket);
+                            createdDate = createdDate + ClassConstants.strMessageIdLabel + mid + ClassConstants.strMID2 + ClassConstants.strLineBreak;
                         }
                     }
                     else
                     {
                         string mid = mailMessageObj.MessageId;
-                        mid = mid.Replace(ClassConstants.strtrippleeye, ClassConstants.strEyeinsidetag);
-                        mid = mid.Replace(ClassConstants.strangleEye, ClassConstants.strGreaterinsidetag);
-                        createdDate = createdDate + ClassConstants.strMID1 + mid + ClassConstants.strMID2 + ClassConstants.strbreakpoint;
+                        mid = mid.Replace(ClassConstants.strOpenAngle, ClassConstants.strOpenBracket);
+                        mid = mid.Replace(ClassConstants.strCloseAngle, ClassConstants.strCloseBracket);
+                        createdDate = createdDate + ClassConstants.strMessageIdLabel + mid + ClassConstants.strMID2 + ClassConstants.strLineBreak;
                     }
                 }
 
 
                 if (strattachments.Length > 0)
                 {
-                    createdDate = createdDate + ClassConstants.strattachmentEye + strattachments.ToString() + ClassConstants.strbreakpoint;
+                    createdDate = createdDate + ClassConstants.strAttachmentsLabel + strattachments.ToString() + ClassConstants.strLineBreak;
                 }
 
                 createdDate = createdDate + ClassConstants.strdivcloser;
@@ -502,7 +502,7 @@ namespace EMLConverter
                 {
                 }
                 createdDate += Encoding.UTF8.GetString(filebytes);
-                createdDate += ClassConstants.strdivimgfooter;
+                createdDate += ClassConstants.strHtmlFooter;
 
 
                 try

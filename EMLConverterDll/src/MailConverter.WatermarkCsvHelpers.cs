@@ -69,7 +69,7 @@ namespace EMLConverter
                 try { DateTime dTime = mapiMessageObj.DeliveryTime; strReturn = strReturn + cXie1 + cXie1 + dTime.ToString() + cXie1 + cXie; } catch { strReturn = strReturn + cXie1 + cXie1 + cXie; }  //date time
                 try { strReturn = strReturn + cXie1 + cXie1 + mapiMessageObj.Subject + cXie1 + cXie; } catch { strReturn = strReturn + cXie1 + cXie1 + cXie; }      //subject
                 try { string strBody = mapiMessageObj.Body;
-                    strBody = strBody.Replace(ConstValue.strSpecialStr, "");
+                    strBody = strBody.Replace(ConstValue.strDoubleQuote, "");
                     if(strBody.Length>5000)
                     {
                         strBody=strBody.Remove(5000);
@@ -82,8 +82,8 @@ namespace EMLConverter
                     {
                         strSenderEmailAddress = mailMessageObj.From.Address;
                     }
-                    strSenderEmailAddress = strSenderEmailAddress.Replace(ConstValue.strSpecialStr,"");
-                    strSenderEmailAddress=strSenderEmailAddress.Replace(ConstValue.strMysqlAttachSplit, " ");
+                    strSenderEmailAddress = strSenderEmailAddress.Replace(ConstValue.strDoubleQuote,"");
+                    strSenderEmailAddress=strSenderEmailAddress.Replace(ConstValue.strListSeparator, " ");
                     strReturn = strReturn + cXie1 + cXie1 + strSenderEmailAddress + cXie1 + cXie;
                 }
                 catch { strReturn = strReturn + cXie1 + cXie1 + cXie; }
@@ -112,8 +112,8 @@ namespace EMLConverter
                     }
                     else
                     {
-                        So_dsplayTo = So_dsplayTo.Replace(ConstValue.strSpecialStr, "");
-                        So_dsplayTo = So_dsplayTo.Replace(ConstValue.strMysqlAttachSplit, " ");
+                        So_dsplayTo = So_dsplayTo.Replace(ConstValue.strDoubleQuote, "");
+                        So_dsplayTo = So_dsplayTo.Replace(ConstValue.strListSeparator, " ");
                         strReturn = strReturn + cXie1 + cXie1 + So_dsplayTo + cXie1 + cXie;  // display to 收件人
                     }
                 }
@@ -143,8 +143,8 @@ namespace EMLConverter
                     }
                     else
                     {
-                        strDisplayCC = strDisplayCC.Replace(ConstValue.strSpecialStr, "");
-                        strDisplayCC = strDisplayCC.Replace(ConstValue.strMysqlAttachSplit, " ");
+                        strDisplayCC = strDisplayCC.Replace(ConstValue.strDoubleQuote, "");
+                        strDisplayCC = strDisplayCC.Replace(ConstValue.strListSeparator, " ");
                         strReturn = strReturn + cXie1 + cXie1 + strDisplayCC + cXie1 + cXie;  // dCC
                     }
                 }
@@ -167,7 +167,7 @@ namespace EMLConverter
                         if (fName.Length > 0)
                         {
                             strAttachmentLongFileName += fName;
-                            strAttachmentLongFileName += ConstValue.strMysqlAttachSplit;
+                            strAttachmentLongFileName += ConstValue.strListSeparator;
                             try
                             {
                                 string strTrim = fName.Trim();
@@ -187,7 +187,7 @@ namespace EMLConverter
                                 fName = fName.Replace((char)60, (char)14);
                                 fName = fName.Replace((char)62, (char)15);
                                 fName = fName.Replace((char)63, (char)16);
-                                string strFile1 = strFolderPath + ConstValue.strReverseZhou + fName;
+                                string strFile1 = strFolderPath + ConstValue.strSlash + fName;
                                 string strFile1Picture = strFile1;
                                 int IndexFlag = 1;
                                 while (File.Exists(strFile1))
@@ -197,10 +197,10 @@ namespace EMLConverter
                                     string FileName = Odif.Name;
                                     string strExtension = Odif.Extension;
                                     string strFileName1 = FileName.Remove(FileName.Length - strExtension.Length, strExtension.Length);
-                                    strFile1 = strFolderPath + ConstValue.strReverseZhou + strFileName1 + "_(" + IndexFlag + ")" + strExtension;
+                                    strFile1 = strFolderPath + ConstValue.strSlash + strFileName1 + "_(" + IndexFlag + ")" + strExtension;
                                     IndexFlag = IndexFlag + 1;
                                 }
-                                if (!IsInsideFolder(strFile1, strFolderPath + ConstValue.strReverseZhou))
+                                if (!IsInsideFolder(strFile1, strFolderPath + ConstValue.strSlash))
                                 {
                                     throw new ArgumentException("附件文件名无效: " + fName);
                                 }
