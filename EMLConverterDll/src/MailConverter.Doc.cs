@@ -192,7 +192,7 @@ namespace EMLConverter
                 {
                     if (mailMessageObj.CC.Count > 0)
                     {
-                        string strccRecepients = ((MailAddressCollection)mailMessageObj.CC).ToString();
+                        string strccRecepients = mailMessageObj.CC.ToString();
                     }
                 }
                 catch (Exception ex)
@@ -370,7 +370,7 @@ namespace EMLConverter
                 {
                     if (mailMessageObj.CC.Count > 0)
                     {
-                        string ccFullInfo = ((MailAddressCollection)mailMessageObj.CC).ToString();
+                        string ccFullInfo = mailMessageObj.CC.ToString();
                         ccFullInfo = ccFullInfo.Replace(ClassConstants.strtrippleeye, "");
                         ccFullInfo = ccFullInfo.Replace(ClassConstants.strangleEye, "");
                         createdDate = createdDate + ClassConstants.strCCEye + ccFullInfo + ClassConstants.strbreakpoint;
@@ -387,7 +387,7 @@ namespace EMLConverter
                 {
                     if (mailMessageObj.Bcc.Count > 0)
                     {
-                        string bccFullInfo = ((MailAddressCollection)mailMessageObj.Bcc).ToString();
+                        string bccFullInfo = mailMessageObj.Bcc.ToString();
                         bccFullInfo = bccFullInfo.Replace(ClassConstants.strtrippleeye, "");
                         bccFullInfo = bccFullInfo.Replace(ClassConstants.strangleEye, "");
                         createdDate = createdDate + ClassConstants.strBCCEye + bccFullInfo + ClassConstants.strbreakpoint;

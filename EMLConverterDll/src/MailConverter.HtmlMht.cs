@@ -503,7 +503,7 @@ namespace EMLConverter
 
                     if (attchmentNames.Length > 0)
                     {
-                        sContentEntry += "<p><b>Attachments: </b> " + System.Net.WebUtility.HtmlEncode(attchmentNames.ToString()) + "</p><br />";
+                        sContentEntry += "<p><b>Attachments: </b> " + System.Net.WebUtility.HtmlEncode(attchmentNames) + "</p><br />";
 
                     }
                     sContentEntry += "<br/><br/>";

@@ -345,9 +345,9 @@ namespace EMLConverter
 
                 try
                 {
-                    if ((((MailMessage)mailMessageObj).From.ToString()).Length > 0)
+                    if ((mailMessageObj.From.ToString()).Length > 0)
                     {
-                        string sAddTemp = (((MailMessage)mailMessageObj).From.ToString());
+                        string sAddTemp = (mailMessageObj.From.ToString());
                         sAddTemp = sAddTemp.Replace(@"<", "");
                         sAddTemp = sAddTemp.Replace(@">", "");
                         DTWrite += @"<BR>";
@@ -365,9 +365,9 @@ namespace EMLConverter
 
                 try
                 {
-                    if ((((MailMessage)mailMessageObj).To.ToString()).Length > 0)
+                    if ((mailMessageObj.To.ToString()).Length > 0)
                     {
-                        string sAddTemp = (((MailMessage)mailMessageObj).To.ToString());
+                        string sAddTemp = (mailMessageObj.To.ToString());
                         sAddTemp = sAddTemp.Replace(@"<", "");
                         sAddTemp = sAddTemp.Replace(@">", "");
                         DTWrite += @"<BR>";
@@ -387,7 +387,7 @@ namespace EMLConverter
                 {
                     if ((mailMessageObj.CC.Count) > 0)
                     {
-                        string sAddTemp = (((MailMessage)mailMessageObj).CC.ToString());
+                        string sAddTemp = (mailMessageObj.CC.ToString());
                         sAddTemp = sAddTemp.Replace(@"<", "");
                         sAddTemp = sAddTemp.Replace(@">", "");
                         DTWrite += @"<BR>";
@@ -407,7 +407,7 @@ namespace EMLConverter
                 {
                     if ((mailMessageObj.Bcc.Count) > 0)
                     {
-                        string sAddTemp = (((MailMessage)mailMessageObj).Bcc.ToString());
+                        string sAddTemp = (mailMessageObj.Bcc.ToString());
                         sAddTemp = sAddTemp.Replace(@"<", "");
                         sAddTemp = sAddTemp.Replace(@">", "");
                         DTWrite += @"<BR>";
@@ -485,7 +485,7 @@ namespace EMLConverter
                     DTWrite += @"<BR>";
                     DTWrite += @"<div><span style='widow: 1; line-height: 16px; display: inline-block; font-size: 14px;font-weight:600;'>";
                     DTWrite += @"<font face='Bradley Hand ITC'><b>" + "Attachment Files: </b></font></span></div>";
-                    DTWrite += @"&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + readText.ToString();
+                    DTWrite += @"&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + readText;
                     DTWrite += @"</BR>";
                 }
 

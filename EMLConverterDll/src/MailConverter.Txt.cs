@@ -514,7 +514,7 @@ namespace EMLConverter
                 }
                 if (strAttachNames.Length > 0)
                 {
-                    s_Head = s_Head + "Attachments: " + WebUtility.HtmlEncode(strAttachNames.ToString()) + "\r\n";
+                    s_Head = s_Head + "Attachments: " + WebUtility.HtmlEncode(strAttachNames) + "\r\n";
                 }
                 s_Head = s_Head + @"</head><body>";
                 try
