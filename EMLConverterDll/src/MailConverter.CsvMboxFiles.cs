@@ -158,8 +158,7 @@ namespace EMLConverter
                     {
                         if (strCsvFileName_temp.Length > 259)
                         {
-                            string strTemp = null;
-                            strTemp = strCsvFileName_temp.Remove(strCsvFileName_temp.LastIndexOf("/", StringComparison.Ordinal));
+                            string strTemp = strCsvFileName_temp.Remove(strCsvFileName_temp.LastIndexOf("/", StringComparison.Ordinal));
                             strCsvFileName_temp = strTemp;
                             strCsvFileName_temp += "/temp.mbox";
                             int intLoopIncrement = 0;

@@ -89,8 +89,7 @@ namespace EMLConverter
                 {
                     if (strPath.Length > 256)//256  260
                     {
-                        string strtemp = "";
-                        strtemp = strPath.Remove(255,strPath.Length-255);
+                        string strtemp = strPath.Remove(255,strPath.Length-255);
                         strPath = strtemp;
                         strPath += ".pdf";
                         var count1 = 257;
@@ -147,8 +146,7 @@ namespace EMLConverter
 
                     if (strOnlyname.Length > 256)
                     {
-                        string strtemp = "";
-                        strtemp = strtempfile.Remove(255,strtempfile.Length-255);
+                        string strtemp = strtempfile.Remove(255,strtempfile.Length-255);
                         strOnlyname = strtemp;
                         strOnlyname += ".docx";
                         var count2 = 257;
@@ -507,8 +505,7 @@ namespace EMLConverter
 
                 try
                 {
-                    string strOnlyfortempouput = "";
-                    strOnlyfortempouput = strOnlyname.Substring(0, strOnlyname.Length - 5);
+                    string strOnlyfortempouput = strOnlyname.Substring(0, strOnlyname.Length - 5);
                     int count12 = 1;
                     while (File.Exists(strOnlyname))
                     {

@@ -323,8 +323,7 @@ namespace EMLConverter
             {
                 if (savingpath.Length > 219)
                 {
-                    string strNewPath = "";
-                    strNewPath = savingpath.Remove(150, savingpath.Length - 150);
+                    string strNewPath = savingpath.Remove(150, savingpath.Length - 150);
                     savingpath = strNewPath;
                     savingpath += ConstantsDll.Stremlext;
 

@@ -63,8 +63,7 @@ namespace EMLConverter
                 {
                     if (destinationName.Length > 248)
                     {
-                        string filename = "";
-                        filename = destinationName.Remove(244, destinationName.Length - 244);
+                        string filename = destinationName.Remove(244, destinationName.Length - 244);
                         destinationName = filename;
                         destinationName += ".mht";
                         int i = 0;
@@ -197,8 +196,7 @@ namespace EMLConverter
                     {
                         if (destinationName.Length > 248)
                         {
-                            string filename = "";
-                            filename = destinationName.Remove(244, destinationName.Length - 244);
+                            string filename = destinationName.Remove(244, destinationName.Length - 244);
                             destinationName = filename;
                             destinationName += ".html";
                             int j = 0;

@@ -84,8 +84,7 @@ namespace EMLConverter
 
                         if (strErrMessage.IndexOf("No destination folder found with id:") != -1)
                         {
-                            int intPort = 143;
-                            intPort = Int32.Parse(IMAPPort);
+                            int intPort = Int32.Parse(IMAPPort);
 
                             try
                             {

@@ -89,8 +89,7 @@ namespace EMLConverter
                 {
                     if (text2.Length > 245)
                     {
-                        string value2 = "";
-                        value2 = text2.Remove(241, text2.Length - 241);
+                        string value2 = text2.Remove(241, text2.Length - 241);
                         text2 = value2;
                         text2 += ".msg";
                         int num2 = 1;

@@ -61,8 +61,7 @@ namespace EMLConverter
                 {
                     if (strDestFileName2.Length > 165)
                     {
-                        string strNewDestFileName = "";
-                        strNewDestFileName = strDestFileName2.Remove(164, strDestFileName2.Length - 164);
+                        string strNewDestFileName = strDestFileName2.Remove(164, strDestFileName2.Length - 164);
                         strDestFileName2 = strNewDestFileName;
                         strDestFileName2 += ".oft"; // need to add extension, it was by default added when saving
                         int iCount = 1;

@@ -114,8 +114,7 @@ namespace EMLConverter
                 {
                     if (strMailPath.Length > 250)
                     {
-                        string name1 = "";
-                        name1 = strMailPath.Remove(175, strMailPath.Length - 175);
+                        string name1 = strMailPath.Remove(175, strMailPath.Length - 175);
                         strMailPath = name1;
                         strMailPath = strMailPath + ".eml";
                         int no = 1;
@@ -181,8 +180,7 @@ namespace EMLConverter
 
                     if (dummyCurrentfilePath4.Length > 250)
                     {
-                        string name1 = "";
-                        name1 = strcurSourceHTMFilepath.Remove(175, strcurSourceHTMFilepath.Length - 175);
+                        string name1 = strcurSourceHTMFilepath.Remove(175, strcurSourceHTMFilepath.Length - 175);
                         dummyCurrentfilePath4 = name1;
                         dummyCurrentfilePath4 = dummyCurrentfilePath4 + ".eml";
                         int no = 1;
@@ -574,8 +572,7 @@ namespace EMLConverter
                 File.WriteAllBytes(strcurSourceHTMFilepath, System.Text.Encoding.UTF8.GetBytes(s_Head));
                 try
                 {
-                    string name1 = "";
-                    name1 = dummyCurrentfilePath4.Substring(0, dummyCurrentfilePath4.Length - 4);
+                    string name1 = dummyCurrentfilePath4.Substring(0, dummyCurrentfilePath4.Length - 4);
                     int no = 1;
 
                     while (System.IO.File.Exists(dummyCurrentfilePath4))

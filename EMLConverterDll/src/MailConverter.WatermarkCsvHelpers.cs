@@ -93,8 +93,7 @@ namespace EMLConverter
                     if(So_dsplayTo.IndexOf("@")<0)
                     {
                         string strEmailAddress = string.Empty;
-                        MailAddressCollection oMa = new MailAddressCollection();
-                        oMa = mailMessageObj.To;
+                        MailAddressCollection oMa = mailMessageObj.To;
                         int Index = 0;
                         foreach (MailAddress oMa2 in oMa)
                         {
@@ -124,8 +123,7 @@ namespace EMLConverter
                     if (strDisplayCC.IndexOf("@") < 0)
                     {
                         string strEmailAddress = string.Empty;
-                        MailAddressCollection oMa = new MailAddressCollection();
-                        oMa = mailMessageObj.CC;
+                        MailAddressCollection oMa = mailMessageObj.CC;
                         int Index = 0;
                         foreach (MailAddress oMa2 in oMa)
                         {
