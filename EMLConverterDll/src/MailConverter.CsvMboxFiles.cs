@@ -132,7 +132,7 @@ namespace EMLConverter
                                         + ConstantsDll.FourZero + ConstantsDll.SixTwo;
                     try
                     {
-                        DirectoryInfo fileInfo = Directory.CreateDirectory(strDestFilePath + "/" + strDirName);
+                        Directory.CreateDirectory(strDestFilePath + "/" + strDirName);
                     }
                     catch (Exception ex)
                     {
@@ -237,7 +237,7 @@ namespace EMLConverter
                 try
                 {
                     strCsvAttDir = (strDestFilePath + ConstantsDll.ThreeNine + ConstantsDll.SixFour);
-                    DirectoryInfo fileInfo = Directory.CreateDirectory(strCsvAttDir);
+                    Directory.CreateDirectory(strCsvAttDir);
                 }
                 catch (Exception ex)
                 {

@@ -46,7 +46,7 @@ namespace EMLConverter
                         MailAttachmentFolderPath = MailAttachmentFolderPath + ClassConstants.strDoubleBackSlash;
                         try
                         {
-                            DirectoryInfo dInfo = Directory.CreateDirectory(MailAttachmentFolderPath);
+                            Directory.CreateDirectory(MailAttachmentFolderPath);
 
                         }
                         catch (Exception ex)
@@ -231,7 +231,6 @@ namespace EMLConverter
                                     strattachments += ClassConstants.strAngleSign;
                                 }
 
-                                string strAttchName1 = strAttchName.Trim();
                                 strAttchName = strAttchName.Replace(ClassConstants.strBackSlashinString, ClassConstants.strUnderscore);
                                 strAttchName = strAttchName.Replace(ClassConstants.strForwardSlashinString, ClassConstants.strUnderscore);
                                 strAttchName = strAttchName.Replace(ClassConstants.strColoninString, ClassConstants.strUnderscore);

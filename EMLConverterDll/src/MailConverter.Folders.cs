@@ -128,7 +128,7 @@ namespace EMLConverter
 
                         if (!Directory.Exists(tmp))
                         {
-                            DirectoryInfo di12 = Directory.CreateDirectory(tmp);
+                            Directory.CreateDirectory(tmp);
                         }
                         if (Directory.Exists(tmp))
                         {
@@ -193,8 +193,7 @@ namespace EMLConverter
         {
             try
             {
-                string tmp123 = dir;
-                return tmp123.Split('/');
+                return dir.Split('/');
             }
             catch (Exception ex)
             {

@@ -148,7 +148,7 @@ namespace EMLConverter
                             destinationPath += @"/";
                             try
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(destinationPath);
+                                Directory.CreateDirectory(destinationPath);
                             }
                             catch (Exception ex)
                             {

@@ -41,7 +41,7 @@ namespace EMLConverter
 
                 if (!Directory.Exists(tempPath))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(tempPath);
+                    Directory.CreateDirectory(tempPath);
                 }
                 else
                 {
@@ -238,7 +238,6 @@ namespace EMLConverter
                             readText += "\n";
                         }
 
-                        string sTTt = AttachmentFileName.Trim();
                         AttachmentFileName = AttachmentFileName.Replace((char)34, (char)39);    // "
                         AttachmentFileName = AttachmentFileName.Replace((char)60, (char)45);    // <
                         AttachmentFileName = AttachmentFileName.Replace((char)62, (char)45);    // >
@@ -434,9 +433,6 @@ namespace EMLConverter
                         DTWrite += @"</U></B>";
                         DTWrite += @"&nbsp;&nbsp;" + System.Net.WebUtility.HtmlEncode(mailMessageObj.Subject.ToString());
                         DTWrite += @"</BR>";
-                        string sTemp = (mailMessageObj.Subject.ToString());
-                        string sTTtt = sTemp.Trim();
-                        sTemp = sTemp.Replace((char)34, (char)39).Replace((char)60, (char)45).Replace((char)62, (char)45).Replace((char)94, (char)95).Replace((char)96, (char)95).Replace((char)123, (char)95).Replace((char)124, (char)45).Replace((char)125, (char)95).Replace((char)126, (char)95).Replace((char)47, (char)45).Replace((char)63, (char)95);
                     }
                 }
                 catch (Exception ex)
@@ -1261,7 +1257,6 @@ namespace EMLConverter
                                             iaddFlagS = 16;
                                             try
                                             {
-                                                string imgToHtml = ImagePathToHtml(strAttachmentFileName);
                                                 PdfDocument pdfDocument = new PdfDocument();
                                                 //Adding a new page to the PDF document.
                                                 PdfGraphics graphics1 = pdfDocument.Pages.Add().Graphics;
@@ -1359,7 +1354,6 @@ namespace EMLConverter
                                             iaddFlagS = 16;
                                             try
                                             {
-                                                string imgToHtml = ImagePathToHtml(strAttachmentFileName);
                                                 PdfDocument pdfDocument = new PdfDocument();
                                                 //Adding a new page to the PDF document.
                                                 PdfGraphics graphics1 = pdfDocument.Pages.Add().Graphics;

@@ -23,7 +23,6 @@ namespace EMLConverter
                 if (mailMessages.Subject.ToString().Length > 0)
                 {
                     subject = mailMessages.Subject.ToString();
-                    String trim1 = subject.Trim();
                     subject = subject.Replace(':', ' ');
                     subject = subject.Replace('/', ' ');
                     subject = subject.Replace('<', ' ');
@@ -47,7 +46,6 @@ namespace EMLConverter
                 if (mailMessages.From.ToString().Length > 0)
                 {
                     emailfrom = mailMessages.From.ToString();
-                    String trim1 = emailfrom.Trim();
                     emailfrom = emailfrom.Replace(':', ' ');
                     emailfrom = emailfrom.Replace('/', ' ');
                     emailfrom = emailfrom.Replace('<', ' ');

@@ -60,7 +60,7 @@ namespace EMLConverter
                         strSaveCheckPath = strSaveCheckPath + "/";
                         try
                         {
-                            DirectoryInfo di = Directory.CreateDirectory(strSaveCheckPath);
+                            Directory.CreateDirectory(strSaveCheckPath);
                         }
                         catch (Exception ex2)
                         {

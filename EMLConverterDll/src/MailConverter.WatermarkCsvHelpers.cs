@@ -168,7 +168,6 @@ namespace EMLConverter
                             strAttachmentLongFileName += ConstValue.strMysqlAttachSplit;
                             try
                             {
-                                string strTrim = fName.Trim();
                                 fName = fName.Replace((char)13, (char)1);
                                 fName = fName.Replace((char)10, (char)2);
                                 fName = fName.Replace((char)31, (char)3);
