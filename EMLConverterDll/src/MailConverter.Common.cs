@@ -131,20 +131,20 @@
           /// Find if a given file name is in given input file list (FIN)
           /// </summary>
           /// <param name="fileName"></param>
-          /// <param name="iLF"></param>
+          /// <param name="iList"></param>
           /// <returns></returns>
-          public bool FindFileInInputListFin(string fileName, List<string> iLF)
+          public bool FindFileInInputListFin(string fileName, List<string> iList)
           {
               try
               {
                   bool bFound = false;
-                  if (iLF.Count == 0)
+                  if (iList.Count == 0)
                   {
                       bFound = false;
                   }
                   else
                   {
-                      if (iLF.Find(x => x.Equals(fileName)) == null)
+                      if (iList.Find(x => x.Equals(fileName)) == null)
                       {
                           bFound = false;
                       }

@@ -114,7 +114,7 @@ namespace EMLConverter
         public int CreateMboxFileForFile(string strNewItem, string strDestFilePath, ref string strCsvFileName, 
                         ref string strCsvAttDir, ref FileStream writeStream, ref MboxrdStorageWriter mboxrdStorageWriter)
         {
-            string strCsvFileName_temp = string.Empty;
+            string strMboxPath = string.Empty;
 
             try
             {
@@ -128,7 +128,7 @@ namespace EMLConverter
 
                         strDirName = strDirName.Substring(intIndex + 1, strDirName.Length - intIndex - 1);
                     }
-                    strCsvFileName_temp = strDestFilePath + "/" + strDirName + "/"
+                    strMboxPath = strDestFilePath + "/" + strDirName + "/"
                                         + ConstantsDll.FourZero + ConstantsDll.SixTwo;
                     try
                     {
@@ -141,14 +141,14 @@ namespace EMLConverter
                                                            strError + 
                                                             "\r\n...system use 'Inbox' " + 
                                                             "instead\r\n");
-                        strCsvFileName_temp = strDestFilePath + "/" + 
+                        strMboxPath = strDestFilePath + "/" + 
                                               ConstantsDll.FourZero + ConstantsDll.SixTwo;
-                        if (!File.Exists(strCsvFileName_temp))
+                        if (!File.Exists(strMboxPath))
                         {
                             int intVar = 1;
-                            while (File.Exists(strCsvFileName_temp))
+                            while (File.Exists(strMboxPath))
                             {
-                                strCsvFileName_temp = strDestFilePath + "/" 
+                                strMboxPath = strDestFilePath + "/" 
                                                     + ConstantsDll.FourZero + @"_" + intVar.ToString() + ConstantsDll.SixTwo;
                                 intVar += 1;
                             }
@@ -156,19 +156,19 @@ namespace EMLConverter
                     }
                     try
                     {
-                        if (strCsvFileName_temp.Length > 259)
+                        if (strMboxPath.Length > 259)
                         {
-                            string strTemp = strCsvFileName_temp.Remove(strCsvFileName_temp.LastIndexOf("/", StringComparison.Ordinal));
-                            strCsvFileName_temp = strTemp;
-                            strCsvFileName_temp += "/temp.mbox";
+                            string strTemp = strMboxPath.Remove(strMboxPath.LastIndexOf("/", StringComparison.Ordinal));
+                            strMboxPath = strTemp;
+                            strMboxPath += "/temp.mbox";
                             int intLoopIncrement = 0;
-                            while (File.Exists(strCsvFileName_temp))
+                            while (File.Exists(strMboxPath))
                             {
-                                strCsvFileName_temp = strTemp + "/temp_" + intLoopIncrement + ".mbox";
+                                strMboxPath = strTemp + "/temp_" + intLoopIncrement + ".mbox";
                                 intLoopIncrement += 1;
                             }
                         }
-                        System.IO.File.AppendAllText(strCsvFileName_temp, "");
+                        System.IO.File.AppendAllText(strMboxPath, "");
                     }
                     catch (Exception ex)
                     {
@@ -179,7 +179,7 @@ namespace EMLConverter
                     }
                     try
                     {
-                        writeStream = new FileStream(strCsvFileName_temp, FileMode.Append, FileAccess.Write);
+                        writeStream = new FileStream(strMboxPath, FileMode.Append, FileAccess.Write);
                         mboxrdStorageWriter = new MboxrdStorageWriter(writeStream, false);
                     }
                     catch (Exception ex)

@@ -163,17 +163,17 @@ namespace EMLConverter
                     bool blReturn = LogDll.WriteErrorLog(MethodBase.GetCurrentMethod().DeclaringType.FullName + " --> " + strErrorMsg);
                 }
                 byte[] filebytes = File.ReadAllBytes(strtempfile);
-                MapiMessage aa = null;
+                MapiMessage msg = null;
                 try
                 {
-                    aa = MapiMessage.FromMailMessage(mailMessageObj, MapiConversionOptions.UnicodeFormat);
+                    msg = MapiMessage.FromMailMessage(mailMessageObj, MapiConversionOptions.UnicodeFormat);
 
                 }
                 catch (Exception ex)
                 {
                     string strErrorMsg = string.Format("Message:{0}", ex);
                     bool blReturn = LogDll.WriteErrorLog(MethodBase.GetCurrentMethod().DeclaringType.FullName + " --> " + strErrorMsg + " Line3475");
-                    aa = mapiMessageObj;
+                    msg = mapiMessageObj;
                 }
                 string attachmentNames = string.Empty;
                 try
@@ -202,7 +202,7 @@ namespace EMLConverter
                 string strattachments = string.Empty;
                 try
                 {
-                    foreach (MapiAttachment attachment in aa.Attachments)
+                    foreach (MapiAttachment attachment in msg.Attachments)
                     {
                         if (!attachment.IsInline)
                         {
@@ -298,12 +298,12 @@ namespace EMLConverter
                 try
                 {
 
-                    System.DateTime ss = mailMessageObj.Date;
-                    string[] sa = ss.GetDateTimeFormats();
-                    string strhtmlformat = sa[0];
-                    if (sa.Length > 1)
+                    System.DateTime dtDate = mailMessageObj.Date;
+                    string[] dateTimeFormats = dtDate.GetDateTimeFormats();
+                    string strhtmlformat = dateTimeFormats[0];
+                    if (dateTimeFormats.Length > 1)
                     {
-                        strhtmlformat = sa[9];
+                        strhtmlformat = dateTimeFormats[9];
                         strhtmlformat = strhtmlformat.Replace(ClassConstants.strdotinString, "");
 
 
@@ -311,7 +311,7 @@ namespace EMLConverter
                     }
                     else
                     {
-                        strhtmlformat = sa[0];
+                        strhtmlformat = dateTimeFormats[0];
                     }
                     if (mapiMessageObj.DeliveryTime.ToString().Length > 0)
                     {
@@ -504,12 +504,12 @@ namespace EMLConverter
 
                 try
                 {
-                    string strOnlyfortempouput = strOnlyname.Substring(0, strOnlyname.Length - 5);
-                    int count12 = 1;
+                    string strDocxPathWithoutExt = strOnlyname.Substring(0, strOnlyname.Length - 5);
+                    int iDocxCount = 1;
                     while (File.Exists(strOnlyname))
                     {
-                        strOnlyname = strOnlyfortempouput + "_" + count12 + ".docx";
-                        count12++;
+                        strOnlyname = strDocxPathWithoutExt + "_" + iDocxCount + ".docx";
+                        iDocxCount++;
                     }
                     MemoryStream ms = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(createdDate));
                     StreamWriter sw = new System.IO.StreamWriter(ms);

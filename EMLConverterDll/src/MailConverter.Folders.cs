@@ -97,14 +97,14 @@ namespace EMLConverter
         }
 
         //TB folders
-        public int CreateThunderbirdFolder(int flag12, string strDestFilePath, string TBProfilePath, List<string> inputListFinRoot, int iForIndex, string strNewItem, 
+        public int CreateThunderbirdFolder(int iTBProfileFlag, string strDestFilePath, string TBProfilePath, List<string> inputListFinRoot, int iForIndex, string strNewItem, 
             ref FileStream writeStreamTB, ref MboxrdStorageWriter mboxrdStorageWriterTB)
         {
             string strParentPath = "";
             string strInnerFolderName = "";
             try
             {
-                if (flag12 == 0)
+                if (iTBProfileFlag == 0)
                     strParentPath = strDestFilePath;
                 else
                     strParentPath = TBProfilePath;
@@ -116,12 +116,12 @@ namespace EMLConverter
                 
                 string tmp = strParentPath;
                 string tmp1 = "";
-                string[] dirs123 = getSubDirInfo(strNewItem);
-                if (dirs123 != null)
+                string[] dirs = getSubDirInfo(strNewItem);
+                if (dirs != null)
                 {
-                    for (int i = 0; i < dirs123.Length; i = i + 1)
+                    for (int i = 0; i < dirs.Length; i = i + 1)
                     {
-                        string dir234 = dirs123[i];
+                        string dir234 = dirs[i];
 
                         tmp1 = tmp;
                         tmp = tmp + ConstantsDll.ThreeNine + dir234 + ConstantsDll.FiveNine;
@@ -137,7 +137,7 @@ namespace EMLConverter
                                 string ftmp = tmp1 + ConstantsDll.ThreeNine + dir234;
                                 if (!File.Exists(ftmp))
                                 {
-                                    if (i == (dirs123.Length) - 1)
+                                    if (i == (dirs.Length) - 1)
                                     {
                                         #region destination Root
                                         
@@ -218,29 +218,29 @@ namespace EMLConverter
                     LastInd = innerString.IndexOf('/');
                     if (LastInd != -1)
                     {
-                        string subString12 = innerString.Substring(0, LastInd);
-                        FolderInfo fl_In_NextFolder = folderInfo_Write.GetSubFolder(subString12, true);
-                        if (fl_In_NextFolder == null)
+                        string strFolderName = innerString.Substring(0, LastInd);
+                        FolderInfo subFolder = folderInfo_Write.GetSubFolder(strFolderName, true);
+                        if (subFolder == null)
                         {
-                            folderInfo_Write = folderInfo_Write.AddSubFolder(subString12);
+                            folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName);
                         }
                         else
                         {
-                            folderInfo_Write = fl_In_NextFolder;
+                            folderInfo_Write = subFolder;
                         }
                         innerString = innerString.Remove(0, (LastInd + 1));
                     }
                     else
                     {
-                        FolderInfo fl1_In_NextFolder = folderInfo_Write.GetSubFolder(innerString, true);
-                        if (fl1_In_NextFolder == null)
+                        FolderInfo lastSubFolder = folderInfo_Write.GetSubFolder(innerString, true);
+                        if (lastSubFolder == null)
                         {
                             folderInfo_Write = folderInfo_Write.AddSubFolder(innerString);
                             break;
                         }
                         else
                         {
-                            folderInfo_Write = fl1_In_NextFolder;
+                            folderInfo_Write = lastSubFolder;
                             break;
                         }
                     }

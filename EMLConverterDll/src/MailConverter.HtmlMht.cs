@@ -241,7 +241,7 @@ namespace EMLConverter
                         string strMsg = string.Format("EMLConverterDLL : 7742 : The exception is  {0}\n", ex);
                         bool bExportFlag = LogDll.WriteErrorLog(LogDll.sStandardErrorMsg + strMsg + "While Saving the file in html");
                     }
-                    byte[] strHTMLFormat = System.IO.File.ReadAllBytes(filePath);
+                    byte[] htmlBytes = System.IO.File.ReadAllBytes(filePath);
 
 
                     MapiMessage msg = null;
@@ -593,14 +593,14 @@ namespace EMLConverter
 
                         }
 
-                        strHTMLFormat = Encoding.Convert(srcEncoding, Encoding.UTF8, strHTMLFormat);
+                        htmlBytes = Encoding.Convert(srcEncoding, Encoding.UTF8, htmlBytes);
                     }
                     catch { }
                     string completeMessage = "";
                     completeMessage += " <style>@import url('https://fonts.googleapis.com/css?family=Libre+Caslon+Display&display=swap');.text {font-family: 'Libre Caslon Display', serif; }  body {font-family: 'Libre Caslon Display', serif;}.subject {    font-weight: bold;     font-size: medium;}p {   font-size: medium;} </style> <div class=\"text\"> ";
 
                     completeMessage += sContentEntry;
-                    completeMessage += Encoding.UTF8.GetString(strHTMLFormat);
+                    completeMessage += Encoding.UTF8.GetString(htmlBytes);
                     completeMessage += " </div>";
 
                     System.IO.File.WriteAllBytes(filePath, Encoding.UTF8.GetBytes(completeMessage));

@@ -19,41 +19,41 @@ namespace EMLConverter
             int result;
             try
             {
-                string text = string.Empty;
-                string text2 = string.Empty;
+                string strFileName = string.Empty;
+                string strMsgPath = string.Empty;
                 try
                 {
-                    text = this.GetSavingName(mapiMessageObj, mailMessageObj, iCurMsgFilesinFolderCount, NameWithoutExt, SelectedNamingCon);
+                    strFileName = this.GetSavingName(mapiMessageObj, mailMessageObj, iCurMsgFilesinFolderCount, NameWithoutExt, SelectedNamingCon);
                 }
                 catch (Exception ex)
                 {
                     string value = string.Format("{0}", ex);
                     LogDll.WriteErrorLog("\n" + value + "\n Exception Thrown while getting Saving-Name of PST message");
-                    text = iCurMsgFilesinFolderCount.ToString();
+                    strFileName = iCurMsgFilesinFolderCount.ToString();
                 }
                 if (iFileFlag == 3)
                 {
-                    text2 = strDestFilePath + "/" + text + ".msg";
+                    strMsgPath = strDestFilePath + "/" + strFileName + ".msg";
                 }
                 else if (radioFlag == 5)
                 {
-                    text2 = strDestFilePath + "/" + text + ".msg";
+                    strMsgPath = strDestFilePath + "/" + strFileName + ".msg";
                 }
                 else
                 {
-                    text2 = strDestFilePath + "/" + text + ".msg";
+                    strMsgPath = strDestFilePath + "/" + strFileName + ".msg";
                 }
                 int num = 1;
-                while (File.Exists(text2))
+                while (File.Exists(strMsgPath))
                 {
-                    text2 = string.Empty;
+                    strMsgPath = string.Empty;
                     if (iFileFlag == 3)
                     {
-                        text2 = string.Concat(new string[]
+                        strMsgPath = string.Concat(new string[]
                         {
                             strDestFilePath,
                             "/",
-                            text,
+                            strFileName,
                             "_",
                             num.ToString(),
                             ".msg"
@@ -61,11 +61,11 @@ namespace EMLConverter
                     }
                     else if (radioFlag == 5)
                     {
-                        text2 = string.Concat(new string[]
+                        strMsgPath = string.Concat(new string[]
                         {
                             strDestFilePath,
                             "/",
-                            text,
+                            strFileName,
                             "_",
                             num.ToString(),
                             ".msg"
@@ -73,11 +73,11 @@ namespace EMLConverter
                     }
                     else
                     {
-                        text2 = string.Concat(new string[]
+                        strMsgPath = string.Concat(new string[]
                         {
                             strDestFilePath,
                             "/",
-                            text,
+                            strFileName,
                             "_",
                             num.ToString(),
                             ".msg"
@@ -87,41 +87,41 @@ namespace EMLConverter
                 }
                 try
                 {
-                    if (text2.Length > 245)
+                    if (strMsgPath.Length > 245)
                     {
-                        string value2 = text2.Remove(241, text2.Length - 241);
-                        text2 = value2;
-                        text2 += ".msg";
+                        string strTruncatedPath = strMsgPath.Remove(241, strMsgPath.Length - 241);
+                        strMsgPath = strTruncatedPath;
+                        strMsgPath += ".msg";
                         int num2 = 1;
-                        while (File.Exists(text2))
+                        while (File.Exists(strMsgPath))
                         {
-                            text2 = value2 + "_" + num2.ToString() + ".msg";
+                            strMsgPath = strTruncatedPath + "_" + num2.ToString() + ".msg";
                             num2++;
                         }
                     }
-                    File.Create(text2).Close();
+                    File.Create(strMsgPath).Close();
                 }
                 catch (Exception ex2)
                 {
                     string value2 = string.Format("{0}", ex2);
                     bool flag = LogDll.WriteErrorLog("\n" + value2 + "\n Exception Thrown while Creating MSG File");
                 }
-                if (File.Exists(text2))
+                if (File.Exists(strMsgPath))
                 {
                     try
                     {
-                        File.Delete(text2);
+                        File.Delete(strMsgPath);
                     }
                     catch (Exception ex3)
                     {
                         string value2 = string.Format("{0}", ex3);
                         LogDll.WriteErrorLog("\n" + value2 + "\n Exception Thrown while Deleting the File");
-                        text2 = strDestFilePath + "/" + iCurMsgFilesinFolderCount.ToString() + ".msg";
+                        strMsgPath = strDestFilePath + "/" + iCurMsgFilesinFolderCount.ToString() + ".msg";
                     }
                 }
                 else
                 {
-                    text2 = strDestFilePath + "/" + iCurMsgFilesinFolderCount.ToString() + ".msg";
+                    strMsgPath = strDestFilePath + "/" + iCurMsgFilesinFolderCount.ToString() + ".msg";
                 }
                 try
                 {
@@ -129,7 +129,7 @@ namespace EMLConverter
                     {
                         PreserveOriginalDates = (radioFlag > 1)
                     };
-                    mailMessageObj.Save(text2, msgSaveOptions);
+                    mailMessageObj.Save(strMsgPath, msgSaveOptions);
                     result = 1;
                 }
                 catch (Exception ex4)
@@ -171,10 +171,10 @@ namespace EMLConverter
                 string value = string.Format("{0}", ex);
                 LogDll.WriteErrorLog("\n" + value + "\n Exception Thrown in CreateCSVFile while creating CSV file for an PST message");
             }
-            string text = string.Empty;
+            string strCsvRow = string.Empty;
             try
             {
-                text = this.GetCSVStringFromEmail(mapiMessageObj, mailMessageObj, strCsvAttDir);
+                strCsvRow = this.GetCSVStringFromEmail(mapiMessageObj, mailMessageObj, strCsvAttDir);
             }
             catch (Exception ex2)
             {
@@ -194,7 +194,7 @@ namespace EMLConverter
             try
             {
                 File.AppendAllText(strCsvFileName, "\n");
-                File.AppendAllText(strCsvFileName, text);
+                File.AppendAllText(strCsvFileName, strCsvRow);
                 result = 1;
             }
             catch (Exception ex3)

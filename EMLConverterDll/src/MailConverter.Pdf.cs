@@ -203,7 +203,7 @@ namespace EMLConverter
                     LogDll.WriteErrorLog(LogDll.s_RemoteHeader + strErrMsg + LogDll.s_RemoteTrailer);
                 }
 
-                string readText = string.Empty;
+                string strAttachmentNames = string.Empty;
                 foreach (MapiAttachment attachment in msg.Attachments)
                 {
                     // Embedded messages are not extracted
@@ -234,8 +234,8 @@ namespace EMLConverter
 
                         if (AttachmentFileName.Length > 0)
                         {
-                            readText += System.Net.WebUtility.HtmlEncode(AttachmentFileName);
-                            readText += "\n";
+                            strAttachmentNames += System.Net.WebUtility.HtmlEncode(AttachmentFileName);
+                            strAttachmentNames += "\n";
                         }
 
                         AttachmentFileName = AttachmentFileName.Replace((char)34, (char)39);    // "
@@ -474,14 +474,14 @@ namespace EMLConverter
                     }
                 }
 
-                if ((readText.Length) > 0)
+                if ((strAttachmentNames.Length) > 0)
                 {
                     DTWrite += @"<BR>";
                     DTWrite += @"<BR>";
                     DTWrite += @"<BR>";
                     DTWrite += @"<div><span style='widow: 1; line-height: 16px; display: inline-block; font-size: 14px;font-weight:600;'>";
                     DTWrite += @"<font face='Bradley Hand ITC'><b>" + "Attachment Files: </b></font></span></div>";
-                    DTWrite += @"&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + readText;
+                    DTWrite += @"&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + strAttachmentNames;
                     DTWrite += @"</BR>";
                 }
 
@@ -709,9 +709,9 @@ namespace EMLConverter
                                 loadOptions.PreserveIncludePictureField = true;
                                 loadOptions.ResourceLoadingCallback = new HTMLCallBack();
 
-                                Aspose.Words.Document doctest3 = new Aspose.Words.Document(targetStream, loadOptions);
+                                Aspose.Words.Document htmlDocument = new Aspose.Words.Document(targetStream, loadOptions);
                                 Aspose.Words.Saving.SaveOptions.CreateSaveOptions(Aspose.Words.SaveFormat.Pdf);
-                                doctest3.Save(strPath, Aspose.Words.SaveFormat.Pdf);
+                                htmlDocument.Save(strPath, Aspose.Words.SaveFormat.Pdf);
 
                             }
                             catch (Exception ex1)
@@ -730,14 +730,14 @@ namespace EMLConverter
                 }
 
                 //Embed the extracted attachments into the PDF
-                string strOutPdfFileLocForAttacDLLpass = strPath.Remove(strPath.Length - 4);
-                strOutPdfFileLocForAttacDLLpass += @"_WithAttachments.pdf";
+                string strPdfWithAttachmentsPath = strPath.Remove(strPath.Length - 4);
+                strPdfWithAttachmentsPath += @"_WithAttachments.pdf";
                 try
                 {
-                    if ((readText.Length) > 0)
+                    if ((strAttachmentNames.Length) > 0)
                     {
                         iText.Kernel.Pdf.PdfReader pdfReader = new iText.Kernel.Pdf.PdfReader(strPath);
-                        iText.Kernel.Pdf.PdfWriter pdfWriter = new iText.Kernel.Pdf.PdfWriter(strOutPdfFileLocForAttacDLLpass, new iText.Kernel.Pdf.WriterProperties().SetPdfVersion(iText.Kernel.Pdf.PdfVersion.PDF_2_0));
+                        iText.Kernel.Pdf.PdfWriter pdfWriter = new iText.Kernel.Pdf.PdfWriter(strPdfWithAttachmentsPath, new iText.Kernel.Pdf.WriterProperties().SetPdfVersion(iText.Kernel.Pdf.PdfVersion.PDF_2_0));
                         iText.Kernel.Pdf.PdfDocument pdfWithAttachments = new iText.Kernel.Pdf.PdfDocument(pdfReader, pdfWriter);
                         new iText.Layout.Document(pdfWithAttachments);
 
@@ -751,8 +751,8 @@ namespace EMLConverter
 
                         pdfWithAttachments.Close();
                         File.Delete(strPath);
-                        System.IO.File.Move(strOutPdfFileLocForAttacDLLpass, strPath);
-                        System.IO.File.Delete(strOutPdfFileLocForAttacDLLpass);
+                        System.IO.File.Move(strPdfWithAttachmentsPath, strPath);
+                        System.IO.File.Delete(strPdfWithAttachmentsPath);
                     }
                 }
                 catch (Exception ex)
@@ -766,7 +766,7 @@ namespace EMLConverter
                 {
                     if (bTab3PdfAttSaveFlag)
                     {
-                        if ((readText.Length) > 0)
+                        if ((strAttachmentNames.Length) > 0)
                         {
                             string strAttachmentFolder = strPath.Remove(strPath.Length - 4);
                             if (!Directory.Exists(strAttachmentFolder))
@@ -795,7 +795,7 @@ namespace EMLConverter
                     if (bTab3PdfAttFlag)
                     {
                         bool bVarAddFlag = false;
-                        if ((readText.Length) > 0)
+                        if ((strAttachmentNames.Length) > 0)
                         {
                             string strMergedPdfPath = strPath.Remove(strPath.Length - 4);
                             strMergedPdfPath += @"_WithAttachments.pdf";
@@ -976,11 +976,11 @@ namespace EMLConverter
                                         PdfPage pageText = textPdf.Pages.Add();
                                         PdfGraphics graphicsText = pageText.Graphics;
 
-                                        StreamReader mywriter = new StreamReader(strAttachmentFileName, Encoding.UTF8);
-                                        string tempstr = mywriter.ReadToEnd();
-                                        mywriter.Close();
+                                        StreamReader textReader = new StreamReader(strAttachmentFileName, Encoding.UTF8);
+                                        string strText = textReader.ReadToEnd();
+                                        textReader.Close();
 
-                                        PdfTextElement element = new PdfTextElement(tempstr, new PdfStandardFont(PdfFontFamily.Helvetica, 10));
+                                        PdfTextElement element = new PdfTextElement(strText, new PdfStandardFont(PdfFontFamily.Helvetica, 10));
                                         PdfLayoutFormat format = new PdfLayoutFormat();
                                         format.Layout = PdfLayoutType.Paginate;
                                         format.Break = PdfLayoutBreakType.FitElement;
@@ -1098,10 +1098,10 @@ namespace EMLConverter
                                                     converterProperties.SetFontProvider(new DefaultFontProvider(false, false, false));
 
                                                     var bytes = File.ReadAllBytes(strAttachmentFileName);
-                                                    var con = System.Text.Encoding.UTF8.GetString(bytes);
+                                                    var strHtml = System.Text.Encoding.UTF8.GetString(bytes);
 
                                                     FileStream dest = new FileStream(strAttachmentFileName + ".pdf", FileMode.Create, FileAccess.Write);
-                                                    HtmlConverter.ConvertToPdf(con, dest, converterProperties);
+                                                    HtmlConverter.ConvertToPdf(strHtml, dest, converterProperties);
                                                     iaddFlagV = 0;
                                                     bVarAddFlag = true;
                                                 }
@@ -1126,14 +1126,14 @@ namespace EMLConverter
                                                     try
                                                     {
                                                         var bytes = File.ReadAllBytes(strAttachmentFileName);
-                                                        var con = System.Text.Encoding.UTF8.GetString(bytes);
+                                                        var strHtml = System.Text.Encoding.UTF8.GetString(bytes);
 
-                                                        MemoryStream t1arrgetStream = new MemoryStream(Encoding.UTF8.GetBytes(con));
-                                                        StreamWriter mywriterf = new StreamWriter(t1arrgetStream);
-                                                        mywriterf.Write(con);
-                                                        mywriterf.Flush();
+                                                        MemoryStream htmlStream = new MemoryStream(Encoding.UTF8.GetBytes(strHtml));
+                                                        StreamWriter htmlWriter = new StreamWriter(htmlStream);
+                                                        htmlWriter.Write(strHtml);
+                                                        htmlWriter.Flush();
 
-                                                        new Aspose.Words.Document(t1arrgetStream).Save(strAttachmentFileName + ".pdf", Aspose.Words.SaveFormat.Pdf);
+                                                        new Aspose.Words.Document(htmlStream).Save(strAttachmentFileName + ".pdf", Aspose.Words.SaveFormat.Pdf);
                                                         iaddFlagV = 0;
                                                         bVarAddFlag = true;
                                                     }

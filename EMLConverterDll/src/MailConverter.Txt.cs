@@ -18,7 +18,7 @@ namespace EMLConverter
                 string strSaveCheckPath;
                 int iMatch;
                 string strcurSourceHTMFilepath;
-                int i2;
+                int iHtmlPathLength;
                 byte[] emlsource;
                 MapiMessage mapi;
                 string strAttachNames;
@@ -168,27 +168,27 @@ namespace EMLConverter
                 }
 
 
-                i2 = strcurSourceHTMFilepath.Length;
-                string dummyCurrentfilePath4 = "";
+                iHtmlPathLength = strcurSourceHTMFilepath.Length;
+                string strTxtFilePath = "";
 
                 try
                 {
 
 
-                    dummyCurrentfilePath4 = strcurSourceHTMFilepath.Substring(0, i2 - 4);
-                    dummyCurrentfilePath4 = dummyCurrentfilePath4 + ".txt";
+                    strTxtFilePath = strcurSourceHTMFilepath.Substring(0, iHtmlPathLength - 4);
+                    strTxtFilePath = strTxtFilePath + ".txt";
 
-                    if (dummyCurrentfilePath4.Length > 250)
+                    if (strTxtFilePath.Length > 250)
                     {
                         string name1 = strcurSourceHTMFilepath.Remove(175, strcurSourceHTMFilepath.Length - 175);
-                        dummyCurrentfilePath4 = name1;
-                        dummyCurrentfilePath4 = dummyCurrentfilePath4 + ".eml";
+                        strTxtFilePath = name1;
+                        strTxtFilePath = strTxtFilePath + ".eml";
                         int no = 1;
 
-                        while (System.IO.File.Exists(dummyCurrentfilePath4))
+                        while (System.IO.File.Exists(strTxtFilePath))
                         {
 
-                            dummyCurrentfilePath4 = name1 + "-" + no + ".eml";
+                            strTxtFilePath = name1 + "-" + no + ".eml";
                             no = no + 1;
                         }
                     }
@@ -311,13 +311,13 @@ namespace EMLConverter
                                 while (System.IO.File.Exists(strChildMail))
                                 {
                                     FileInfo fsub = new FileInfo(ms1);
-                                    string f = fsub.Name;
-                                    string ext44 = fsub.Extension;
+                                    string strName = fsub.Name;
+                                    string strExt = fsub.Extension;
 
-                                    string name1 = f.Remove(f.Length - (ext44.Length), (ext44).Length);
+                                    string name1 = strName.Remove(strName.Length - (strExt.Length), (strExt).Length);
 
 
-                                    strChildMail = strSaveCheckPath + "/" + name1 + "-" + i + ext44;
+                                    strChildMail = strSaveCheckPath + "/" + name1 + "-" + i + strExt;
                                     i = i + 1;
                                 }
                                 try
@@ -572,13 +572,13 @@ namespace EMLConverter
                 File.WriteAllBytes(strcurSourceHTMFilepath, System.Text.Encoding.UTF8.GetBytes(s_Head));
                 try
                 {
-                    string name1 = dummyCurrentfilePath4.Substring(0, dummyCurrentfilePath4.Length - 4);
+                    string name1 = strTxtFilePath.Substring(0, strTxtFilePath.Length - 4);
                     int no = 1;
 
-                    while (System.IO.File.Exists(dummyCurrentfilePath4))
+                    while (System.IO.File.Exists(strTxtFilePath))
                     {
 
-                        dummyCurrentfilePath4 = name1 + "-" + no + ".txt";
+                        strTxtFilePath = name1 + "-" + no + ".txt";
                         no = no + 1;
                     }
 
@@ -590,7 +590,7 @@ namespace EMLConverter
 
                     Aspose.Words.Loading.HtmlLoadOptions loadOptions = new Aspose.Words.Loading.HtmlLoadOptions();
                     loadOptions.ResourceLoadingCallback = new HTMLCallBack();
-                    Aspose.Words.Saving.SaveOutputParameters saveResult = new Aspose.Words.Document(htmlStream, loadOptions).Save(dummyCurrentfilePath4, Aspose.Words.SaveFormat.Text);
+                    Aspose.Words.Saving.SaveOutputParameters saveResult = new Aspose.Words.Document(htmlStream, loadOptions).Save(strTxtFilePath, Aspose.Words.SaveFormat.Text);
 
                     if (File.Exists(strcurSourceHTMFilepath))
                     {
