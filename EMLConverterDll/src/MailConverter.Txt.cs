@@ -400,11 +400,11 @@ namespace EMLConverter
                 {
                     if (mailMessageObj.From.ToString().Length > 0)
                     {
-                        string aa = mailMessageObj.From.ToString();
-                        aa = aa.Replace(@"<", "");
-                        aa = aa.Replace(@">", "");
+                        string strAddresses = mailMessageObj.From.ToString();
+                        strAddresses = strAddresses.Replace(@"<", "");
+                        strAddresses = strAddresses.Replace(@">", "");
 
-                        s_Head += @"From : " + aa + @"
+                        s_Head += @"From : " + strAddresses + @"
 ";
 
                     }
@@ -422,10 +422,10 @@ namespace EMLConverter
                     if (mailMessageObj.To.ToString().Length > 0)
                     {
 
-                        string aa = mailMessageObj.To.ToString();
-                        aa = aa.Replace(@"<", "");
-                        aa = aa.Replace(@">", "");
-                        s_Head += @"To : " + aa + @"
+                        string strAddresses = mailMessageObj.To.ToString();
+                        strAddresses = strAddresses.Replace(@"<", "");
+                        strAddresses = strAddresses.Replace(@">", "");
+                        s_Head += @"To : " + strAddresses + @"
 ";
                     }
                 }
@@ -440,10 +440,10 @@ namespace EMLConverter
                     if (mailMessageObj.CC.Count > 0)
                     {
 
-                        string aa = mailMessageObj.CC.ToString();
-                        aa = aa.Replace(@"<", "");
-                        aa = aa.Replace(@">", "");
-                        s_Head += @"CC : " + aa + @"
+                        string strAddresses = mailMessageObj.CC.ToString();
+                        strAddresses = strAddresses.Replace(@"<", "");
+                        strAddresses = strAddresses.Replace(@">", "");
+                        s_Head += @"CC : " + strAddresses + @"
 ";
                     }
                 }
@@ -458,10 +458,10 @@ namespace EMLConverter
                     if (mailMessageObj.Bcc.Count > 0)
                     {
 
-                        string aa = mailMessageObj.Bcc.ToString();
-                        aa = aa.Replace(@"<", "");
-                        aa = aa.Replace(@">", "");
-                        s_Head += @"BCC : " + aa + @"
+                        string strAddresses = mailMessageObj.Bcc.ToString();
+                        strAddresses = strAddresses.Replace(@"<", "");
+                        strAddresses = strAddresses.Replace(@">", "");
+                        s_Head += @"BCC : " + strAddresses + @"
 ";
                     }
                 }
