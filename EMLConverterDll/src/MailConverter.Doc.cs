@@ -46,7 +46,7 @@ namespace EMLConverter
                         MailAttachmentFolderPath = MailAttachmentFolderPath + ClassConstants.strTrailingSlash;
                         try
                         {
-                            DirectoryInfo dInfo = Directory.CreateDirectory(MailAttachmentFolderPath);
+                            Directory.CreateDirectory(MailAttachmentFolderPath);
 
                         }
                         catch (Exception ex)
@@ -89,8 +89,7 @@ namespace EMLConverter
                 {
                     if (strPath.Length > 256)//256  260
                     {
-                        string strtemp = "";
-                        strtemp = strPath.Remove(255,strPath.Length-255);
+                        string strtemp = strPath.Remove(255,strPath.Length-255);
                         strPath = strtemp;
                         strPath += ".pdf";
                         var count1 = 257;
@@ -147,8 +146,7 @@ namespace EMLConverter
 
                     if (strOnlyname.Length > 256)
                     {
-                        string strtemp = "";
-                        strtemp = strtempfile.Remove(255,strtempfile.Length-255);
+                        string strtemp = strtempfile.Remove(255,strtempfile.Length-255);
                         strOnlyname = strtemp;
                         strOnlyname += ".docx";
                         var count2 = 257;
@@ -165,17 +163,17 @@ namespace EMLConverter
                     bool blReturn = LogDll.WriteErrorLog(MethodBase.GetCurrentMethod().DeclaringType.FullName + " --> " + strErrorMsg);
                 }
                 byte[] filebytes = File.ReadAllBytes(strtempfile);
-                MapiMessage aa = null;
+                MapiMessage msg = null;
                 try
                 {
-                    aa = MapiMessage.FromMailMessage(mailMessageObj, MapiConversionOptions.UnicodeFormat);
+                    msg = MapiMessage.FromMailMessage(mailMessageObj, MapiConversionOptions.UnicodeFormat);
 
                 }
                 catch (Exception ex)
                 {
                     string strErrorMsg = string.Format("Message:{0}", ex);
                     bool blReturn = LogDll.WriteErrorLog(MethodBase.GetCurrentMethod().DeclaringType.FullName + " --> " + strErrorMsg + " Line3475");
-                    aa = mapiMessageObj;
+                    msg = mapiMessageObj;
                 }
                 string attachmentNames = string.Empty;
                 try
@@ -192,7 +190,7 @@ namespace EMLConverter
                 {
                     if (mailMessageObj.CC.Count > 0)
                     {
-                        string strccRecepients = ((MailAddressCollection)mailMessageObj.CC).ToString();
+                        string strccRecepients = mailMessageObj.CC.ToString();
                     }
                 }
                 catch (Exception ex)
@@ -204,7 +202,7 @@ namespace EMLConverter
                 string strattachments = string.Empty;
                 try
                 {
-                    foreach (MapiAttachment attachment in aa.Attachments)
+                    foreach (MapiAttachment attachment in msg.Attachments)
                     {
                         if (!attachment.IsInline)
                         {
@@ -233,7 +231,6 @@ namespace EMLConverter
                                     strattachments += ClassConstants.strAttachSeparator;
                                 }
 
-                                string strAttchName1 = strAttchName.Trim();
                                 strAttchName = strAttchName.Replace(ClassConstants.strBackSlashinString, ClassConstants.strUnderscore);
                                 strAttchName = strAttchName.Replace(ClassConstants.strForwardSlashinString, ClassConstants.strUnderscore);
                                 strAttchName = strAttchName.Replace(ClassConstants.strColoninString, ClassConstants.strUnderscore);
@@ -301,12 +298,12 @@ namespace EMLConverter
                 try
                 {
 
-                    System.DateTime ss = mailMessageObj.Date;
-                    string[] sa = ss.GetDateTimeFormats();
-                    string strhtmlformat = sa[0];
-                    if (sa.Length > 1)
+                    System.DateTime dtDate = mailMessageObj.Date;
+                    string[] dateTimeFormats = dtDate.GetDateTimeFormats();
+                    string strhtmlformat = dateTimeFormats[0];
+                    if (dateTimeFormats.Length > 1)
                     {
-                        strhtmlformat = sa[9];
+                        strhtmlformat = dateTimeFormats[9];
                         strhtmlformat = strhtmlformat.Replace(ClassConstants.strdotinString, "");
 
 
@@ -314,7 +311,7 @@ namespace EMLConverter
                     }
                     else
                     {
-                        strhtmlformat = sa[0];
+                        strhtmlformat = dateTimeFormats[0];
                     }
                     if (mapiMessageObj.DeliveryTime.ToString().Length > 0)
                     {
@@ -370,7 +367,7 @@ namespace EMLConverter
                 {
                     if (mailMessageObj.CC.Count > 0)
                     {
-                        string ccFullInfo = ((MailAddressCollection)mailMessageObj.CC).ToString();
+                        string ccFullInfo = mailMessageObj.CC.ToString();
                         ccFullInfo = ccFullInfo.Replace(ClassConstants.strOpenAngle, "");
                         ccFullInfo = ccFullInfo.Replace(ClassConstants.strCloseAngle, "");
                         createdDate = createdDate + ClassConstants.strCcLabel + ccFullInfo + ClassConstants.strLineBreak;
@@ -387,7 +384,7 @@ namespace EMLConverter
                 {
                     if (mailMessageObj.Bcc.Count > 0)
                     {
-                        string bccFullInfo = ((MailAddressCollection)mailMessageObj.Bcc).ToString();
+                        string bccFullInfo = mailMessageObj.Bcc.ToString();
                         bccFullInfo = bccFullInfo.Replace(ClassConstants.strOpenAngle, "");
                         bccFullInfo = bccFullInfo.Replace(ClassConstants.strCloseAngle, "");
                         createdDate = createdDate + ClassConstants.strBccLabel + bccFullInfo + ClassConstants.strLineBreak;
@@ -507,13 +504,12 @@ namespace EMLConverter
 
                 try
                 {
-                    string strOnlyfortempouput = "";
-                    strOnlyfortempouput = strOnlyname.Substring(0, strOnlyname.Length - 5);
-                    int count12 = 1;
+                    string strDocxPathWithoutExt = strOnlyname.Substring(0, strOnlyname.Length - 5);
+                    int iDocxCount = 1;
                     while (File.Exists(strOnlyname))
                     {
-                        strOnlyname = strOnlyfortempouput + "_" + count12 + ".docx";
-                        count12++;
+                        strOnlyname = strDocxPathWithoutExt + "_" + iDocxCount + ".docx";
+                        iDocxCount++;
                     }
                     MemoryStream ms = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(createdDate));
                     StreamWriter sw = new System.IO.StreamWriter(ms);

@@ -63,8 +63,7 @@ namespace EMLConverter
                 {
                     if (destinationName.Length > 248)
                     {
-                        string filename = "";
-                        filename = destinationName.Remove(244, destinationName.Length - 244);
+                        string filename = destinationName.Remove(244, destinationName.Length - 244);
                         destinationName = filename;
                         destinationName += ".mht";
                         int i = 0;
@@ -149,7 +148,7 @@ namespace EMLConverter
                             destinationPath += @"/";
                             try
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(destinationPath);
+                                Directory.CreateDirectory(destinationPath);
                             }
                             catch (Exception ex)
                             {
@@ -197,8 +196,7 @@ namespace EMLConverter
                     {
                         if (destinationName.Length > 248)
                         {
-                            string filename = "";
-                            filename = destinationName.Remove(244, destinationName.Length - 244);
+                            string filename = destinationName.Remove(244, destinationName.Length - 244);
                             destinationName = filename;
                             destinationName += ".html";
                             int j = 0;
@@ -243,7 +241,7 @@ namespace EMLConverter
                         string strMsg = string.Format("EMLConverterDLL : 7742 : The exception is  {0}\n", ex);
                         bool bExportFlag = LogDll.WriteErrorLog(LogDll.sStandardErrorMsg + strMsg + "While Saving the file in html");
                     }
-                    byte[] strHTMLFormat = System.IO.File.ReadAllBytes(filePath);
+                    byte[] htmlBytes = System.IO.File.ReadAllBytes(filePath);
 
 
                     MapiMessage msg = null;
@@ -503,7 +501,7 @@ namespace EMLConverter
 
                     if (attchmentNames.Length > 0)
                     {
-                        sContentEntry += "<p><b>Attachments: </b> " + System.Net.WebUtility.HtmlEncode(attchmentNames.ToString()) + "</p><br />";
+                        sContentEntry += "<p><b>Attachments: </b> " + System.Net.WebUtility.HtmlEncode(attchmentNames) + "</p><br />";
 
                     }
                     sContentEntry += "<br/><br/>";
@@ -595,14 +593,14 @@ namespace EMLConverter
 
                         }
 
-                        strHTMLFormat = Encoding.Convert(srcEncoding, Encoding.UTF8, strHTMLFormat);
+                        htmlBytes = Encoding.Convert(srcEncoding, Encoding.UTF8, htmlBytes);
                     }
                     catch { }
                     string completeMessage = "";
                     completeMessage += " <style>@import url('https://fonts.googleapis.com/css?family=Libre+Caslon+Display&display=swap');.text {font-family: 'Libre Caslon Display', serif; }  body {font-family: 'Libre Caslon Display', serif;}.subject {    font-weight: bold;     font-size: medium;}p {   font-size: medium;} </style> <div class=\"text\"> ";
 
                     completeMessage += sContentEntry;
-                    completeMessage += Encoding.UTF8.GetString(strHTMLFormat);
+                    completeMessage += Encoding.UTF8.GetString(htmlBytes);
                     completeMessage += " </div>";
 
                     System.IO.File.WriteAllBytes(filePath, Encoding.UTF8.GetBytes(completeMessage));

@@ -41,7 +41,7 @@ namespace EMLConverter
 
                 if (!Directory.Exists(tempPath))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(tempPath);
+                    Directory.CreateDirectory(tempPath);
                 }
                 else
                 {
@@ -203,7 +203,7 @@ namespace EMLConverter
                     LogDll.WriteErrorLog(LogDll.s_RemoteHeader + strErrMsg + LogDll.s_RemoteTrailer);
                 }
 
-                string readText = string.Empty;
+                string strAttachmentNames = string.Empty;
                 foreach (MapiAttachment attachment in msg.Attachments)
                 {
                     // Embedded messages are not extracted
@@ -234,11 +234,10 @@ namespace EMLConverter
 
                         if (AttachmentFileName.Length > 0)
                         {
-                            readText += System.Net.WebUtility.HtmlEncode(AttachmentFileName);
-                            readText += "\n";
+                            strAttachmentNames += System.Net.WebUtility.HtmlEncode(AttachmentFileName);
+                            strAttachmentNames += "\n";
                         }
 
-                        string sTTt = AttachmentFileName.Trim();
                         AttachmentFileName = AttachmentFileName.Replace((char)34, (char)39);    // "
                         AttachmentFileName = AttachmentFileName.Replace((char)60, (char)45);    // <
                         AttachmentFileName = AttachmentFileName.Replace((char)62, (char)45);    // >
@@ -345,9 +344,9 @@ namespace EMLConverter
 
                 try
                 {
-                    if ((((MailMessage)mailMessageObj).From.ToString()).Length > 0)
+                    if ((mailMessageObj.From.ToString()).Length > 0)
                     {
-                        string sAddTemp = (((MailMessage)mailMessageObj).From.ToString());
+                        string sAddTemp = (mailMessageObj.From.ToString());
                         sAddTemp = sAddTemp.Replace(@"<", "");
                         sAddTemp = sAddTemp.Replace(@">", "");
                         DTWrite += @"<BR>";
@@ -365,9 +364,9 @@ namespace EMLConverter
 
                 try
                 {
-                    if ((((MailMessage)mailMessageObj).To.ToString()).Length > 0)
+                    if ((mailMessageObj.To.ToString()).Length > 0)
                     {
-                        string sAddTemp = (((MailMessage)mailMessageObj).To.ToString());
+                        string sAddTemp = (mailMessageObj.To.ToString());
                         sAddTemp = sAddTemp.Replace(@"<", "");
                         sAddTemp = sAddTemp.Replace(@">", "");
                         DTWrite += @"<BR>";
@@ -387,7 +386,7 @@ namespace EMLConverter
                 {
                     if ((mailMessageObj.CC.Count) > 0)
                     {
-                        string sAddTemp = (((MailMessage)mailMessageObj).CC.ToString());
+                        string sAddTemp = (mailMessageObj.CC.ToString());
                         sAddTemp = sAddTemp.Replace(@"<", "");
                         sAddTemp = sAddTemp.Replace(@">", "");
                         DTWrite += @"<BR>";
@@ -407,7 +406,7 @@ namespace EMLConverter
                 {
                     if ((mailMessageObj.Bcc.Count) > 0)
                     {
-                        string sAddTemp = (((MailMessage)mailMessageObj).Bcc.ToString());
+                        string sAddTemp = (mailMessageObj.Bcc.ToString());
                         sAddTemp = sAddTemp.Replace(@"<", "");
                         sAddTemp = sAddTemp.Replace(@">", "");
                         DTWrite += @"<BR>";
@@ -434,9 +433,6 @@ namespace EMLConverter
                         DTWrite += @"</U></B>";
                         DTWrite += @"&nbsp;&nbsp;" + System.Net.WebUtility.HtmlEncode(mailMessageObj.Subject.ToString());
                         DTWrite += @"</BR>";
-                        string sTemp = (mailMessageObj.Subject.ToString());
-                        string sTTtt = sTemp.Trim();
-                        sTemp = sTemp.Replace((char)34, (char)39).Replace((char)60, (char)45).Replace((char)62, (char)45).Replace((char)94, (char)95).Replace((char)96, (char)95).Replace((char)123, (char)95).Replace((char)124, (char)45).Replace((char)125, (char)95).Replace((char)126, (char)95).Replace((char)47, (char)45).Replace((char)63, (char)95);
                     }
                 }
                 catch (Exception ex)
@@ -478,14 +474,14 @@ namespace EMLConverter
                     }
                 }
 
-                if ((readText.Length) > 0)
+                if ((strAttachmentNames.Length) > 0)
                 {
                     DTWrite += @"<BR>";
                     DTWrite += @"<BR>";
                     DTWrite += @"<BR>";
                     DTWrite += @"<div><span style='widow: 1; line-height: 16px; display: inline-block; font-size: 14px;font-weight:600;'>";
                     DTWrite += @"<font face='Bradley Hand ITC'><b>" + "Attachment Files: </b></font></span></div>";
-                    DTWrite += @"&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + readText.ToString();
+                    DTWrite += @"&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + strAttachmentNames;
                     DTWrite += @"</BR>";
                 }
 
@@ -713,9 +709,9 @@ namespace EMLConverter
                                 loadOptions.PreserveIncludePictureField = true;
                                 loadOptions.ResourceLoadingCallback = new HTMLCallBack();
 
-                                Aspose.Words.Document doctest3 = new Aspose.Words.Document(targetStream, loadOptions);
+                                Aspose.Words.Document htmlDocument = new Aspose.Words.Document(targetStream, loadOptions);
                                 Aspose.Words.Saving.SaveOptions.CreateSaveOptions(Aspose.Words.SaveFormat.Pdf);
-                                doctest3.Save(strPath, Aspose.Words.SaveFormat.Pdf);
+                                htmlDocument.Save(strPath, Aspose.Words.SaveFormat.Pdf);
 
                             }
                             catch (Exception ex1)
@@ -734,14 +730,14 @@ namespace EMLConverter
                 }
 
                 //Embed the extracted attachments into the PDF
-                string strOutPdfFileLocForAttacDLLpass = strPath.Remove(strPath.Length - 4);
-                strOutPdfFileLocForAttacDLLpass += @"_WithAttachments.pdf";
+                string strPdfWithAttachmentsPath = strPath.Remove(strPath.Length - 4);
+                strPdfWithAttachmentsPath += @"_WithAttachments.pdf";
                 try
                 {
-                    if ((readText.Length) > 0)
+                    if ((strAttachmentNames.Length) > 0)
                     {
                         iText.Kernel.Pdf.PdfReader pdfReader = new iText.Kernel.Pdf.PdfReader(strPath);
-                        iText.Kernel.Pdf.PdfWriter pdfWriter = new iText.Kernel.Pdf.PdfWriter(strOutPdfFileLocForAttacDLLpass, new iText.Kernel.Pdf.WriterProperties().SetPdfVersion(iText.Kernel.Pdf.PdfVersion.PDF_2_0));
+                        iText.Kernel.Pdf.PdfWriter pdfWriter = new iText.Kernel.Pdf.PdfWriter(strPdfWithAttachmentsPath, new iText.Kernel.Pdf.WriterProperties().SetPdfVersion(iText.Kernel.Pdf.PdfVersion.PDF_2_0));
                         iText.Kernel.Pdf.PdfDocument pdfWithAttachments = new iText.Kernel.Pdf.PdfDocument(pdfReader, pdfWriter);
                         new iText.Layout.Document(pdfWithAttachments);
 
@@ -755,8 +751,8 @@ namespace EMLConverter
 
                         pdfWithAttachments.Close();
                         File.Delete(strPath);
-                        System.IO.File.Move(strOutPdfFileLocForAttacDLLpass, strPath);
-                        System.IO.File.Delete(strOutPdfFileLocForAttacDLLpass);
+                        System.IO.File.Move(strPdfWithAttachmentsPath, strPath);
+                        System.IO.File.Delete(strPdfWithAttachmentsPath);
                     }
                 }
                 catch (Exception ex)
@@ -770,7 +766,7 @@ namespace EMLConverter
                 {
                     if (bTab3PdfAttSaveFlag)
                     {
-                        if ((readText.Length) > 0)
+                        if ((strAttachmentNames.Length) > 0)
                         {
                             string strAttachmentFolder = strPath.Remove(strPath.Length - 4);
                             if (!Directory.Exists(strAttachmentFolder))
@@ -799,7 +795,7 @@ namespace EMLConverter
                     if (bTab3PdfAttFlag)
                     {
                         bool bVarAddFlag = false;
-                        if ((readText.Length) > 0)
+                        if ((strAttachmentNames.Length) > 0)
                         {
                             string strMergedPdfPath = strPath.Remove(strPath.Length - 4);
                             strMergedPdfPath += @"_WithAttachments.pdf";
@@ -980,11 +976,11 @@ namespace EMLConverter
                                         PdfPage pageText = textPdf.Pages.Add();
                                         PdfGraphics graphicsText = pageText.Graphics;
 
-                                        StreamReader mywriter = new StreamReader(strAttachmentFileName, Encoding.UTF8);
-                                        string tempstr = mywriter.ReadToEnd();
-                                        mywriter.Close();
+                                        StreamReader textReader = new StreamReader(strAttachmentFileName, Encoding.UTF8);
+                                        string strText = textReader.ReadToEnd();
+                                        textReader.Close();
 
-                                        PdfTextElement element = new PdfTextElement(tempstr, new PdfStandardFont(PdfFontFamily.Helvetica, 10));
+                                        PdfTextElement element = new PdfTextElement(strText, new PdfStandardFont(PdfFontFamily.Helvetica, 10));
                                         PdfLayoutFormat format = new PdfLayoutFormat();
                                         format.Layout = PdfLayoutType.Paginate;
                                         format.Break = PdfLayoutBreakType.FitElement;
@@ -1102,10 +1098,10 @@ namespace EMLConverter
                                                     converterProperties.SetFontProvider(new DefaultFontProvider(false, false, false));
 
                                                     var bytes = File.ReadAllBytes(strAttachmentFileName);
-                                                    var con = System.Text.Encoding.UTF8.GetString(bytes);
+                                                    var strHtml = System.Text.Encoding.UTF8.GetString(bytes);
 
                                                     FileStream dest = new FileStream(strAttachmentFileName + ".pdf", FileMode.Create, FileAccess.Write);
-                                                    HtmlConverter.ConvertToPdf(con, dest, converterProperties);
+                                                    HtmlConverter.ConvertToPdf(strHtml, dest, converterProperties);
                                                     iaddFlagV = 0;
                                                     bVarAddFlag = true;
                                                 }
@@ -1130,14 +1126,14 @@ namespace EMLConverter
                                                     try
                                                     {
                                                         var bytes = File.ReadAllBytes(strAttachmentFileName);
-                                                        var con = System.Text.Encoding.UTF8.GetString(bytes);
+                                                        var strHtml = System.Text.Encoding.UTF8.GetString(bytes);
 
-                                                        MemoryStream t1arrgetStream = new MemoryStream(Encoding.UTF8.GetBytes(con));
-                                                        StreamWriter mywriterf = new StreamWriter(t1arrgetStream);
-                                                        mywriterf.Write(con);
-                                                        mywriterf.Flush();
+                                                        MemoryStream htmlStream = new MemoryStream(Encoding.UTF8.GetBytes(strHtml));
+                                                        StreamWriter htmlWriter = new StreamWriter(htmlStream);
+                                                        htmlWriter.Write(strHtml);
+                                                        htmlWriter.Flush();
 
-                                                        new Aspose.Words.Document(t1arrgetStream).Save(strAttachmentFileName + ".pdf", Aspose.Words.SaveFormat.Pdf);
+                                                        new Aspose.Words.Document(htmlStream).Save(strAttachmentFileName + ".pdf", Aspose.Words.SaveFormat.Pdf);
                                                         iaddFlagV = 0;
                                                         bVarAddFlag = true;
                                                     }
@@ -1261,7 +1257,6 @@ namespace EMLConverter
                                             iaddFlagS = 16;
                                             try
                                             {
-                                                string imgToHtml = ImagePathToHtml(strAttachmentFileName);
                                                 PdfDocument pdfDocument = new PdfDocument();
                                                 //Adding a new page to the PDF document.
                                                 PdfGraphics graphics1 = pdfDocument.Pages.Add().Graphics;
@@ -1359,7 +1354,6 @@ namespace EMLConverter
                                             iaddFlagS = 16;
                                             try
                                             {
-                                                string imgToHtml = ImagePathToHtml(strAttachmentFileName);
                                                 PdfDocument pdfDocument = new PdfDocument();
                                                 //Adding a new page to the PDF document.
                                                 PdfGraphics graphics1 = pdfDocument.Pages.Add().Graphics;

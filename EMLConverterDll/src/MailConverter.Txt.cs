@@ -18,7 +18,7 @@ namespace EMLConverter
                 string strSaveCheckPath;
                 int iMatch;
                 string strcurSourceHTMFilepath;
-                int i2;
+                int iHtmlPathLength;
                 byte[] emlsource;
                 MapiMessage mapi;
                 string strAttachNames;
@@ -60,7 +60,7 @@ namespace EMLConverter
                         strSaveCheckPath = strSaveCheckPath + "/";
                         try
                         {
-                            DirectoryInfo di = Directory.CreateDirectory(strSaveCheckPath);
+                            Directory.CreateDirectory(strSaveCheckPath);
                         }
                         catch (Exception ex2)
                         {
@@ -114,8 +114,7 @@ namespace EMLConverter
                 {
                     if (strMailPath.Length > 250)
                     {
-                        string name1 = "";
-                        name1 = strMailPath.Remove(175, strMailPath.Length - 175);
+                        string name1 = strMailPath.Remove(175, strMailPath.Length - 175);
                         strMailPath = name1;
                         strMailPath = strMailPath + ".eml";
                         int no = 1;
@@ -169,28 +168,27 @@ namespace EMLConverter
                 }
 
 
-                i2 = strcurSourceHTMFilepath.Length;
-                string dummyCurrentfilePath4 = "";
+                iHtmlPathLength = strcurSourceHTMFilepath.Length;
+                string strTxtFilePath = "";
 
                 try
                 {
 
 
-                    dummyCurrentfilePath4 = strcurSourceHTMFilepath.Substring(0, i2 - 4);
-                    dummyCurrentfilePath4 = dummyCurrentfilePath4 + ".txt";
+                    strTxtFilePath = strcurSourceHTMFilepath.Substring(0, iHtmlPathLength - 4);
+                    strTxtFilePath = strTxtFilePath + ".txt";
 
-                    if (dummyCurrentfilePath4.Length > 250)
+                    if (strTxtFilePath.Length > 250)
                     {
-                        string name1 = "";
-                        name1 = strcurSourceHTMFilepath.Remove(175, strcurSourceHTMFilepath.Length - 175);
-                        dummyCurrentfilePath4 = name1;
-                        dummyCurrentfilePath4 = dummyCurrentfilePath4 + ".eml";
+                        string name1 = strcurSourceHTMFilepath.Remove(175, strcurSourceHTMFilepath.Length - 175);
+                        strTxtFilePath = name1;
+                        strTxtFilePath = strTxtFilePath + ".eml";
                         int no = 1;
 
-                        while (System.IO.File.Exists(dummyCurrentfilePath4))
+                        while (System.IO.File.Exists(strTxtFilePath))
                         {
 
-                            dummyCurrentfilePath4 = name1 + "-" + no + ".eml";
+                            strTxtFilePath = name1 + "-" + no + ".eml";
                             no = no + 1;
                         }
                     }
@@ -313,13 +311,13 @@ namespace EMLConverter
                                 while (System.IO.File.Exists(strChildMail))
                                 {
                                     FileInfo fsub = new FileInfo(ms1);
-                                    string f = fsub.Name;
-                                    string ext44 = fsub.Extension;
+                                    string strName = fsub.Name;
+                                    string strExt = fsub.Extension;
 
-                                    string name1 = f.Remove(f.Length - (ext44.Length), (ext44).Length);
+                                    string name1 = strName.Remove(strName.Length - (strExt.Length), (strExt).Length);
 
 
-                                    strChildMail = strSaveCheckPath + "/" + name1 + "-" + i + ext44;
+                                    strChildMail = strSaveCheckPath + "/" + name1 + "-" + i + strExt;
                                     i = i + 1;
                                 }
                                 try
@@ -402,11 +400,11 @@ namespace EMLConverter
                 {
                     if (mailMessageObj.From.ToString().Length > 0)
                     {
-                        string aa = mailMessageObj.From.ToString();
-                        aa = aa.Replace(@"<", "");
-                        aa = aa.Replace(@">", "");
+                        string strAddresses = mailMessageObj.From.ToString();
+                        strAddresses = strAddresses.Replace(@"<", "");
+                        strAddresses = strAddresses.Replace(@">", "");
 
-                        s_Head += @"From : " + aa + @"
+                        s_Head += @"From : " + strAddresses + @"
 ";
 
                     }
@@ -424,10 +422,10 @@ namespace EMLConverter
                     if (mailMessageObj.To.ToString().Length > 0)
                     {
 
-                        string aa = mailMessageObj.To.ToString();
-                        aa = aa.Replace(@"<", "");
-                        aa = aa.Replace(@">", "");
-                        s_Head += @"To : " + aa + @"
+                        string strAddresses = mailMessageObj.To.ToString();
+                        strAddresses = strAddresses.Replace(@"<", "");
+                        strAddresses = strAddresses.Replace(@">", "");
+                        s_Head += @"To : " + strAddresses + @"
 ";
                     }
                 }
@@ -442,10 +440,10 @@ namespace EMLConverter
                     if (mailMessageObj.CC.Count > 0)
                     {
 
-                        string aa = mailMessageObj.CC.ToString();
-                        aa = aa.Replace(@"<", "");
-                        aa = aa.Replace(@">", "");
-                        s_Head += @"CC : " + aa + @"
+                        string strAddresses = mailMessageObj.CC.ToString();
+                        strAddresses = strAddresses.Replace(@"<", "");
+                        strAddresses = strAddresses.Replace(@">", "");
+                        s_Head += @"CC : " + strAddresses + @"
 ";
                     }
                 }
@@ -460,10 +458,10 @@ namespace EMLConverter
                     if (mailMessageObj.Bcc.Count > 0)
                     {
 
-                        string aa = mailMessageObj.Bcc.ToString();
-                        aa = aa.Replace(@"<", "");
-                        aa = aa.Replace(@">", "");
-                        s_Head += @"BCC : " + aa + @"
+                        string strAddresses = mailMessageObj.Bcc.ToString();
+                        strAddresses = strAddresses.Replace(@"<", "");
+                        strAddresses = strAddresses.Replace(@">", "");
+                        s_Head += @"BCC : " + strAddresses + @"
 ";
                     }
                 }
@@ -514,7 +512,7 @@ namespace EMLConverter
                 }
                 if (strAttachNames.Length > 0)
                 {
-                    s_Head = s_Head + "Attachments: " + WebUtility.HtmlEncode(strAttachNames.ToString()) + "\r\n";
+                    s_Head = s_Head + "Attachments: " + WebUtility.HtmlEncode(strAttachNames) + "\r\n";
                 }
                 s_Head = s_Head + @"</head><body>";
                 try
@@ -574,14 +572,13 @@ namespace EMLConverter
                 File.WriteAllBytes(strcurSourceHTMFilepath, System.Text.Encoding.UTF8.GetBytes(s_Head));
                 try
                 {
-                    string name1 = "";
-                    name1 = dummyCurrentfilePath4.Substring(0, dummyCurrentfilePath4.Length - 4);
+                    string name1 = strTxtFilePath.Substring(0, strTxtFilePath.Length - 4);
                     int no = 1;
 
-                    while (System.IO.File.Exists(dummyCurrentfilePath4))
+                    while (System.IO.File.Exists(strTxtFilePath))
                     {
 
-                        dummyCurrentfilePath4 = name1 + "-" + no + ".txt";
+                        strTxtFilePath = name1 + "-" + no + ".txt";
                         no = no + 1;
                     }
 
@@ -593,7 +590,7 @@ namespace EMLConverter
 
                     Aspose.Words.Loading.HtmlLoadOptions loadOptions = new Aspose.Words.Loading.HtmlLoadOptions();
                     loadOptions.ResourceLoadingCallback = new HTMLCallBack();
-                    Aspose.Words.Saving.SaveOutputParameters saveResult = new Aspose.Words.Document(htmlStream, loadOptions).Save(dummyCurrentfilePath4, Aspose.Words.SaveFormat.Text);
+                    Aspose.Words.Saving.SaveOutputParameters saveResult = new Aspose.Words.Document(htmlStream, loadOptions).Save(strTxtFilePath, Aspose.Words.SaveFormat.Text);
 
                     if (File.Exists(strcurSourceHTMFilepath))
                     {
