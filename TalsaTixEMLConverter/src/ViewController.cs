@@ -1656,18 +1656,18 @@ namespace EMLConverter
 
                     if (inputListFin.Count > 0)
                     {
-                        int temp6 = Constants.class1Obj.ConnectImap(IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref objMailBeeDest, ref MailBeeDelimeterDest);
-                        if (temp6 != 0)
+                        int imapConnectResult = Constants.class1Obj.ConnectImap(IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref objMailBeeDest, ref MailBeeDelimeterDest);
+                        if (imapConnectResult != 0)
                         {
-                            if (temp6 == 1)
+                            if (imapConnectResult == 1)
                             {
                                 BeginInvokeOnMainThread(() => { IMAPLoginAlert(); });
                             }
-                            else if (temp6 == 2)
+                            else if (imapConnectResult == 2)
                             {
                                 BeginInvokeOnMainThread(() => { IMAPTimeOutAlert(); });
                             }
-                            else if (temp6 == 3)
+                            else if (imapConnectResult == 3)
                             {
                                 BeginInvokeOnMainThread(() => { IMAPAlert(); });
                             }
@@ -1845,8 +1845,8 @@ namespace EMLConverter
                         }
                         if (iExportType == 0)
                         {
-                            int temp6 = Constants.class1Obj.AddPstFolders(temp, ref entityPst);
-                            if (temp6 == 0)
+                            int pstFolderResult = Constants.class1Obj.AddPstFolders(temp, ref entityPst);
+                            if (pstFolderResult == 0)
                             {
                                 j++;
                                 continue;
@@ -1856,21 +1856,21 @@ namespace EMLConverter
                         {
                             if (iExportType == 9)
                             {
-                                int temp3 = Constants.class1Obj.CreateThunderbirdFolder(flag12, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
-                                if (temp3 == -2)
+                                int tbFolderResult = Constants.class1Obj.CreateThunderbirdFolder(flag12, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
+                                if (tbFolderResult == -2)
                                 {
                                     BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
                                     j++;
                                     iFileCountForDispaly++;
                                     continue;
                                 }
-                                else if (temp3 == -3)
+                                else if (tbFolderResult == -3)
                                 {
                                     j++;
                                     iFileCountForDispaly++;
                                     continue;
                                 }
-                                else if (temp3 == -4)
+                                else if (tbFolderResult == -4)
                                 {
                                     j++;
                                     iFileCountForDispaly++;
@@ -1934,8 +1934,8 @@ namespace EMLConverter
                         }
                         if (iExportType == 8)
                         {
-                            int temp3 = Constants.class1Obj.CreateMboxFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn, TotFilesPerFolderCountList, j);
-                            if (temp3 == -1)
+                            int mboxFileResult = Constants.class1Obj.CreateMboxFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn, TotFilesPerFolderCountList, j);
+                            if (mboxFileResult == -1)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
                                 j++;
@@ -2014,8 +2014,8 @@ namespace EMLConverter
 
                         if (iExportType == 8)
                         {
-                            int temp3 = Constants.class1Obj.CreateMboxFileForFile(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn);
-                            if (temp3 == 0)
+                            int mboxFileResult = Constants.class1Obj.CreateMboxFileForFile(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn);
+                            if (mboxFileResult == 0)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
                                 j++;
@@ -2236,13 +2236,13 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 6)
                                 {
-                                    int temp_code = Constants.class1Obj.AppendCsvRow(mmessage, message, strFolderNameToBeAdded, strFolderInPST);
-                                    if (temp_code == 1)
+                                    int csvRowResult = Constants.class1Obj.AppendCsvRow(mmessage, message, strFolderNameToBeAdded, strFolderInPST);
+                                    if (csvRowResult == 1)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
                                     }
-                                    else if (temp_code == 0)
+                                    else if (csvRowResult == 0)
                                     {
                                         if (mmessage != null)
                                             mmessage.Dispose();
