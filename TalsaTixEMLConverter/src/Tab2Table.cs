@@ -36,9 +36,9 @@ namespace EMLConverter
             State = state;
             if (IsItemGroup)
             {
-                foreach (var t2t in Tab2TableList)
+                foreach (var child in Tab2TableList)
                 {
-                    t2t.SetStateToChildren(state);
+                    child.SetStateToChildren(state);
                 }
 
             }

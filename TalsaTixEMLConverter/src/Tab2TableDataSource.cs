@@ -9,9 +9,9 @@ namespace EMLConverter
         protected Node tdsNode;
         public Tab2TableDataSource() { }
 
-        public Tab2TableDataSource(Node tmpNode)
+        public Tab2TableDataSource(Node rootNode)
         {
-            tdsNode = tmpNode;
+            tdsNode = rootNode;
         }
 
         public override nint GetChildrenCount(NSOutlineView outlineView, NSObject item)
@@ -39,10 +39,10 @@ namespace EMLConverter
             {
                 if (item != null)
                 {
-                    var note = item as Node;
-                    if (note is Node)
+                    var node = item as Node;
+                    if (node is Node)
                     {
-                        return note.HasChildren;
+                        return node.HasChildren;
                     }
                     else
                     {

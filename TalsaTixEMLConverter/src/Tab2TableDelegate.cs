@@ -71,7 +71,7 @@ namespace EMLConverter
             try
             {
                 int val1 = state;
-                int val2 = 0;
+                int childDiffers = 0;
 
                 if (node.HasChildren)
                 {
@@ -79,12 +79,12 @@ namespace EMLConverter
                     {
                         if (val1 != req.State)
                         {
-                            val2 = 1;
+                            childDiffers = 1;
                             break;
                         }
                     }
 
-                    val = val2;
+                    val = childDiffers;
                 }
             }catch(Exception ex)
             {
@@ -144,35 +144,35 @@ namespace EMLConverter
                     checkBox.Activated += (sender, e) =>
                     {
                         NSButton chk = (NSButton)sender;
-                        int state1 = 0;
-                        int state2 = 0;
+                        int parentState = 0;
+                        int childState = 0;
                         if (NodeObj.Parent == null)
                         {
                             if (NodeObj.State == 1)
                             {
                                 NodeObj.State = 2;
-                                state1 = 2;
-                                state2 = 2;
+                                parentState = 2;
+                                childState = 2;
                             }
                             else if (NodeObj.State == 2)
                             {
                                 NodeObj.State = 1;
-                                state1 = 1;
-                                state2 = 1;
+                                parentState = 1;
+                                childState = 1;
                             }
                             else
                             {
                                 NodeObj.State = 1;
-                                state1 = 1;
-                                state2 = 1;
+                                parentState = 1;
+                                childState = 1;
                             }
 
                         }
                         else if (NodeObj.State == 1)
                         {
                             NodeObj.State = 2;
-                            state1 = 2;
-                            state2 = 2;
+                            parentState = 2;
+                            childState = 2;
                         }
 
                         else if (NodeObj.State == 2)
@@ -180,28 +180,28 @@ namespace EMLConverter
                             if (NodeObj.HasChildren)
                             {
                                 NodeObj.State = 3;
-                                state1 = 3;
-                                state2 = 1;
+                                parentState = 3;
+                                childState = 1;
                             }
                             else
                             {
                                 NodeObj.State = 1;
-                                state1 = 3;
-                                state2 = 1;
+                                parentState = 3;
+                                childState = 1;
                             }
 
                         }
                         else
                         {
                             NodeObj.State = 1;
-                            state1 = 3;
-                            state2 = 1;
+                            parentState = 3;
+                            childState = 1;
                         }
 
 
 
-                        ShowAllNodes(NodeObj, state2);
-                        ShowAllParent(NodeObj.Parent, state1);
+                        ShowAllNodes(NodeObj, childState);
+                        ShowAllParent(NodeObj.Parent, parentState);
                         outlineView.ReloadData();
 
 

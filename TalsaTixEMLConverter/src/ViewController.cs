@@ -876,18 +876,18 @@ namespace EMLConverter
             }
         }
 
-        public void getDir1(string dir, string root, string superRoot, ref long Pid, Node nn)
+        public void getDir1(string dir, string root, string superRoot, ref long Pid, Node parentNode)
         {
             try
             {
-                string[] dialogCS = Directory.GetDirectories(dir);
-                if (dialogCS.Length == 0)
+                string[] subDirs = Directory.GetDirectories(dir);
+                if (subDirs.Length == 0)
                 {
                     return;
                 }
                 long parentID = Pid;
                 int len = dir.LastIndexOf("/", StringComparison.CurrentCulture);
-                foreach (var y in dialogCS)
+                foreach (var y in subDirs)
                 {
                     Tab2StatusUpdateStr = y;
                     BeginInvokeOnMainThread(() => { Tab2ScanInProgressStatusUpdate(); });
@@ -910,10 +910,10 @@ namespace EMLConverter
                         return;
                     }
                     C.State = 2;
-                    C.Parent = nn;
+                    C.Parent = parentNode;
                     String strDBG = "node- " + Pid + ", " + parentID + "-" + y;
                     getDir1(y, path, superRoot, ref Pid, C);
-                    nn.leaf.Add(C);
+                    parentNode.leaf.Add(C);
                 }
             }
             catch (Exception ex)
@@ -1139,8 +1139,8 @@ namespace EMLConverter
                             int index = node.FullName.LastIndexOf(ConstantsDll.ThreeNine);
                             if (index != -1)
                             {
-                                String s1 = node.FullName.Remove(index, node.FullName.Length - index);
-                                inputListDir.Add(s1);
+                                String fileDir = node.FullName.Remove(index, node.FullName.Length - index);
+                                inputListDir.Add(fileDir);
                             }
                         }
                     }
@@ -1166,8 +1166,8 @@ namespace EMLConverter
                             int index = node.FullName.LastIndexOf(ConstantsDll.ThreeNine);
                             if (index != -1)
                             {
-                                String s1 = node.FullName.Remove(index, node.FullName.Length - index);
-                                inputListDir.Add(s1);
+                                String fileDir = node.FullName.Remove(index, node.FullName.Length - index);
+                                inputListDir.Add(fileDir);
                             }
                         }
 
@@ -2044,18 +2044,18 @@ namespace EMLConverter
                     }
 
 
-                    int temp_folderCnt;
+                    int folderFileCount;
 
                     if (TotFilesPerFolderCountList[j] <= 0)
                     {
-                        temp_folderCnt = 1;
+                        folderFileCount = 1;
                     }
                     else
                     {
-                        temp_folderCnt = TotFilesPerFolderCountList[j];
+                        folderFileCount = TotFilesPerFolderCountList[j];
                     }
 
-                    IntermediateProgressValue = ProgressValue / temp_folderCnt;
+                    IntermediateProgressValue = ProgressValue / folderFileCount;
 
                     foreach (var y in fileEntries)
                     {
@@ -2167,14 +2167,14 @@ namespace EMLConverter
                                 {
                                     string strDListName = GetDListFileName(mmessage.DisplayName);
                                     string strDListPath = strDestFilePath + "/" + strDListName + ConstantsDll.SixThree;
-                                    int sti = 1;
+                                    int nameSuffix = 1;
 
                                     while (System.IO.File.Exists(strDListPath))
                                     {
-                                        if (sti > 500)
+                                        if (nameSuffix > 500)
                                             break;
-                                        strDListPath = strDestFilePath + "/" + strDListName + "_" + sti.ToString() + ConstantsDll.SixThree;
-                                        sti++;
+                                        strDListPath = strDestFilePath + "/" + strDListName + "_" + nameSuffix.ToString() + ConstantsDll.SixThree;
+                                        nameSuffix++;
                                     }
                                     System.IO.File.WriteAllText(strDListPath, ConstantsDll.strDContents, System.Text.Encoding.UTF8);
                                     System.IO.File.AppendAllText(strDListPath, ConstantsDll.TenTen);
@@ -2342,14 +2342,14 @@ namespace EMLConverter
                                     {
                                         string strDListName = GetDListFileName(mmessage.DisplayName);
                                         string strDListPath = strDestFilePath + "/" + strDListName + ConstantsDll.SixThree;
-                                        int sti = 1;
+                                        int nameSuffix = 1;
 
                                         while (System.IO.File.Exists(strDListPath))
                                         {
-                                            if (sti > 500)
+                                            if (nameSuffix > 500)
                                                 break;
-                                            strDListPath = strDestFilePath + "/" + strDListName + "_" + sti.ToString() + ConstantsDll.SixThree;
-                                            sti++;
+                                            strDListPath = strDestFilePath + "/" + strDListName + "_" + nameSuffix.ToString() + ConstantsDll.SixThree;
+                                            nameSuffix++;
                                         }
                                         System.IO.File.WriteAllText(strDListPath, ConstantsDll.strDContents, System.Text.Encoding.UTF8);
                                         System.IO.File.AppendAllText(strDListPath, ConstantsDll.TenTen);
