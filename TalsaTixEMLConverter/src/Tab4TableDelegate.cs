@@ -65,7 +65,7 @@ namespace EMLConverter
                     view.StringValue = DataSource.Tab4TableList[(int)row].ThirdColumn;
                     break;
                 case ("Failed Counts"):
-                    view.StringValue = DataSource.Tab4TableList[(int)row].ForthColumn;
+                    view.StringValue = DataSource.Tab4TableList[(int)row].FourthColumn;
                     break;
                 case ("Status"):
                     view.StringValue = DataSource.Tab4TableList[(int)row].FifthColumn;

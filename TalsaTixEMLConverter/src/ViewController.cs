@@ -59,7 +59,7 @@ namespace EMLConverter
         string Tab4FolderStatusUpdateStr;
         string Tab4FolderCountStatusUpdateStr;
         string Tab4FilesCountStatusUpdateStr;
-        string Tab4CurXMLFileContactUpdateStr;
+        string Tab4ItemCountStatusUpdateStr;
         public delegate void UpdateTab4Status();
         bool downButton = false;
         bool SkipFile = false;
@@ -69,7 +69,7 @@ namespace EMLConverter
         String IMAPPort;
         Aspose.Email.Clients.Imap.ImapClient imapClient;
         int IMAPAppendAlertReturnFlag = 0;
-        int flag12;
+        int noTBProfilePath;
         String TBProfilePath;
         String strDestFilePathForDisplay;
         int radioFlag = 0;
@@ -816,7 +816,7 @@ namespace EMLConverter
                         C.State = 2;
                         long ParentIDTmp = ID++;
                         iTotMsgFilesCount += TotMsgCnt;
-                        getDir1(path, tname, troot, ref ID, C);
+                        AddSubDirNodes(path, tname, troot, ref ID, C);
                         if (C == null)
                         {
                             Log.WriteErrorLog("Null reference for " + path + " in VC.FillDataForTab2-4 func");
@@ -876,7 +876,7 @@ namespace EMLConverter
             }
         }
 
-        public void getDir1(string dir, string root, string superRoot, ref long Pid, Node parentNode)
+        public void AddSubDirNodes(string dir, string root, string superRoot, ref long Pid, Node parentNode)
         {
             try
             {
@@ -912,7 +912,7 @@ namespace EMLConverter
                     C.State = 2;
                     C.Parent = parentNode;
                     String strDBG = "node- " + Pid + ", " + parentID + "-" + y;
-                    getDir1(y, path, superRoot, ref Pid, C);
+                    AddSubDirNodes(y, path, superRoot, ref Pid, C);
                     parentNode.leaf.Add(C);
                 }
             }
@@ -1214,7 +1214,7 @@ namespace EMLConverter
                 this.Tab4Table.ScrollRowToVisible((nint)(iFileCountForDispaly - 1));
 
                 Tab4FileCount.DoubleValue = iCurMsgFilesCount;
-                Tab4ItemCountStatusText.StringValue = Tab4CurXMLFileContactUpdateStr;
+                Tab4ItemCountStatusText.StringValue = Tab4ItemCountStatusUpdateStr;
             }
             catch (Exception ex)
             {
@@ -1451,7 +1451,7 @@ namespace EMLConverter
         }
 
 
-        public void ThreadInitializaion()
+        public void ThreadInitialization()
         {
             iFileCountForDispaly = 0;
             TotOtherCountList.Clear();
@@ -1460,7 +1460,7 @@ namespace EMLConverter
             iCurConvertedMailOverall = 0;
             iCurFailedMailOverall = 0;
             iCurFoldersCount = 0;
-            Tab4CurXMLFileContactUpdateStr = "";
+            Tab4ItemCountStatusUpdateStr = "";
             iCurMsgFilesinFolderCount = 0;
             FailedFilesPerFolderCountList.Clear();
             FailedFilesNamesPerFolderList.Clear();
@@ -1615,7 +1615,7 @@ namespace EMLConverter
                 Log.WriteLog("Saving Type : " + strTempExptype);
                 Log.WriteLog("\n");
 
-                ThreadInitializaion();
+                ThreadInitialization();
                 System.DateTime now = System.DateTime.Now;
 
                 string[] dt = now.GetDateTimeFormats();
@@ -1712,7 +1712,7 @@ namespace EMLConverter
                             TBProfilePath = sTBProfilePath;
                             if (TBProfilePath.Length <= 0)
                             {
-                                flag12 = 1;
+                                noTBProfilePath = 1;
                             }
                             else
                             {
@@ -1762,7 +1762,7 @@ namespace EMLConverter
                         }
                         else
                         {
-                            flag12 = 1;
+                            noTBProfilePath = 1;
                         }
                     }
                     catch (Exception ex)
@@ -1856,7 +1856,7 @@ namespace EMLConverter
                         {
                             if (iExportType == 9)
                             {
-                                int tbFolderResult = Constants.class1Obj.CreateThunderbirdFolder(flag12, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
+                                int tbFolderResult = Constants.class1Obj.CreateThunderbirdFolder(noTBProfilePath, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
                                 if (tbFolderResult == -2)
                                 {
                                     BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
@@ -2115,7 +2115,7 @@ namespace EMLConverter
 
                             Tab4FileStatusUpdateStr = y;
                             BeginInvokeOnMainThread(() => { Tab4FileStatusUpdate(); });
-                            Tab4CurXMLFileContactUpdateStr = iCurMsgFilesinFolderCount.ToString();
+                            Tab4ItemCountStatusUpdateStr = iCurMsgFilesinFolderCount.ToString();
                             BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
                             IntermediateProgress += IntermediateProgressValue;
                             BeginInvokeOnMainThread(() => { UpdateIntermediateProgressBarLevel2(); });

@@ -40,7 +40,7 @@ namespace MacMBoxExport
 				Log.WriteLog("Saving Type : " + strExportType);
 				Log.WriteLog("\n");
 
-				ThreadInitializaion();
+				ThreadInitialization();
 
 				DateTime dateTime = DateTime.Now;
 				string[] nameObjects = dateTime.GetDateTimeFormats();
@@ -220,7 +220,7 @@ namespace MacMBoxExport
 
 							if (TBProfilePath.Length <= 0)
 							{
-								flag12 = 1;
+								noTBProfilePath = 1;
 							}
 							else
 							{
@@ -278,7 +278,7 @@ namespace MacMBoxExport
 						}
 						else
 						{
-							flag12 = 1;
+							noTBProfilePath = 1;
 						}
 
 					}
@@ -426,7 +426,7 @@ namespace MacMBoxExport
 
 								try
 								{
-									if (flag12 == 1)
+									if (noTBProfilePath == 1)
 									{
 										tbDestPath = strDestFilePath;
 									}
@@ -1023,7 +1023,7 @@ namespace MacMBoxExport
 								Tab4FileStatusUpdate();
 							});
 
-							Tab4CurXMLFileContactUpdateStr = iCurMsgFilesinFolderCount.ToString();
+							Tab4ItemCountStatusUpdateStr = iCurMsgFilesinFolderCount.ToString();
 
 							BeginInvokeOnMainThread(delegate
 							{

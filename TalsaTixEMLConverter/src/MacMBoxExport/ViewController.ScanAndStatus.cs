@@ -129,7 +129,7 @@ namespace MacMBoxExport
                         long iSavedPID = iPID;
                         iPID++;
                         iTotMsgFilesCount += iFileCount;
-                        getDir1(strChkFolderPath, root, superRoot, ref iPID, nnDir);
+                        AddSubDirNodes(strChkFolderPath, root, superRoot, ref iPID, nnDir);
                         
                         if (nnDir == null)
                         {
@@ -222,7 +222,7 @@ namespace MacMBoxExport
             return retCnt;
         }
 
-        public void getDir1(string dir, string root, string superRoot, ref long Pid, Node nn)
+        public void AddSubDirNodes(string dir, string root, string superRoot, ref long Pid, Node nn)
         {
             try
             {
@@ -274,7 +274,7 @@ namespace MacMBoxExport
                     nn1.Parent = nn;
                     string strr = "node- " + Pid.ToString() + ", " + sPid.ToString() + "-" + subdirs;
 
-                    getDir1(subdirs, str2, superRoot, ref Pid, nn1);
+                    AddSubDirNodes(subdirs, str2, superRoot, ref Pid, nn1);
                    
                     nn.leaf.Add(nn1);
                 }
@@ -566,7 +566,7 @@ namespace MacMBoxExport
 
 
                 Tab4FileCount.DoubleValue = iCurMsgFilesCount;
-                Tab4ItemCountStatusText.StringValue = Tab4CurXMLFileContactUpdateStr;
+                Tab4ItemCountStatusText.StringValue = Tab4ItemCountStatusUpdateStr;
 
             }
             catch (Exception ex)
@@ -929,7 +929,7 @@ namespace MacMBoxExport
         {
             View.Window.StandardWindowButton(NSWindowButton.CloseButton).Hidden = false; ;
         }
-        public void ThreadInitializaion()
+        public void ThreadInitialization()
         {
             iFileCountForDispaly = 0;
             TotOtherCountList.Clear();
@@ -937,7 +937,7 @@ namespace MacMBoxExport
             CurConvertedFilesPerFolderCountList.Clear();
             iCurConvertedMailOverall = 0;
             iCurFoldersCount = 0;
-            Tab4CurXMLFileContactUpdateStr = "";
+            Tab4ItemCountStatusUpdateStr = "";
 
             iCurMsgFilesinFolderCount = 0;
 
