@@ -70,14 +70,13 @@ namespace EMLConverter
             int val = 0;
             try
             {
-                int val1 = state;
                 int childDiffers = 0;
 
                 if (node.HasChildren)
                 {
                     foreach (Node req in node.leaf)
                     {
-                        if (val1 != req.State)
+                        if (state != req.State)
                         {
                             childDiffers = 1;
                             break;
@@ -143,7 +142,6 @@ namespace EMLConverter
                 {
                     checkBox.Activated += (sender, e) =>
                     {
-                        NSButton chk = (NSButton)sender;
                         int parentState = 0;
                         int childState = 0;
                         if (NodeObj.Parent == null)

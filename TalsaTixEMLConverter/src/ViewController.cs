@@ -814,7 +814,7 @@ namespace EMLConverter
                         }
                         C.Parent = nodeTree;
                         C.State = 2;
-                        long ParentIDTmp = ID++;
+                        ID++;
                         iTotMsgFilesCount += TotMsgCnt;
                         AddSubDirNodes(path, tname, troot, ref ID, C);
                         if (C == null)
@@ -886,7 +886,6 @@ namespace EMLConverter
                     return;
                 }
                 long parentID = Pid;
-                int len = dir.LastIndexOf("/", StringComparison.CurrentCulture);
                 foreach (var y in subDirs)
                 {
                     Tab2StatusUpdateStr = y;
@@ -911,7 +910,6 @@ namespace EMLConverter
                     }
                     C.State = 2;
                     C.Parent = parentNode;
-                    String strDBG = "node- " + Pid + ", " + parentID + "-" + y;
                     AddSubDirNodes(y, path, superRoot, ref Pid, C);
                     parentNode.leaf.Add(C);
                 }
@@ -1611,8 +1609,7 @@ namespace EMLConverter
             }
             try
             {
-                String strTempExptype = Constants.class1Obj.GetExportTypeString(iExportType);
-                Log.WriteLog("Saving Type : " + strTempExptype);
+                Log.WriteLog("Saving Type : " + Constants.class1Obj.GetExportTypeString(iExportType));
                 Log.WriteLog("\n");
 
                 ThreadInitialization();
@@ -1721,7 +1718,6 @@ namespace EMLConverter
                                 TBProfilePath = TBProfilePath + ConstantsDll.ThreeNine + ConstantsDll.FourZero + ConstantsDll.SixNine + strfilepathNow1 + ConstantsDll.FiveNine;
                                 strDestFilePathForDisplay = TBProfilePath;
                                 strDestFilePath = TBProfilePath;
-                                String dbg = strDestFilePath;
                                 try
                                 {
                                     Directory.CreateDirectory(TBProfilePath);
@@ -1944,7 +1940,7 @@ namespace EMLConverter
                         }
                         if (iExportType == 6)
                         {
-                            var temp3 = Constants.class1Obj.CreateCsvFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST);
+                            Constants.class1Obj.CreateCsvFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST);
                         }
                     }
                     else
@@ -2023,7 +2019,6 @@ namespace EMLConverter
                             }
                         }
 
-                        int iExportTypeTmp = iExportType;
                         if (iExportType == 10 && bDefaultFolder == true)
                         {
                             if (MailBeeDelimeterDest == ConstantsDll.FiveEight)
@@ -2059,8 +2054,6 @@ namespace EMLConverter
 
                     foreach (var y in fileEntries)
                     {
-                        var ttemp = iCurMsgFilesinFolderCount;
-
                         if (y.ToLower().EndsWith(ConstantsDll.FiveOne, StringComparison.CurrentCulture))
                         {
                             if (StopFlag == true)
@@ -2122,11 +2115,6 @@ namespace EMLConverter
 
                             try
                             {
-                                MsgLoadOptions msgOptions = new MsgLoadOptions();
-                                msgOptions.PreserveEmbeddedMessageFormat = true;
-                                msgOptions.PreserveTnefAttachments = true;
-                                MapiConversionOptions convertopts = new MapiConversionOptions();
-
                                 message = MailMessage.Load(y);
                                 mmessage = MapiMessage.Load(y);
                                 item = mmessage.ToMapiMessageItem();
