@@ -88,7 +88,7 @@ namespace EMLConverter
                 if (item == null)
                     return tdsNode;
 
-                return (item as Node).NodeList[(int)childIndex] as NSObject;
+                return (item as Node).NodeList[(int)childIndex];
             }
             catch (Exception E)
             {

@@ -1209,7 +1209,7 @@ namespace EMLConverter
                 this.Tab4Table.DataSource = Tab4DataSourceObj;
                 this.Tab4Table.Delegate = new Tab4TableDelegate(Tab4DataSourceObj);
                 this.Tab4Table.ReloadData();
-                this.Tab4Table.ScrollRowToVisible((nint)(iFileCountForDispaly - 1));
+                this.Tab4Table.ScrollRowToVisible(iFileCountForDispaly - 1);
 
                 Tab4FileCount.DoubleValue = iCurMsgFilesCount;
                 Tab4ItemCountStatusText.StringValue = Tab4ItemCountStatusUpdateStr;

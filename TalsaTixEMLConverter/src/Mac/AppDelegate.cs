@@ -41,7 +41,7 @@ namespace EMLConverter
 				alert.BeginSheet(window, response =>
 				{
 					const int exitButton = 1001;
-					if ((long)response == exitButton)
+					if (response == exitButton)
 					{
 						ConstantsDll._quitConfirmed = true;
 						NSApplication.SharedApplication.Terminate(this);
