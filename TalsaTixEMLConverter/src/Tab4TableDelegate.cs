@@ -56,7 +56,7 @@ namespace EMLConverter
             {
                 case ("Files/ Folders"):
                     view.StringValue = DataSource.Tab4TableList[(int)row].FirstColumn;
-                    view.ToolTip = DataSource.Tab4TableList[(int)row].FirstColumn; ;
+                    view.ToolTip = DataSource.Tab4TableList[(int)row].FirstColumn;
                     break;
                 case ("Total Counts"):
                     view.StringValue = DataSource.Tab4TableList[(int)row].SecondColumn;
