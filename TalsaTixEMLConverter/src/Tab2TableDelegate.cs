@@ -306,7 +306,7 @@ namespace EMLConverter
 
         private NSCellStateValue GetNodeObjState(Node NodeObj)
         {
-            NSCellStateValue retval = 0;
+            NSCellStateValue retval = NSCellStateValue.Off;
             try
             {
                 switch (NodeObj.State)

@@ -201,7 +201,7 @@ namespace EMLConverter
 
             try
             {
-                try { Tab3PdfMID.Hidden = true; Tab3PdfMID.State = 0; } catch { }
+                try { Tab3PdfMID.Hidden = true; Tab3PdfMID.State = NSCellStateValue.Off; } catch { }
 
                 try
                 {
@@ -241,7 +241,7 @@ namespace EMLConverter
                 {
                     ECCheck.Hidden = true;
                     ECCheckLabel.Hidden = true;
-                    ECCheck.State = 0;
+                    ECCheck.State = NSCellStateValue.Off;
                 }
                 catch (Exception ex)
                 {
@@ -367,7 +367,7 @@ namespace EMLConverter
 
                 try
                 {
-                    Tab3Box2Radio.State = 0;
+                    Tab3Box2Radio.State = NSCellStateValue.Off;
                     Tab3Box2Radio.Enabled = false;
                 }
                 catch (Exception ex)
@@ -618,12 +618,12 @@ namespace EMLConverter
                     Tab3PdfAtt.Enabled = false;
                     Tab3PdfAtt.Hidden = true;
                     bTab3PdfAttFlag = false;
-                    Tab3PdfAtt.State = 0;
+                    Tab3PdfAtt.State = NSCellStateValue.Off;
 
                     Tab3PdfSaveAtt.Enabled = false;
                     Tab3PdfSaveAtt.Hidden = true;
                     bTab3PdfAttSaveFlag = false;
-                    Tab3PdfSaveAtt.State = 0;
+                    Tab3PdfSaveAtt.State = NSCellStateValue.Off;
                 }
                 catch (Exception ex)
                 {
@@ -634,7 +634,7 @@ namespace EMLConverter
                 try
                 {
                     bDefaultFolder = false;
-                    CheckDefault.State = 0;
+                    CheckDefault.State = NSCellStateValue.Off;
                     CheckDefault.Hidden = true;
                 }
                 catch (Exception ex)
@@ -2952,7 +2952,7 @@ namespace EMLConverter
 
                     if ((Tab3Box2Radio.Enabled == true))
                     {
-                        if (Tab3Box2Radio.State == 0)
+                        if (Tab3Box2Radio.State == NSCellStateValue.Off)
                         {
                             strDestFilePath = strDestFilePathTab3 + ConstantsDll.ThreeNine + strfilepathNow;
                             radioFlag = 0;
@@ -3082,7 +3082,7 @@ namespace EMLConverter
                     Tab3Box2DestText.Hidden = true;
                     Tab3Box2DestEdit.Hidden = true;
                     Tab3Box2Radio.Enabled = false;
-                    Tab3Box2Radio.State = 0;
+                    Tab3Box2Radio.State = NSCellStateValue.Off;
                     Tab3Box2DestBrowseButton.Hidden = true;
 
                     Tab3Box3.Hidden = true;
@@ -3440,7 +3440,7 @@ namespace EMLConverter
 
         partial void Tab3Box2RadioClick(NSObject sender)
         {
-            if (Tab3Box2Radio.State == 0)
+            if (Tab3Box2Radio.State == NSCellStateValue.Off)
             {
                 strDestFilePathTab3 = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 DestPathField.StringValue = strDestFilePathTab3;
