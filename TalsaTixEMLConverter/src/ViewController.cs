@@ -59,7 +59,7 @@ namespace EMLConverter
         string Tab4FolderStatusUpdateStr;
         string Tab4FolderCountStatusUpdateStr;
         string Tab4FilesCountStatusUpdateStr;
-        string Tab4CurXMLFileContactUpdateStr;
+        string Tab4ItemCountStatusUpdateStr;
         public delegate void UpdateTab4Status();
         bool downButton = false;
         bool SkipFile = false;
@@ -69,7 +69,7 @@ namespace EMLConverter
         String IMAPPort;
         Aspose.Email.Clients.Imap.ImapClient imapClient;
         int IMAPAppendAlertReturnFlag = 0;
-        int flag12;
+        int noTBProfilePath;
         String TBProfilePath;
         String strDestFilePathForDisplay;
         int radioFlag = 0;
@@ -201,7 +201,7 @@ namespace EMLConverter
 
             try
             {
-                try { Tab3PdfMID.Hidden = true; Tab3PdfMID.State = 0; } catch { }
+                try { Tab3PdfMID.Hidden = true; Tab3PdfMID.State = NSCellStateValue.Off; } catch { }
 
                 try
                 {
@@ -241,7 +241,7 @@ namespace EMLConverter
                 {
                     ECCheck.Hidden = true;
                     ECCheckLabel.Hidden = true;
-                    ECCheck.State = 0;
+                    ECCheck.State = NSCellStateValue.Off;
                 }
                 catch (Exception ex)
                 {
@@ -367,7 +367,7 @@ namespace EMLConverter
 
                 try
                 {
-                    Tab3Box2Radio.State = 0;
+                    Tab3Box2Radio.State = NSCellStateValue.Off;
                     Tab3Box2Radio.Enabled = false;
                 }
                 catch (Exception ex)
@@ -618,12 +618,12 @@ namespace EMLConverter
                     Tab3PdfAtt.Enabled = false;
                     Tab3PdfAtt.Hidden = true;
                     bTab3PdfAttFlag = false;
-                    Tab3PdfAtt.State = 0;
+                    Tab3PdfAtt.State = NSCellStateValue.Off;
 
                     Tab3PdfSaveAtt.Enabled = false;
                     Tab3PdfSaveAtt.Hidden = true;
                     bTab3PdfAttSaveFlag = false;
-                    Tab3PdfSaveAtt.State = 0;
+                    Tab3PdfSaveAtt.State = NSCellStateValue.Off;
                 }
                 catch (Exception ex)
                 {
@@ -634,7 +634,7 @@ namespace EMLConverter
                 try
                 {
                     bDefaultFolder = false;
-                    CheckDefault.State = 0;
+                    CheckDefault.State = NSCellStateValue.Off;
                     CheckDefault.Hidden = true;
                 }
                 catch (Exception ex)
@@ -814,9 +814,9 @@ namespace EMLConverter
                         }
                         C.Parent = nodeTree;
                         C.State = 2;
-                        long ParentIDTmp = ID++;
+                        ID++;
                         iTotMsgFilesCount += TotMsgCnt;
-                        getDir1(path, tname, troot, ref ID, C);
+                        AddSubDirNodes(path, tname, troot, ref ID, C);
                         if (C == null)
                         {
                             Log.WriteErrorLog("Null reference for " + path + " in VC.FillDataForTab2-4 func");
@@ -876,18 +876,17 @@ namespace EMLConverter
             }
         }
 
-        public void getDir1(string dir, string root, string superRoot, ref long Pid, Node nn)
+        public void AddSubDirNodes(string dir, string root, string superRoot, ref long Pid, Node parentNode)
         {
             try
             {
-                string[] dialogCS = Directory.GetDirectories(dir);
-                if (dialogCS.Length == 0)
+                string[] subDirs = Directory.GetDirectories(dir);
+                if (subDirs.Length == 0)
                 {
                     return;
                 }
                 long parentID = Pid;
-                int len = dir.LastIndexOf("/", StringComparison.CurrentCulture);
-                foreach (var y in dialogCS)
+                foreach (var y in subDirs)
                 {
                     Tab2StatusUpdateStr = y;
                     BeginInvokeOnMainThread(() => { Tab2ScanInProgressStatusUpdate(); });
@@ -910,10 +909,9 @@ namespace EMLConverter
                         return;
                     }
                     C.State = 2;
-                    C.Parent = nn;
-                    String strDBG = "node- " + Pid + ", " + parentID + "-" + y;
-                    getDir1(y, path, superRoot, ref Pid, C);
-                    nn.leaf.Add(C);
+                    C.Parent = parentNode;
+                    AddSubDirNodes(y, path, superRoot, ref Pid, C);
+                    parentNode.leaf.Add(C);
                 }
             }
             catch (Exception ex)
@@ -1139,8 +1137,8 @@ namespace EMLConverter
                             int index = node.FullName.LastIndexOf(ConstantsDll.Slash);
                             if (index != -1)
                             {
-                                String s1 = node.FullName.Remove(index, node.FullName.Length - index);
-                                inputListDir.Add(s1);
+                                String fileDir = node.FullName.Remove(index, node.FullName.Length - index);
+                                inputListDir.Add(fileDir);
                             }
                         }
                     }
@@ -1166,8 +1164,8 @@ namespace EMLConverter
                             int index = node.FullName.LastIndexOf(ConstantsDll.Slash);
                             if (index != -1)
                             {
-                                String s1 = node.FullName.Remove(index, node.FullName.Length - index);
-                                inputListDir.Add(s1);
+                                String fileDir = node.FullName.Remove(index, node.FullName.Length - index);
+                                inputListDir.Add(fileDir);
                             }
                         }
 
@@ -1211,10 +1209,10 @@ namespace EMLConverter
                 this.Tab4Table.DataSource = Tab4DataSourceObj;
                 this.Tab4Table.Delegate = new Tab4TableDelegate(Tab4DataSourceObj);
                 this.Tab4Table.ReloadData();
-                this.Tab4Table.ScrollRowToVisible((nint)(iFileCountForDispaly - 1));
+                this.Tab4Table.ScrollRowToVisible(iFileCountForDispaly - 1);
 
                 Tab4FileCount.DoubleValue = iCurMsgFilesCount;
-                Tab4ItemCountStatusText.StringValue = Tab4CurXMLFileContactUpdateStr;
+                Tab4ItemCountStatusText.StringValue = Tab4ItemCountStatusUpdateStr;
             }
             catch (Exception ex)
             {
@@ -1451,7 +1449,7 @@ namespace EMLConverter
         }
 
 
-        public void ThreadInitializaion()
+        public void ThreadInitialization()
         {
             iFileCountForDispaly = 0;
             TotOtherCountList.Clear();
@@ -1460,7 +1458,7 @@ namespace EMLConverter
             iCurConvertedMailOverall = 0;
             iCurFailedMailOverall = 0;
             iCurFoldersCount = 0;
-            Tab4CurXMLFileContactUpdateStr = "";
+            Tab4ItemCountStatusUpdateStr = "";
             iCurMsgFilesinFolderCount = 0;
             FailedFilesPerFolderCountList.Clear();
             FailedFilesNamesPerFolderList.Clear();
@@ -1611,11 +1609,10 @@ namespace EMLConverter
             }
             try
             {
-                String strTempExptype = Constants.class1Obj.GetExportTypeString(iExportType);
-                Log.WriteLog("Saving Type : " + strTempExptype);
+                Log.WriteLog("Saving Type : " + Constants.class1Obj.GetExportTypeString(iExportType));
                 Log.WriteLog("\n");
 
-                ThreadInitializaion();
+                ThreadInitialization();
                 System.DateTime now = System.DateTime.Now;
 
                 string[] dt = now.GetDateTimeFormats();
@@ -1656,18 +1653,18 @@ namespace EMLConverter
 
                     if (inputListFin.Count > 0)
                     {
-                        int temp6 = Constants.class1Obj.ConnectImap(IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref objMailBeeDest, ref MailBeeDelimeterDest);
-                        if (temp6 != 0)
+                        int imapConnectResult = Constants.class1Obj.ConnectImap(IMAPEmail, IMAPPass, IMAPHost, IMAPPort, ref objMailBeeDest, ref MailBeeDelimeterDest);
+                        if (imapConnectResult != 0)
                         {
-                            if (temp6 == 1)
+                            if (imapConnectResult == 1)
                             {
                                 BeginInvokeOnMainThread(() => { IMAPLoginAlert(); });
                             }
-                            else if (temp6 == 2)
+                            else if (imapConnectResult == 2)
                             {
                                 BeginInvokeOnMainThread(() => { IMAPTimeOutAlert(); });
                             }
-                            else if (temp6 == 3)
+                            else if (imapConnectResult == 3)
                             {
                                 BeginInvokeOnMainThread(() => { IMAPAlert(); });
                             }
@@ -1712,7 +1709,7 @@ namespace EMLConverter
                             TBProfilePath = sTBProfilePath;
                             if (TBProfilePath.Length <= 0)
                             {
-                                flag12 = 1;
+                                noTBProfilePath = 1;
                             }
                             else
                             {
@@ -1721,7 +1718,6 @@ namespace EMLConverter
                                 TBProfilePath = TBProfilePath + ConstantsDll.Slash + ConstantsDll.VendorName + ConstantsDll.Underscore + strfilepathNow1 + ConstantsDll.SbdExt;
                                 strDestFilePathForDisplay = TBProfilePath;
                                 strDestFilePath = TBProfilePath;
-                                String dbg = strDestFilePath;
                                 try
                                 {
                                     Directory.CreateDirectory(TBProfilePath);
@@ -1762,7 +1758,7 @@ namespace EMLConverter
                         }
                         else
                         {
-                            flag12 = 1;
+                            noTBProfilePath = 1;
                         }
                     }
                     catch (Exception ex)
@@ -1845,8 +1841,8 @@ namespace EMLConverter
                         }
                         if (iExportType == 0)
                         {
-                            int temp6 = Constants.class1Obj.AddPstFolders(temp, ref entityPst);
-                            if (temp6 == 0)
+                            int pstFolderResult = Constants.class1Obj.AddPstFolders(temp, ref entityPst);
+                            if (pstFolderResult == 0)
                             {
                                 j++;
                                 continue;
@@ -1856,21 +1852,21 @@ namespace EMLConverter
                         {
                             if (iExportType == 9)
                             {
-                                int temp3 = Constants.class1Obj.CreateThunderbirdFolder(flag12, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
-                                if (temp3 == -2)
+                                int tbFolderResult = Constants.class1Obj.CreateThunderbirdFolder(noTBProfilePath, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
+                                if (tbFolderResult == -2)
                                 {
                                     BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
                                     j++;
                                     iFileCountForDispaly++;
                                     continue;
                                 }
-                                else if (temp3 == -3)
+                                else if (tbFolderResult == -3)
                                 {
                                     j++;
                                     iFileCountForDispaly++;
                                     continue;
                                 }
-                                else if (temp3 == -4)
+                                else if (tbFolderResult == -4)
                                 {
                                     j++;
                                     iFileCountForDispaly++;
@@ -1934,8 +1930,8 @@ namespace EMLConverter
                         }
                         if (iExportType == 8)
                         {
-                            int temp3 = Constants.class1Obj.CreateMboxFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn, TotFilesPerFolderCountList, j);
-                            if (temp3 == -1)
+                            int mboxFileResult = Constants.class1Obj.CreateMboxFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn, TotFilesPerFolderCountList, j);
+                            if (mboxFileResult == -1)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
                                 j++;
@@ -1944,7 +1940,7 @@ namespace EMLConverter
                         }
                         if (iExportType == 6)
                         {
-                            var temp3 = Constants.class1Obj.CreateCsvFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST);
+                            Constants.class1Obj.CreateCsvFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST);
                         }
                     }
                     else
@@ -2014,8 +2010,8 @@ namespace EMLConverter
 
                         if (iExportType == 8)
                         {
-                            int temp3 = Constants.class1Obj.CreateMboxFileForFile(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn);
-                            if (temp3 == 0)
+                            int mboxFileResult = Constants.class1Obj.CreateMboxFileForFile(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn);
+                            if (mboxFileResult == 0)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
                                 j++;
@@ -2023,7 +2019,6 @@ namespace EMLConverter
                             }
                         }
 
-                        int iExportTypeTmp = iExportType;
                         if (iExportType == 10 && bDefaultFolder == true)
                         {
                             if (MailBeeDelimeterDest == ConstantsDll.Dot)
@@ -2044,23 +2039,21 @@ namespace EMLConverter
                     }
 
 
-                    int temp_folderCnt;
+                    int folderFileCount;
 
                     if (TotFilesPerFolderCountList[j] <= 0)
                     {
-                        temp_folderCnt = 1;
+                        folderFileCount = 1;
                     }
                     else
                     {
-                        temp_folderCnt = TotFilesPerFolderCountList[j];
+                        folderFileCount = TotFilesPerFolderCountList[j];
                     }
 
-                    IntermediateProgressValue = ProgressValue / temp_folderCnt;
+                    IntermediateProgressValue = ProgressValue / folderFileCount;
 
                     foreach (var y in fileEntries)
                     {
-                        var ttemp = iCurMsgFilesinFolderCount;
-
                         if (y.ToLower().EndsWith(ConstantsDll.EmlFileType, StringComparison.CurrentCulture))
                         {
                             if (StopFlag == true)
@@ -2115,18 +2108,13 @@ namespace EMLConverter
 
                             Tab4FileStatusUpdateStr = y;
                             BeginInvokeOnMainThread(() => { Tab4FileStatusUpdate(); });
-                            Tab4CurXMLFileContactUpdateStr = iCurMsgFilesinFolderCount.ToString();
+                            Tab4ItemCountStatusUpdateStr = iCurMsgFilesinFolderCount.ToString();
                             BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
                             IntermediateProgress += IntermediateProgressValue;
                             BeginInvokeOnMainThread(() => { UpdateIntermediateProgressBarLevel2(); });
 
                             try
                             {
-                                MsgLoadOptions msgOptions = new MsgLoadOptions();
-                                msgOptions.PreserveEmbeddedMessageFormat = true;
-                                msgOptions.PreserveTnefAttachments = true;
-                                MapiConversionOptions convertopts = new MapiConversionOptions();
-
                                 message = MailMessage.Load(y);
                                 mmessage = MapiMessage.Load(y);
                                 item = mmessage.ToMapiMessageItem();
@@ -2167,14 +2155,14 @@ namespace EMLConverter
                                 {
                                     string strDListName = GetDListFileName(mmessage.DisplayName);
                                     string strDListPath = strDestFilePath + "/" + strDListName + ConstantsDll.CsvExt;
-                                    int sti = 1;
+                                    int nameSuffix = 1;
 
                                     while (System.IO.File.Exists(strDListPath))
                                     {
-                                        if (sti > 500)
+                                        if (nameSuffix > 500)
                                             break;
-                                        strDListPath = strDestFilePath + "/" + strDListName + "_" + sti.ToString() + ConstantsDll.CsvExt;
-                                        sti++;
+                                        strDListPath = strDestFilePath + "/" + strDListName + "_" + nameSuffix.ToString() + ConstantsDll.CsvExt;
+                                        nameSuffix++;
                                     }
                                     System.IO.File.WriteAllText(strDListPath, ConstantsDll.strDContents, System.Text.Encoding.UTF8);
                                     System.IO.File.AppendAllText(strDListPath, ConstantsDll.LineFeed);
@@ -2236,13 +2224,13 @@ namespace EMLConverter
                                 }
                                 else if (iExportType == 6)
                                 {
-                                    int temp_code = Constants.class1Obj.AppendCsvRow(mmessage, message, strFolderNameToBeAdded, strFolderInPST);
-                                    if (temp_code == 1)
+                                    int csvRowResult = Constants.class1Obj.AppendCsvRow(mmessage, message, strFolderNameToBeAdded, strFolderInPST);
+                                    if (csvRowResult == 1)
                                     {
                                         iTotConvertedMsgFiles++;
                                         iCurConvertedMsgFilesPerFolder++;
                                     }
-                                    else if (temp_code == 0)
+                                    else if (csvRowResult == 0)
                                     {
                                         if (mmessage != null)
                                             mmessage.Dispose();
@@ -2342,14 +2330,14 @@ namespace EMLConverter
                                     {
                                         string strDListName = GetDListFileName(mmessage.DisplayName);
                                         string strDListPath = strDestFilePath + "/" + strDListName + ConstantsDll.CsvExt;
-                                        int sti = 1;
+                                        int nameSuffix = 1;
 
                                         while (System.IO.File.Exists(strDListPath))
                                         {
-                                            if (sti > 500)
+                                            if (nameSuffix > 500)
                                                 break;
-                                            strDListPath = strDestFilePath + "/" + strDListName + "_" + sti.ToString() + ConstantsDll.CsvExt;
-                                            sti++;
+                                            strDListPath = strDestFilePath + "/" + strDListName + "_" + nameSuffix.ToString() + ConstantsDll.CsvExt;
+                                            nameSuffix++;
                                         }
                                         System.IO.File.WriteAllText(strDListPath, ConstantsDll.strDContents, System.Text.Encoding.UTF8);
                                         System.IO.File.AppendAllText(strDListPath, ConstantsDll.LineFeed);
@@ -2964,7 +2952,7 @@ namespace EMLConverter
 
                     if ((Tab3Box2Radio.Enabled == true))
                     {
-                        if (Tab3Box2Radio.State == 0)
+                        if (Tab3Box2Radio.State == NSCellStateValue.Off)
                         {
                             strDestFilePath = strDestFilePathTab3 + ConstantsDll.Slash + strfilepathNow;
                             radioFlag = 0;
@@ -3094,7 +3082,7 @@ namespace EMLConverter
                     Tab3Box2DestText.Hidden = true;
                     Tab3Box2DestEdit.Hidden = true;
                     Tab3Box2Radio.Enabled = false;
-                    Tab3Box2Radio.State = 0;
+                    Tab3Box2Radio.State = NSCellStateValue.Off;
                     Tab3Box2DestBrowseButton.Hidden = true;
 
                     Tab3Box3.Hidden = true;
@@ -3452,7 +3440,7 @@ namespace EMLConverter
 
         partial void Tab3Box2RadioClick(NSObject sender)
         {
-            if (Tab3Box2Radio.State == 0)
+            if (Tab3Box2Radio.State == NSCellStateValue.Off)
             {
                 strDestFilePathTab3 = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 DestPathField.StringValue = strDestFilePathTab3;
