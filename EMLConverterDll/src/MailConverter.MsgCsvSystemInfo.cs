@@ -206,7 +206,7 @@ namespace EMLConverter
             return result;
         }
 
-        public int GetMcInfoSw(ref string OS, ref string BV, ref string CN, ref string UN)
+        public int GetMachineInfo(ref string OS, ref string BV, ref string CN, ref string UN)
         {
             OS = "";
             BV = "";

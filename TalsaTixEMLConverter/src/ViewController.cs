@@ -1567,7 +1567,7 @@ namespace EMLConverter
             try
             {
                 bIsArmMode = Constants.class1Obj.IsAppleSiliconHardware();
-                Constants.class1Obj.GetMcInfoSw(ref strOsVersionString, ref strMacModel, ref strMacBuildNum, ref strMacSerialNum);
+                Constants.class1Obj.GetMachineInfo(ref strOsVersionString, ref strMacModel, ref strMacBuildNum, ref strMacSerialNum);
             }
             catch { }
       
