@@ -1784,7 +1784,7 @@ namespace EMLConverter
                     MboxrdStorageWriter writer = null;
                     FileStream oStream = null;
                     int flag = int.Parse(x.Substring(0, 1));
-                    string temp = x.Remove(0, 1);
+                    string strNewItem = x.Remove(0, 1);
                     string path = "";
                     string[] fileEntries;
                     string strFolderInPST = string.Empty;
@@ -1829,7 +1829,7 @@ namespace EMLConverter
 
                         try
                         {
-                            path = inputListFinRoot[j] + ConstantsDll.Slash + temp;
+                            path = inputListFinRoot[j] + ConstantsDll.Slash + strNewItem;
                             fileEntries = Directory.GetFiles(path, ConstantsDll.EmlPattern, SearchOption.TopDirectoryOnly);
                         }
                         catch (Exception ex)
@@ -1841,7 +1841,7 @@ namespace EMLConverter
                         }
                         if (iExportType == 0)
                         {
-                            int pstFolderResult = Constants.class1Obj.AddPstFolders(temp, ref entityPst);
+                            int pstFolderResult = Constants.class1Obj.AddPstFolders(strNewItem, ref entityPst);
                             if (pstFolderResult == 0)
                             {
                                 j++;
@@ -1852,7 +1852,7 @@ namespace EMLConverter
                         {
                             if (iExportType == 9)
                             {
-                                int tbFolderResult = Constants.class1Obj.CreateThunderbirdFolder(noTBProfilePath, strDestFilePath, TBProfilePath, inputListFinRoot, j, temp, ref oStream, ref writer);
+                                int tbFolderResult = Constants.class1Obj.CreateThunderbirdFolder(noTBProfilePath, strDestFilePath, TBProfilePath, inputListFinRoot, j, strNewItem, ref oStream, ref writer);
                                 if (tbFolderResult == -2)
                                 {
                                     BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
@@ -1880,8 +1880,8 @@ namespace EMLConverter
                                 {
                                     if (MailBeeDelimeterDest == ConstantsDll.Dot)
                                     {
-                                        temp = temp.Replace(ConstantsDll.Dot, ConstantsDll.Underscore);
-                                        temp = temp.Replace(ConstantsDll.Slash, ConstantsDll.Dot);
+                                        strNewItem = strNewItem.Replace(ConstantsDll.Dot, ConstantsDll.Underscore);
+                                        strNewItem = strNewItem.Replace(ConstantsDll.Slash, ConstantsDll.Dot);
                                     }
                                     strTmpDest = inputListFolder[j];
                                 }
@@ -1889,14 +1889,14 @@ namespace EMLConverter
                                 {
                                     if (MailBeeDelimeterDest == ConstantsDll.Dot)
                                     {
-                                        temp = temp.Replace(ConstantsDll.Dot, ConstantsDll.Underscore);
-                                        temp = temp.Replace(ConstantsDll.Slash, ConstantsDll.Dot);
+                                        strNewItem = strNewItem.Replace(ConstantsDll.Dot, ConstantsDll.Underscore);
+                                        strNewItem = strNewItem.Replace(ConstantsDll.Slash, ConstantsDll.Dot);
                                     }
                                     if (MailBeeDelimeterDest == ConstantsDll.Dot)
                                     {
                                         strTmpDest = strTmpDest.Replace(ConstantsDll.Slash, ConstantsDll.Dot);
                                     }
-                                    strTmpDest = strTmpDest + MailBeeDelimeterDest + temp;
+                                    strTmpDest = strTmpDest + MailBeeDelimeterDest + strNewItem;
                                 }
                                 try
                                 {
@@ -1914,7 +1914,7 @@ namespace EMLConverter
                                 if (radioFlag == 0)
                                 {
                                     string strTemp = strDestFilePath;
-                                    strTemp = strTemp + ConstantsDll.Slash + temp;
+                                    strTemp = strTemp + ConstantsDll.Slash + strNewItem;
                                     try
                                     {
                                         Directory.CreateDirectory(strTemp);
@@ -1930,7 +1930,7 @@ namespace EMLConverter
                         }
                         if (iExportType == 8)
                         {
-                            int mboxFileResult = Constants.class1Obj.CreateMboxFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn, TotFilesPerFolderCountList, j);
+                            int mboxFileResult = Constants.class1Obj.CreateMboxFileForFolder(strNewItem, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn, TotFilesPerFolderCountList, j);
                             if (mboxFileResult == -1)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
@@ -1940,23 +1940,23 @@ namespace EMLConverter
                         }
                         if (iExportType == 6)
                         {
-                            Constants.class1Obj.CreateCsvFileForFolder(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST);
+                            Constants.class1Obj.CreateCsvFileForFolder(strNewItem, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST);
                         }
                     }
                     else
                     {
                         fileEntries = new string[1];
-                        fileEntries[0] = temp;
-                        path = temp;
+                        fileEntries[0] = strNewItem;
+                        path = strNewItem;
 
                         if (iExportType == 0)
                         {
                             try
                             {
-                                int i = temp.LastIndexOf(ConstantsDll.Slash, StringComparison.CurrentCulture);
+                                int i = strNewItem.LastIndexOf(ConstantsDll.Slash, StringComparison.CurrentCulture);
                                 if (i != -1)
                                 {
-                                    String s = temp.Remove(i, temp.Length - i);
+                                    String s = strNewItem.Remove(i, strNewItem.Length - i);
                                     i = s.LastIndexOf(ConstantsDll.Slash, StringComparison.CurrentCulture);
                                     if (i != -1)
                                     {
@@ -1999,7 +1999,7 @@ namespace EMLConverter
                         {
                             try
                             {
-                                Constants.class1Obj.CreateCsvFileForFile(temp, ref strFolderNameToBeAdded, strDestFilePath, ref strFolderInPST);
+                                Constants.class1Obj.CreateCsvFileForFile(strNewItem, ref strFolderNameToBeAdded, strDestFilePath, ref strFolderInPST);
                             }
                             catch (Exception ex)
                             {
@@ -2010,7 +2010,7 @@ namespace EMLConverter
 
                         if (iExportType == 8)
                         {
-                            int mboxFileResult = Constants.class1Obj.CreateMboxFileForFile(temp, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn);
+                            int mboxFileResult = Constants.class1Obj.CreateMboxFileForFile(strNewItem, strDestFilePath, ref strFolderNameToBeAdded, ref strFolderInPST, ref oStreamIn, ref writerIn);
                             if (mboxFileResult == 0)
                             {
                                 BeginInvokeOnMainThread(() => { MboxErrorAlert(); });
@@ -2082,7 +2082,7 @@ namespace EMLConverter
 
                             if (flag == 1)
                             {
-                                Tab4FolderStatusUpdateStr = temp;
+                                Tab4FolderStatusUpdateStr = strNewItem;
                             }
                             else
                             {
