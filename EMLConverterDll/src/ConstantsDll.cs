@@ -198,10 +198,10 @@ For Example: Click on Add File to select single EML file and for folders click o
         public static string SyncUS_KEY = "";
         public static string Strsls = "/";
         public static string Stremlext = ".eml";
-        public static string Strmsgext = "x";
-        public static string StrMboxrdStorageWriter = "false";
+        public static string StrEmlxSuffix = "x";
+        public static string StrMboxLeaveOpen = "false";
         public static string strTrue = "true";
-        public static int iInt64One = 2;
+        public static int iEmlxExportType = 2;
         public enum ExportType { EML = 5 }
         public static string ThirteenTen = "";
     }

@@ -78,7 +78,7 @@ namespace EMLConverter
 
                     writeStream = new FileStream(strPath, FileMode.OpenOrCreate, FileAccess.Write);
                     mboxrdStorageWriter =
-                        new MboxrdStorageWriter(writeStream, ConstantsDll.StrMboxrdStorageWriter == ConstantsDll.strTrue);
+                        new MboxrdStorageWriter(writeStream, ConstantsDll.StrMboxLeaveOpen == ConstantsDll.strTrue);
 
                     #endregion destination Root
                 }
@@ -114,28 +114,28 @@ namespace EMLConverter
                 if (iStr != -1)
                     strInnerFolderName = strNewItem.Remove(iStr, strInnerFolderName.Length + 7);
                 
-                string tmp = strParentPath;
-                string tmp1 = "";
+                string strSbdPath = strParentPath;
+                string strParentSbdPath = "";
                 string[] dirs = getSubDirInfo(strNewItem);
                 if (dirs != null)
                 {
                     for (int i = 0; i < dirs.Length; i = i + 1)
                     {
-                        string dir234 = dirs[i];
+                        string strDirName = dirs[i];
 
-                        tmp1 = tmp;
-                        tmp = tmp + ConstantsDll.Slash + dir234 + ConstantsDll.SbdExt;
+                        strParentSbdPath = strSbdPath;
+                        strSbdPath = strSbdPath + ConstantsDll.Slash + strDirName + ConstantsDll.SbdExt;
 
-                        if (!Directory.Exists(tmp))
+                        if (!Directory.Exists(strSbdPath))
                         {
-                            Directory.CreateDirectory(tmp);
+                            Directory.CreateDirectory(strSbdPath);
                         }
-                        if (Directory.Exists(tmp))
+                        if (Directory.Exists(strSbdPath))
                         {
                             try
                             {
-                                string ftmp = tmp1 + ConstantsDll.Slash + dir234;
-                                if (!File.Exists(ftmp))
+                                string strMboxPath = strParentSbdPath + ConstantsDll.Slash + strDirName;
+                                if (!File.Exists(strMboxPath))
                                 {
                                     if (i == (dirs.Length) - 1)
                                     {
@@ -143,8 +143,8 @@ namespace EMLConverter
                                         
                                         try
                                         {
-                                            writeStreamTB = new FileStream(ftmp, FileMode.OpenOrCreate, FileAccess.Write);
-                                            mboxrdStorageWriterTB = new MboxrdStorageWriter(writeStreamTB, ConstantsDll.StrMboxrdStorageWriter == ConstantsDll.strTrue);
+                                            writeStreamTB = new FileStream(strMboxPath, FileMode.OpenOrCreate, FileAccess.Write);
+                                            mboxrdStorageWriterTB = new MboxrdStorageWriter(writeStreamTB, ConstantsDll.StrMboxLeaveOpen == ConstantsDll.strTrue);
                                         }
                                         catch (Exception ex)
                                         {
@@ -160,7 +160,7 @@ namespace EMLConverter
                                         #endregion destination Root
                                     }
                                     else
-                                        File.Create(ftmp).Close();
+                                        File.Create(strMboxPath).Close();
                                 }
 
                             }
@@ -262,13 +262,13 @@ namespace EMLConverter
         public int SaveMessageFile(MapiMessage mapiMessageObj, MailMessage mailMessageObj, int iCurMsgFilesinFolderCount,
             string NameWithoutExt, int SelectedNamingCon, int iFileFlag, string strDestFilePath, int radioFlag, int iExportType)
         {
-            string strContent = string.Empty;
+            string strSavingName = string.Empty;
             string savingpath = string.Empty;
-            int iRetVal;
+            int iCounter;
 
             try
             {
-                strContent = GetSavingName(mapiMessageObj, mailMessageObj, iCurMsgFilesinFolderCount, NameWithoutExt,
+                strSavingName = GetSavingName(mapiMessageObj, mailMessageObj, iCurMsgFilesinFolderCount, NameWithoutExt,
                    SelectedNamingCon);
             }
             catch (Exception ex)
@@ -276,45 +276,45 @@ namespace EMLConverter
                 string stringToWrite = string.Format("Exception Occurred : {0}", ex);
                 bool Flag = LogDll.WriteErrorLog("EMLConverter Class1.cs Ten" + stringToWrite +
                                                    "Problem in Get Saving Name");
-                strContent = iCurMsgFilesinFolderCount.ToString();
+                strSavingName = iCurMsgFilesinFolderCount.ToString();
             }
 
             if (iFileFlag == 0)
             {
-                savingpath = strDestFilePath + ConstantsDll.Strsls + strContent +
+                savingpath = strDestFilePath + ConstantsDll.Strsls + strSavingName +
                     ConstantsDll.Stremlext;
             }
             else if (radioFlag == 0)
             {
-                savingpath = strDestFilePath + ConstantsDll.Strsls + strContent +
+                savingpath = strDestFilePath + ConstantsDll.Strsls + strSavingName +
                     ConstantsDll.Stremlext;
             }
             else
             {
-                savingpath = strDestFilePath + ConstantsDll.Strsls + strContent +
+                savingpath = strDestFilePath + ConstantsDll.Strsls + strSavingName +
                     ConstantsDll.Stremlext;
             }
 
-            iRetVal = 1;
+            iCounter = 1;
             while (File.Exists(savingpath))
             {
                 savingpath = string.Empty;
                 if (iFileFlag == 1)
                 {
-                    savingpath = strDestFilePath + ConstantsDll.Strsls + strContent + "_" + iRetVal.ToString() +
+                    savingpath = strDestFilePath + ConstantsDll.Strsls + strSavingName + "_" + iCounter.ToString() +
                         ConstantsDll.Stremlext;
                 }
                 else if (radioFlag == 1)
                 {
-                    savingpath = strDestFilePath + ConstantsDll.Strsls + strContent + "_" + iRetVal.ToString() +
+                    savingpath = strDestFilePath + ConstantsDll.Strsls + strSavingName + "_" + iCounter.ToString() +
                    ConstantsDll.Stremlext;
                 }
                 else
                 {
-                    savingpath = strDestFilePath + ConstantsDll.Strsls + strContent + "_" + iRetVal.ToString() +
+                    savingpath = strDestFilePath + ConstantsDll.Strsls + strSavingName + "_" + iCounter.ToString() +
                         ConstantsDll.Stremlext;
                 }
-                iRetVal += 1;
+                iCounter += 1;
             }
 
             //Create the file if does not exist
@@ -326,12 +326,12 @@ namespace EMLConverter
                     savingpath = strNewPath;
                     savingpath += ConstantsDll.Stremlext;
 
-                    iRetVal = 0;
+                    iCounter = 0;
 
                     while (File.Exists(savingpath))
                     {
-                        savingpath = strNewPath + "_" + iRetVal.ToString() + ConstantsDll.Stremlext;
-                        iRetVal += 1;
+                        savingpath = strNewPath + "_" + iCounter.ToString() + ConstantsDll.Stremlext;
+                        iCounter += 1;
                     }
                 }
                 File.Create(savingpath).Close();
@@ -363,22 +363,22 @@ namespace EMLConverter
 
             string strmsgpath = string.Empty;
             string strTmpPath;
-            if (iExportType == ConstantsDll.iInt64One)
+            if (iExportType == ConstantsDll.iEmlxExportType)
             {
-                savingpath = savingpath + ConstantsDll.Strmsgext;
-                iRetVal = 1;
-                strTmpPath = savingpath.Remove(savingpath.Length - ConstantsDll.Stremlext.Length - ConstantsDll.Strmsgext.Length);
+                savingpath = savingpath + ConstantsDll.StrEmlxSuffix;
+                iCounter = 1;
+                strTmpPath = savingpath.Remove(savingpath.Length - ConstantsDll.Stremlext.Length - ConstantsDll.StrEmlxSuffix.Length);
                 while (File.Exists(savingpath))
                 {
-                    savingpath = strTmpPath + "_" + iRetVal.ToString() + ConstantsDll.Stremlext + ConstantsDll.Strmsgext;
-                    iRetVal += 1;
+                    savingpath = strTmpPath + "_" + iCounter.ToString() + ConstantsDll.Stremlext + ConstantsDll.StrEmlxSuffix;
+                    iCounter += 1;
                 }
-                strmsgpath = savingpath.Remove(savingpath.Length - ConstantsDll.Strmsgext.Length);
+                strmsgpath = savingpath.Remove(savingpath.Length - ConstantsDll.StrEmlxSuffix.Length);
             }
 
             try
             {
-                if (iExportType == ConstantsDll.iInt64One)
+                if (iExportType == ConstantsDll.iEmlxExportType)
                 {
                     mailMessageObj.Save(strmsgpath, SaveOptions.DefaultMsg);
                     MailMessage.Load(strmsgpath).Save(savingpath, SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
