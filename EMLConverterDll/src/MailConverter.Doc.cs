@@ -280,7 +280,7 @@ namespace EMLConverter
                 }
 
 
-                string createdDate = string.Empty;
+                string strHtmlPage = string.Empty;
                 string fontSize = string.Empty;
                 try
                 {
@@ -294,7 +294,7 @@ namespace EMLConverter
 
                 }
 
-                createdDate = ClassConstants.strdivstarted + fontSize + ClassConstants.strFontTagEnd;
+                strHtmlPage = ClassConstants.strdivstarted + fontSize + ClassConstants.strFontTagEnd;
                 try
                 {
 
@@ -315,12 +315,12 @@ namespace EMLConverter
                     }
                     if (mapiMessageObj.DeliveryTime.ToString().Length > 0)
                     {
-                        createdDate = createdDate + ClassConstants.strDateLabel + strhtmlformat + ClassConstants.strLineBreak;
+                        strHtmlPage = strHtmlPage + ClassConstants.strDateLabel + strhtmlformat + ClassConstants.strLineBreak;
                     }
                     else
                     {
                         if (mailMessageObj.Date.ToString().Length > 0)
-                            createdDate = createdDate + ClassConstants.strDateLabel + strhtmlformat + ClassConstants.strLineBreak;
+                            strHtmlPage = strHtmlPage + ClassConstants.strDateLabel + strhtmlformat + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -336,7 +336,7 @@ namespace EMLConverter
                         string fromFullInfo = mailMessageObj.From.ToString();
                         fromFullInfo = fromFullInfo.Replace(ClassConstants.strOpenAngle, "");
                         fromFullInfo = fromFullInfo.Replace(ClassConstants.strCloseAngle, "");
-                        createdDate = createdDate + ClassConstants.strFromLabel + fromFullInfo + ClassConstants.strLineBreak;
+                        strHtmlPage = strHtmlPage + ClassConstants.strFromLabel + fromFullInfo + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -353,7 +353,7 @@ namespace EMLConverter
                         string toFullInfo = mailMessageObj.To.ToString();
                         toFullInfo = toFullInfo.Replace(ClassConstants.strOpenAngle, "");
                         toFullInfo = toFullInfo.Replace(ClassConstants.strCloseAngle, "");
-                        createdDate = createdDate + ClassConstants.strToLabel + toFullInfo + ClassConstants.strLineBreak;
+                        strHtmlPage = strHtmlPage + ClassConstants.strToLabel + toFullInfo + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -370,7 +370,7 @@ namespace EMLConverter
                         string ccFullInfo = mailMessageObj.CC.ToString();
                         ccFullInfo = ccFullInfo.Replace(ClassConstants.strOpenAngle, "");
                         ccFullInfo = ccFullInfo.Replace(ClassConstants.strCloseAngle, "");
-                        createdDate = createdDate + ClassConstants.strCcLabel + ccFullInfo + ClassConstants.strLineBreak;
+                        strHtmlPage = strHtmlPage + ClassConstants.strCcLabel + ccFullInfo + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -387,7 +387,7 @@ namespace EMLConverter
                         string bccFullInfo = mailMessageObj.Bcc.ToString();
                         bccFullInfo = bccFullInfo.Replace(ClassConstants.strOpenAngle, "");
                         bccFullInfo = bccFullInfo.Replace(ClassConstants.strCloseAngle, "");
-                        createdDate = createdDate + ClassConstants.strBccLabel + bccFullInfo + ClassConstants.strLineBreak;
+                        strHtmlPage = strHtmlPage + ClassConstants.strBccLabel + bccFullInfo + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -401,12 +401,7 @@ namespace EMLConverter
 
                     if (mailMessageObj.Subject.ToString().Length > 0)
                     {
-                        createdDate = createdDate + ClassConstants.strSubjectLabel + System.Net.WebUtility.HtmlEncode(mailMessageObj.Subject.ToString()) + ClassConstants.strLineBreak;
-                        string banner = mailMessageObj.Subject.ToString();
-
-
-                        string me = banner.Trim();
-                        string me1 = banner.Replace(ClassConstants.strBackSlashinString, ClassConstants.strUnderscore).Replace(ClassConstants.strForwardSlashinString, ClassConstants.strUnderscore).Replace(ClassConstants.strColoninString, ClassConstants.strUnderscore).Replace(ClassConstants.strLessThaninString, ClassConstants.strUnderscore).Replace(ClassConstants.strGreaterThaninString, ClassConstants.strUnderscore).Replace(ClassConstants.strPipelineninString, ClassConstants.strUnderscore).Replace(ClassConstants.strQuestionmarkninString, ClassConstants.strUnderscore).Replace(ClassConstants.strAsteriskinString, ClassConstants.strUnderscore).Replace(ClassConstants.strCirucflexinString, ClassConstants.strUnderscore);
+                        strHtmlPage = strHtmlPage + ClassConstants.strSubjectLabel + System.Net.WebUtility.HtmlEncode(mailMessageObj.Subject.ToString()) + ClassConstants.strLineBreak;
                     }
                 }
                 catch (Exception ex)
@@ -423,14 +418,14 @@ namespace EMLConverter
                     {
                         if (string.IsNullOrEmpty(mapiMessageObj.InternetMessageId))
                         {
-                            createdDate = createdDate + ClassConstants.strMessageIdLabel + ClassConstants.strMID2 + ClassConstants.strLineBreak;
+                            strHtmlPage = strHtmlPage + ClassConstants.strMessageIdLabel + ClassConstants.strMID2 + ClassConstants.strLineBreak;
                         }
                         else
                         {
                             string mid = mapiMessageObj.InternetMessageId;
                             mid = mid.Replace(ClassConstants.strOpenAngle, ClassConstants.strOpenBracket);
                             mid = mid.Replace(ClassConstants.strCloseAngle, ClassConstants.strCloseBracket);
-                            createdDate = createdDate + ClassConstants.strMessageIdLabel + mid + ClassConstants.strMID2 + ClassConstants.strLineBreak;
+                            strHtmlPage = strHtmlPage + ClassConstants.strMessageIdLabel + mid + ClassConstants.strMID2 + ClassConstants.strLineBreak;
                         }
                     }
                     else
@@ -438,17 +433,17 @@ namespace EMLConverter
                         string mid = mailMessageObj.MessageId;
                         mid = mid.Replace(ClassConstants.strOpenAngle, ClassConstants.strOpenBracket);
                         mid = mid.Replace(ClassConstants.strCloseAngle, ClassConstants.strCloseBracket);
-                        createdDate = createdDate + ClassConstants.strMessageIdLabel + mid + ClassConstants.strMID2 + ClassConstants.strLineBreak;
+                        strHtmlPage = strHtmlPage + ClassConstants.strMessageIdLabel + mid + ClassConstants.strMID2 + ClassConstants.strLineBreak;
                     }
                 }
 
 
                 if (strattachments.Length > 0)
                 {
-                    createdDate = createdDate + ClassConstants.strAttachmentsLabel + strattachments.ToString() + ClassConstants.strLineBreak;
+                    strHtmlPage = strHtmlPage + ClassConstants.strAttachmentsLabel + strattachments.ToString() + ClassConstants.strLineBreak;
                 }
 
-                createdDate = createdDate + ClassConstants.strdivcloser;
+                strHtmlPage = strHtmlPage + ClassConstants.strdivcloser;
 
                 try
                 {
@@ -498,8 +493,8 @@ namespace EMLConverter
                 catch
                 {
                 }
-                createdDate += Encoding.UTF8.GetString(filebytes);
-                createdDate += ClassConstants.strHtmlFooter;
+                strHtmlPage += Encoding.UTF8.GetString(filebytes);
+                strHtmlPage += ClassConstants.strHtmlFooter;
 
 
                 try
@@ -511,9 +506,9 @@ namespace EMLConverter
                         strOnlyname = strDocxPathWithoutExt + "_" + iDocxCount + ".docx";
                         iDocxCount++;
                     }
-                    MemoryStream ms = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(createdDate));
+                    MemoryStream ms = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(strHtmlPage));
                     StreamWriter sw = new System.IO.StreamWriter(ms);
-                    sw.Write(createdDate);
+                    sw.Write(strHtmlPage);
                     sw.Flush();
 
                     Aspose.Words.Loading.HtmlLoadOptions loadOptions = new Aspose.Words.Loading.HtmlLoadOptions();

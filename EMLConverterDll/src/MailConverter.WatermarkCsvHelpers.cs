@@ -64,17 +64,17 @@ namespace EMLConverter
             string strReturn = string.Empty;
             try
             {
-                char cXie1 = (char)5;
-                char cXie = (char)3;
-                try { DateTime dTime = mapiMessageObj.DeliveryTime; strReturn = strReturn + cXie1 + cXie1 + dTime.ToString() + cXie1 + cXie; } catch { strReturn = strReturn + cXie1 + cXie1 + cXie; }  //date time
-                try { strReturn = strReturn + cXie1 + cXie1 + mapiMessageObj.Subject + cXie1 + cXie; } catch { strReturn = strReturn + cXie1 + cXie1 + cXie; }      //subject
+                char cFieldQuote = (char)5;
+                char cFieldEnd = (char)3;
+                try { DateTime dTime = mapiMessageObj.DeliveryTime; strReturn = strReturn + cFieldQuote + cFieldQuote + dTime.ToString() + cFieldQuote + cFieldEnd; } catch { strReturn = strReturn + cFieldQuote + cFieldQuote + cFieldEnd; }  //date time
+                try { strReturn = strReturn + cFieldQuote + cFieldQuote + mapiMessageObj.Subject + cFieldQuote + cFieldEnd; } catch { strReturn = strReturn + cFieldQuote + cFieldQuote + cFieldEnd; }      //subject
                 try { string strBody = mapiMessageObj.Body;
                     strBody = strBody.Replace(ConstValue.strDoubleQuote, "");
                     if(strBody.Length>5000)
                     {
                         strBody=strBody.Remove(5000);
                     }
-                    strReturn = strReturn + cXie1 + cXie1 + strBody + cXie1 + cXie; } catch { strReturn = strReturn + cXie1 + cXie1 + cXie; }      //body
+                    strReturn = strReturn + cFieldQuote + cFieldQuote + strBody + cFieldQuote + cFieldEnd; } catch { strReturn = strReturn + cFieldQuote + cFieldQuote + cFieldEnd; }      //body
                 try
                 {
                     string strSenderEmailAddress = mapiMessageObj.SenderEmailAddress;
@@ -84,9 +84,9 @@ namespace EMLConverter
                     }
                     strSenderEmailAddress = strSenderEmailAddress.Replace(ConstValue.strDoubleQuote,"");
                     strSenderEmailAddress=strSenderEmailAddress.Replace(ConstValue.strListSeparator, " ");
-                    strReturn = strReturn + cXie1 + cXie1 + strSenderEmailAddress + cXie1 + cXie;
+                    strReturn = strReturn + cFieldQuote + cFieldQuote + strSenderEmailAddress + cFieldQuote + cFieldEnd;
                 }
-                catch { strReturn = strReturn + cXie1 + cXie1 + cXie; }
+                catch { strReturn = strReturn + cFieldQuote + cFieldQuote + cFieldEnd; }
                 try //收件人
                 {
                     string So_dsplayTo = mapiMessageObj.DisplayTo;
@@ -107,16 +107,16 @@ namespace EMLConverter
                             }
                             Index = Index + 1;
                         }
-                        strReturn = strReturn + cXie1 + cXie1 + strEmailAddress + cXie1 + cXie;
+                        strReturn = strReturn + cFieldQuote + cFieldQuote + strEmailAddress + cFieldQuote + cFieldEnd;
                     }
                     else
                     {
                         So_dsplayTo = So_dsplayTo.Replace(ConstValue.strDoubleQuote, "");
                         So_dsplayTo = So_dsplayTo.Replace(ConstValue.strListSeparator, " ");
-                        strReturn = strReturn + cXie1 + cXie1 + So_dsplayTo + cXie1 + cXie;  // display to 收件人
+                        strReturn = strReturn + cFieldQuote + cFieldQuote + So_dsplayTo + cFieldQuote + cFieldEnd;  // display to 收件人
                     }
                 }
-                catch { strReturn = strReturn + cXie1 + cXie1 + cXie; }
+                catch { strReturn = strReturn + cFieldQuote + cFieldQuote + cFieldEnd; }
                 try //CC
                 {
                     string strDisplayCC = mapiMessageObj.DisplayCc;
@@ -137,16 +137,16 @@ namespace EMLConverter
                             }
                             Index = Index + 1;
                         }
-                        strReturn = strReturn + cXie1 + cXie1 + strEmailAddress + cXie1 + cXie;
+                        strReturn = strReturn + cFieldQuote + cFieldQuote + strEmailAddress + cFieldQuote + cFieldEnd;
                     }
                     else
                     {
                         strDisplayCC = strDisplayCC.Replace(ConstValue.strDoubleQuote, "");
                         strDisplayCC = strDisplayCC.Replace(ConstValue.strListSeparator, " ");
-                        strReturn = strReturn + cXie1 + cXie1 + strDisplayCC + cXie1 + cXie;  // dCC
+                        strReturn = strReturn + cFieldQuote + cFieldQuote + strDisplayCC + cFieldQuote + cFieldEnd;  // dCC
                     }
                 }
-                catch { strReturn = strReturn + cXie1 + cXie1 + cXie; }
+                catch { strReturn = strReturn + cFieldQuote + cFieldQuote + cFieldEnd; }
 
                 string strAttachmentLongFileName = string.Empty;
 
@@ -214,13 +214,13 @@ namespace EMLConverter
 
 
 
-                    strReturn = strReturn + cXie1 + cXie1 + strAttachmentLongFileName + cXie1 + cXie;
+                    strReturn = strReturn + cFieldQuote + cFieldQuote + strAttachmentLongFileName + cFieldQuote + cFieldEnd;
 
 
                 }
                 catch (Exception ex)
                 {
-                    strReturn = strReturn + cXie1 + cXie1 + cXie;
+                    strReturn = strReturn + cFieldQuote + cFieldQuote + cFieldEnd;
                     string str1 = string.Format("MapiMessage保存附件{0}", ex);
                     var er = LogDll.WriteErrorLog(DateTime.Now + ":" + str1 + "错误是在名字为{0}的文件返现的");
                 }
@@ -229,7 +229,7 @@ namespace EMLConverter
                 {
                     if (strAttachmentLongFileName.Length > 10)
                     {
-                        strReturn = strReturn + cXie1 + cXie1 + strFolderPath + cXie1 + cXie;
+                        strReturn = strReturn + cFieldQuote + cFieldQuote + strFolderPath + cFieldQuote + cFieldEnd;
                     }
                 }
                 catch (Exception ex)
