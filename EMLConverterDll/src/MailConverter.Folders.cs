@@ -97,14 +97,14 @@ namespace EMLConverter
         }
 
         //TB folders
-        public int CreateThunderbirdFolder(int iTBProfileFlag, string strDestFilePath, string TBProfilePath, List<string> inputListFinRoot, int iForIndex, string strNewItem, 
+        public int CreateThunderbirdFolder(int noTBProfilePath, string strDestFilePath, string TBProfilePath, List<string> inputListFinRoot, int iForIndex, string strNewItem, 
             ref FileStream writeStreamTB, ref MboxrdStorageWriter mboxrdStorageWriterTB)
         {
             string strParentPath = "";
             string strInnerFolderName = "";
             try
             {
-                if (iTBProfileFlag == 0)
+                if (noTBProfilePath == 0)
                     strParentPath = strDestFilePath;
                 else
                     strParentPath = TBProfilePath;
